@@ -1,0 +1,5 @@
+using UnityEngine;
+/// <summary>
+/// DownloadFinish 参数，
+/// </summary>
+public delegate void DownloadFinish();

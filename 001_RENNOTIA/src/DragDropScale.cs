@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DragDropScale : MonoBehaviour
+{
+    public float DropScale;
+    public bool IsPuzzleArea;
+}

@@ -1,0 +1,9 @@
+public interface IUIBase
+{
+    /// <summary>
+    /// Read-only, so each implementer supplies its own fixed name.
+    /// </summary>
+    string Name { get; }
+
+    void Close();
+}

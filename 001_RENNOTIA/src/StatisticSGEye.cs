@@ -1,0 +1,17 @@
+using RENNOTIA;
+
+/// <summary>
+/// Events go to SGEye with an empty first argument; LogScreen sends nothing.
+/// </summary>
+public class StatisticSGEye : IStatisticService
+{
+    public void LogScreen(string uiName)
+    {
+        
+    }
+
+    public void LogEvent(int id, string category, string action, string label, int value)
+    {
+        SGSingleton<SGEye>.Get.LogEvent(string.Empty, id, category, action, label, value);
+    }
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Lays out small frames column by column, three rows per column.
+/// </summary>
+public class UIGamesBigCell : MonoBehaviour
+{
+    const int MAX_HIGHT = 3;
+    List<UIGamesButton> mSmallFrameList;
+    public GameObject GameFrame_Small;
+
+    public float FrameWidth;
+    public float FrameHeight;
+    public Vector3 StartPoint;//第一個物件座標
+
+    public List<UIGamesButton> CreateGameFrames(int count)
+    {
+        // Each call replaces the list; objects from earlier calls stay as children.
+        mSmallFrameList = new List<UIGamesButton>(count);
+
+        for (int i = 0; i < count; i++)
+        {
+            var obj = GameObject.Instantiate(GameFrame_Small);
+            obj.transform.SetParent(transform);
+            obj.transform.localScale = Vector3.one;
+            obj.transform.localPosition = Vector3.zero;
+            int offsetY = i % MAX_HIGHT;//Y軸
+            // Integer division already floors: i = 7 gives column 2, row 1.
+            int offsetX = Mathf.FloorToInt((float)(i / MAX_HIGHT));//X軸
+            obj.transform.localPosition = new Vector3(StartPoint.x + offsetX * FrameWidth, StartPoint.y - offsetY * FrameHeight);
+
+            var btn = obj.GetComponent<UIGamesButton>();
+
+            mSmallFrameList.Add(btn);
+        }
+
+        return mSmallFrameList;
+    }
+}

@@ -1,0 +1,426 @@
+using GAF.Core;
+using GAFInternal.Core;
+using System.Collections.Generic;
+using UnityEngine;
+using System.Linq;
+using DG.Tweening;
+/// <summary>
+/// Memory game: twelve leaves hide six houses and one animal for each, and the player flips two
+/// leaves to pair a house with an animal that lives there.
+/// </summary>
+public class UIHouseHunt : UIBase<UIHouseHunt> {
+
+	private const string PATH_LEAFINSIDE_TEXTURE = "Sprite/HouseHunt/Leaf/leaf{0}_inside";
+
+	private const string PATH_ANIMAL_TEXTURE = "Sprite/HouseHunt/Animals/{0}";
+
+	private const string PATH_HOUSE_TEXTURE = "Sprite/HouseHunt/House/{0}";
+	private static string[] GOODJOB = new string[] {
+		"goodjob",
+		"nicegoing"
+	};
+
+	private UIHouseHuntComponent mComponent;
+
+	private List<UIButtonLeaf> mButtonLeaves;
+
+	private EGameStatus mGameStatus;
+
+	private const int MAX_TEMPBUTTON = 2;
+
+	/// <summary>
+	/// Indices of the leaves flipped this turn; holds at most two and is cleared after every
+	/// comparison.
+	/// </summary>
+	private HashSet<int> mTempButtonIndex;
+
+	private int mCurrentSelectLeafIndex;
+
+	private Dictionary<int, Texture2D> mLeafInside;
+
+	private Dictionary<string, HashSet<string>> mHouseAndAnimalsRelation;
+
+	private Dictionary<string, Texture2D> mTextureHouseAndAnimals;
+
+	private string[] mHouseAy;
+
+	private List<TTopic> mTopicList;
+
+	private int mCurrentLeafAmount;
+	/// <summary>
+	/// Leaf mask textures are keyed 1 to 4, matching the leafKind passed to OnFlipHalf.
+	/// </summary>
+	private const int MAX_LEAFINSIDE_KIND = 4;
+
+	private const int MAX_TOPIC_GROUP = 6;
+
+	/// <summary>
+	/// Six topic groups of a house and an animal make exactly twelve leaves.
+	/// </summary>
+	private const int MAX_LEAF = 12;
+	private struct TTopic {
+
+		public string Name;
+
+		public bool IsHouse;
+
+		public TTopic(string name, bool isHouse) {
+			Name = name;
+			IsHouse = isHouse;
+		}
+	}
+
+	private enum EGameStatus {
+
+		Tutorial,
+		Idle,
+		Flip,
+		Compare,
+
+		GameComplete
+	}
+
+	protected override void InitComponent() {
+		this.mComponent = base.gameObject.GetComponent<UIHouseHuntComponent>();
+		this.mComponent.ButtonBack.SetCallback((EventDelegate.Callback)this.OnBack);
+		this.mComponent.ButtonRestart.SetCallback((EventDelegate.Callback)this.OnRestart);
+		this.mComponent.ButtonSkip.SetCallback((EventDelegate.Callback)this.OnSkip);
+		this.mButtonLeaves = new List<UIButtonLeaf>();
+		for (int i = 0; i < this.mComponent.ButtonLeaves.Length; i++) {
+			int n = i;
+			this.mComponent.ButtonLeaves[i].SetCallback(this, "OnLeaf", n);
+			this.mButtonLeaves.Add(this.mComponent.ButtonLeaves[i].GetComponent<UIButtonLeaf>());
+		}
+		this.mLeafInside = new Dictionary<int, Texture2D>();
+		// Keys start at 1, so a leafKind of 0 would not be found in mLeafInside.
+		for (int j = 0; j < 4; j++) {
+			int num = j + 1;
+			Texture2D value = (Resources.Load(string.Format("Sprite/HouseHunt/Leaf/leaf{0}_inside", num)) as Texture2D);
+			this.mLeafInside.Add(num, value);
+		}
+		this.mHouseAndAnimalsRelation = new Dictionary<string, HashSet<string>>();
+		this.mTextureHouseAndAnimals = new Dictionary<string, Texture2D>();
+		for (int k = 0; k < GameData.HouseHuntData.Length; k++) {
+			string house = GameData.HouseHuntData[k].House;
+			Texture2D value = (Resources.Load(string.Format("Sprite/HouseHunt/House/{0}", house)) as Texture2D);
+			this.mTextureHouseAndAnimals.Add(house, value);
+			HashSet<string> hashSet = new HashSet<string>();
+			for (int l = 0; l < GameData.HouseHuntData[k].Animals.Count; l++) {
+				string text = GameData.HouseHuntData[k].Animals[l];
+				value = (Resources.Load(string.Format("Sprite/HouseHunt/Animals/{0}", text)) as Texture2D);
+				// Dictionary.Add throws if an animal name repeats across houses or equals a house
+				// name, so every name in HouseHuntData must be unique.
+				this.mTextureHouseAndAnimals.Add(text, value);
+				hashSet.Add(text);
+			}
+			this.mHouseAndAnimalsRelation.Add(house, hashSet);
+		}
+		// House names are copied out so a random index can pick houses for a round.
+		this.mHouseAy = new string[this.mHouseAndAnimalsRelation.Keys.Count];
+		this.mHouseAndAnimalsRelation.Keys.CopyTo(this.mHouseAy, 0);
+		this.mTempButtonIndex = new HashSet<int>();
+		this.mComponent.MovieClipPeep.on_stop_play += onMovieClipStop;
+		this.mComponent.MovieClipPeep.setSequence("loop", true);
+	}
+
+	protected override void InitData() {
+		this.StopVoicWhenHide = true;
+		this.mGameStatus = EGameStatus.Tutorial;
+		this.mTopicList = new List<TTopic>();
+		this.init();
+	}
+
+	protected override void OnShow() {
+		this.InitDefaultText(base.gameObject);
+		AudioMgr.Get.PlayMusic(this.mComponent.BGM);
+	}
+
+	protected override void Destroy() {
+		this.mComponent.MovieClipPeep.on_stop_play -= onMovieClipStop;
+		base.Destroy();
+	}
+
+	/// <summary>
+	/// Tutorial plays the intro and waits for it before switching to Idle; Idle deals a new round
+	/// of leaves.
+	/// </summary>
+	private void init() {
+		if (this.mGameStatus == EGameStatus.Tutorial) {
+			float length = AudioMgr.Get.PlayVoice("intro", "HouseHunt/");
+			this.mComponent.ButtonRestart.gameObject.SetActive(false);
+			this.mComponent.ButtonSkip.gameObject.SetActive(true);
+			Invoke("onTutorial", length);
+		}
+		else if (this.mGameStatus == EGameStatus.Idle) {
+			this.mComponent.ButtonRestart.gameObject.SetActive(false);
+			this.mComponent.ButtonSkip.gameObject.SetActive(false);
+			this.mTempButtonIndex.Clear();
+			GameData.PlayingSecond = 0f;
+			// Counts leaves still in play; it drops by two per matched pair and the game is
+			// complete at zero.
+			mCurrentLeafAmount = MAX_LEAF;
+			for (int i = 0; i < mComponent.TextureLeafBackAy.Length; i++) {
+				mComponent.TextureLeafBackAy[i].gameObject.SetActive(false);
+			}
+			for (int j = 0; j < mButtonLeaves.Count; j++) {
+				mButtonLeaves[j].gameObject.SetActive(true);
+				mButtonLeaves[j].SetLeafSymb();
+			}
+			TTopic[] array = new TTopic[MAX_LEAF];
+			int num = 0;
+			// Six distinct house indices, so a round never shows the same house twice and mHouseAy
+			// needs at least six entries.
+			List<int> list = RandomUtil.MultiRandom(0, mHouseAy.Length, MAX_TOPIC_GROUP);
+			for (int k = 0; k < list.Count; k++) {
+				int num2 = list[k];
+				string text = mHouseAy[num2];
+				array[num++] = new TTopic(text, true);
+				int count = mHouseAndAnimalsRelation[text].Count;
+				string[] array2 = new string[count];
+				mHouseAndAnimalsRelation[text].CopyTo(array2, 0);
+
+				if (count == 1) {
+					array[num++] = new TTopic(array2[0], false);
+				}
+				else {
+					// Only one of the house's animals is dealt, so each house has exactly one
+					// matching leaf on the board.
+					int num3 = Random.Range(0, count);
+					array[num++] = new TTopic(array2[num3], false);
+				}
+			}
+			RandomUtil.Shuffle(array);
+			mTopicList.Clear();
+			mTopicList.AddRange(array);
+		}
+	}
+
+	private Texture2D getTopicTexture(int leafIndex) {
+		string text = this.mTopicList[leafIndex].Name;
+		if (!this.mTextureHouseAndAnimals.ContainsKey(text)) {
+			return null;
+		}
+		return this.mTextureHouseAndAnimals[text];
+	}
+
+	private bool isPair(int[] indexAy) {
+		if (indexAy == null) {
+			return false;
+		}
+		if (indexAy.Length != 2) {
+			return false;
+		}
+		TTopic tTopic = this.mTopicList[indexAy[0]];
+		TTopic tTopic2 = this.mTopicList[indexAy[1]];
+		// A pair needs exactly one house and one animal; two houses or two animals never match.
+		if (tTopic.IsHouse ^ tTopic2.IsHouse) {
+			string text = string.Empty;
+			string item = string.Empty;
+			
+			if (tTopic.IsHouse) {
+				text = tTopic.Name;
+				item = tTopic2.Name;
+			}
+			else {
+				text = tTopic2.Name;
+				item = tTopic.Name;
+			}
+			return this.mHouseAndAnimalsRelation[text].Contains(item);
+		}
+		return false;
+	}
+
+	private void onTutorial() {
+		this.mComponent.ButtonSkip.gameObject.SetActive(false);
+		this.mGameStatus = EGameStatus.Idle;
+		this.init();
+	}
+
+	private void onHouseAndAnimalVoice() {
+		// After the first flip the voice asks who lives there or where it lives; the game returns
+		// to Idle only when that prompt ends.
+		if (mTempButtonIndex.Count == 1) {
+			TTopic tTopic = mTopicList[mCurrentSelectLeafIndex];
+			float num = 0;
+			if (tTopic.IsHouse) {
+				num = AudioMgr.Get.PlayVoice("who", "HouseHunt/");
+			}
+			else {
+				num = AudioMgr.Get.PlayVoice("where", "HouseHunt/");
+			}
+			Invoke("onWhoAndWhereVoice", num);
+		}
+		else {
+			// A HashSet has no fixed order, so isPair checks for house and animal itself rather
+			// than trusting array positions.
+			int[] array = new int[2];
+			mTempButtonIndex.CopyTo(array, 0);
+			if (this.isPair(array)) {
+				mComponent.MovieClipPeep.setSequence("right", true);
+
+				for (int i = 0; i < array.Length; i++) {
+					mButtonLeaves[array[i]].gameObject.SetActive(false);
+					// The back textures are indexed by flip order, 0 and 1, not by leaf index.
+					mComponent.TextureLeafBackAy[i].gameObject.SetActive(false);
+				}
+				mCurrentLeafAmount -= 2;
+
+				int num2 = UnityEngine.Random.Range(0, 2);
+				float num3 = AudioMgr.Get.PlayVoice(GOODJOB[num2], "HouseHunt/");
+				Invoke("onCorrectVoice", num3);
+			}
+			else {
+				mComponent.MovieClipPeep.setSequence("wrong", true);
+
+				for (int j = 0; j < array.Length; j++) {
+					mButtonLeaves[array[j]].SetLeafSymb();
+					mComponent.TextureLeafBackAy[j].gameObject.SetActive(false);
+				}
+				// On a wrong match the leaves flip back at once; on a right match Idle waits for
+				// the praise voice.
+				mGameStatus = EGameStatus.Idle;
+			}
+			mTempButtonIndex.Clear();
+		}
+	}
+
+	private void onCorrectVoice() {
+		// Keep Playing
+		if (mCurrentLeafAmount > 0) {
+			mGameStatus = EGameStatus.Idle;
+			// Restart appears only after the first correct match, so it cannot interrupt the
+			// tutorial.
+			if (!mComponent.ButtonRestart.gameObject.activeSelf) {
+				mComponent.ButtonRestart.gameObject.SetActive(true);
+			}
+		}
+		// Game Complete
+		else {
+			mGameStatus = EGameStatus.GameComplete;
+			float length = AudioMgr.Get.PlayVoice("gotthemall", "HouseHunt/");
+			Invoke("onGameCompleteVoice", length);
+		}
+	}
+
+	private void onGameCompleteVoice() {
+		mComponent.MovieClipPeep.setSequence("success", true);
+		// Waits 1.2 seconds after the success animation starts before the play-again voice.
+		Invoke("onPlayGameCompletVoice", 1.2f);
+	}
+
+	private void onPlayGameCompletVoice() {
+		AudioMgr.Get.PlayVoice("peepletsplayagain", "HouseHunt/");
+	}
+
+	private void onSuccessMovieClip() {
+		mGameStatus = EGameStatus.Idle;
+		UIBase<UIFinish>.Get.SetFinishData(new EventDelegate.Callback(this.OnRestart), new EventDelegate.Callback(this.OnBack), GameData.PlayingSecond, true);
+		this.init();
+	}
+
+	private void onWhoAndWhereVoice() {
+		this.mGameStatus = EGameStatus.Idle;
+	}
+
+	/// <summary>
+	/// Every non-loop animation falls back to the loop when it stops; the end of "success" opens
+	/// the finish screen and deals a new round.
+	/// </summary>
+	private void onMovieClipStop(IGAFMovieClip clip) {
+		string text = clip.sequenceIndexToName(clip.getCurrentSequenceIndex());
+		if (text != "loop") {
+			this.mComponent.MovieClipPeep.setSequence("loop", true);
+		}
+		if (text == "success") {
+			this.onSuccessMovieClip();
+		}
+	}
+	#region Btn Event
+	public void OnBack() {
+		Singleton<UI2D>.Get.TempUI = this;
+		UIBase<UIHouseHunt>.Visible = false;
+		UIBase<UIGames>.Visible = true;
+	}
+	public void OnRestart() {
+		// Restart is ignored while a leaf is flipping or being compared, so a half-finished turn
+		// never touches a new board.
+		if (this.mGameStatus != EGameStatus.Idle) {
+			return;
+		}
+		Statistic.Get.LogEvent(12, GameData.PlayingStageID.ToString());
+		this.init();
+	}
+	public void OnSkip() {
+		if (this.mGameStatus != EGameStatus.Tutorial) {
+			return;
+		}
+		if (base.IsInvoking("onTutorial")) {
+			base.CancelInvoke("onTutorial");
+		}
+		AudioMgr.Get.StopVoice();
+		this.mGameStatus = EGameStatus.Idle;
+		this.init();
+	}
+	/// <summary>
+	/// Flips are accepted only in Idle, and Flip blocks more taps until the voice after the flip
+	/// has played.
+	/// </summary>
+	public void OnLeaf(int index) {
+		if (this.mGameStatus != EGameStatus.Idle) {
+			return;
+		}
+		if (this.mTempButtonIndex.Count >= 2) {
+			return;
+		}
+		if (this.mTempButtonIndex.Contains(index)) {
+			return;
+		}
+		this.mGameStatus = EGameStatus.Flip;
+		this.mTempButtonIndex.Add(index);
+		this.mCurrentSelectLeafIndex = index;
+		this.mButtonLeaves[index].FlipHalfCallback = new System.Action<int>(this.OnFlipHalf);
+		this.mButtonLeaves[index].FlipOverCompleteCallback = new System.Action(this.OnFlipOverComplete);
+		this.mButtonLeaves[index].FlipLeafOver();
+		// Four leaves per row, so index 0-3 looks up, 4-7 looks to the middle and 8-11 looks down.
+		switch (index / 4) {
+			case 0:
+				mComponent.MovieClipPeep.setSequence("top", true);
+				break;
+			case 1:
+				mComponent.MovieClipPeep.setSequence("middle", true);
+				break;
+			default:
+				mComponent.MovieClipPeep.setSequence("bottom", true);
+				break;
+		}
+	}
+
+
+	/// <summary>
+	/// The first flip of a turn uses back texture 0 and the second uses 1. The texture starts at
+	/// zero height and grows over 0.2 seconds, masked by the leaf's shape.
+	/// </summary>
+	public void OnFlipHalf(int leafKind) {
+		int num = 0;
+		Texture2D topicTexture = getTopicTexture(this.mCurrentSelectLeafIndex);
+		if (this.mTempButtonIndex.Count == 1) {
+			num = 0;
+		}
+		else if (this.mTempButtonIndex.Count == 2) {
+			num = 1;
+		}
+		UITexture uITexture = this.mComponent.TextureLeafBackAy[num];
+		uITexture.transform.localPosition = this.mButtonLeaves[this.mCurrentSelectLeafIndex].transform.localPosition;
+		uITexture.transform.localScale = new Vector3(1f, 0f);
+		uITexture.gameObject.SetActive(true);
+		uITexture.material.SetTexture("_MainTex", topicTexture);
+		uITexture.material.SetTexture("_Mask", this.mLeafInside[leafKind]);
+		uITexture.transform.DOScaleY(1f, 0.2f);
+	}
+
+	#endregion
+	public void OnFlipOverComplete() {
+		float length = AudioMgr.Get.PlayVoice(this.mTopicList[this.mCurrentSelectLeafIndex].Name, "HouseHunt/");
+		Invoke("onHouseAndAnimalVoice", length);
+	}
+}

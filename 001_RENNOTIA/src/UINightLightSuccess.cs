@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class UINightLightSuccess : MonoBehaviour
+{
+    public void OnDanceEnd()
+    {
+        UIBase<UINightLight>.Get.OnDanceEnd();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIPayData : MonoBehaviour
+{
+    public TShopData Data { get; set; }
+}
