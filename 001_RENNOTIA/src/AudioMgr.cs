@@ -358,7 +358,7 @@ public class AudioMgr : Singleton<AudioMgr>
         if (!DVoice.ContainsKey(path + name))
         {
             string language = "EN/";
-            if (GameData.Setting.Language != ELanguage.English)
+            if (GameData.Setting.Language != ELanguage.EN)
             {
                 language = "CH/";
             }

@@ -71,6 +71,12 @@ public class FileMgr : Singleton<FileMgr>
     {
         get
         {
+            // A setting (the environment variable GAME_DATA_URL) points the game at another data server.
+            string setting = Environment.GetEnvironmentVariable("GAME_DATA_URL");
+            if (!string.IsNullOrEmpty(setting))
+            {
+                return setting;
+            }
             if (GameData.IsChinaVersion)
             {
                 return "https://data-cn.example:21000/";

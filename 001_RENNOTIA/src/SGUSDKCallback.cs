@@ -100,7 +100,7 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
 
             // Reads the game key and secret from a Resources asset. If the asset is missing, only
             // an error is logged, the static values stay as they were, and init still continues.
-            SGSDKConst sgconst = Resources.Load<SGSDKConst>("SGSDKConst");
+            RENNOTIA.SGSDKConst sgconst = Resources.Load<RENNOTIA.SGSDKConst>("SGSDKConst");
             if(sgconst != null)
             {
                 SGSDKConst.GameKey = sgconst.GameKey;
@@ -133,14 +133,14 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
     }
 
     /// <summary>
-    /// Nothing happens unless the result is kSuccess. The code and the cookie are checked
+    /// Nothing happens unless the result is RESULT_OK. The code and the cookie are checked
     /// separately, so one result can trigger both switches.
     /// </summary>
     public void OnExtMethod(SOLMEVIOResult resultCode, SOLMEVIOExtMethodResult result)
     {
         Debug.LogFormat("OnExtMethod, result:{0}", resultCode);
 
-        if(resultCode == SOLMEVIOResult.kSuccess)
+        if(resultCode == SOLMEVIOResult.RESULT_OK)
         {
             switch(result.Code)
             {
@@ -191,7 +191,7 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
 	{
         Debug.LogFormat("OnInit, result:{0}", resultCode);
 
-        if (resultCode == SOLMEVIOResult.kSuccess)
+        if (resultCode == SOLMEVIOResult.RESULT_OK)
         {
             SGData.IsInit = true;
             // These are sent only after a successful init: the widget stops showing itself, and
@@ -207,22 +207,22 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
 
         // Cancelling and failing both restart login after one second, so the player cannot leave
         // the login prompt by cancelling.
-        if (resultCode == SOLMEVIOResult.kUserCancelled
-            || resultCode == SOLMEVIOResult.kFail)
+        if (resultCode == SOLMEVIOResult.RESULT_CANCELLED
+            || resultCode == SOLMEVIOResult.RESULT_FAIL)
         {
             StartCoroutine(loginAgain());
             return;
         }
 
-        if (resultCode == SOLMEVIOResult.kSuccess)
+        if (resultCode == SOLMEVIOResult.RESULT_OK)
         {
-            Statistic.Get.LogEvent(TStatisticEvent.EventID.AppStart, GameData.OpenID, 201);
+            Statistic.Get.LogEvent((int)EStatistic.AppStart, GameData.OpenID, 201);
             SGData.IsLogin = true;
 
             SOLMEVIO.GetTreasureList(string.Empty);
 
-            // Requires account to be non-null whenever the result is kSuccess.
-            if(!string.IsNullOrEmpty(account.Phone))
+            // The SDK may report RESULT_OK with a null account: then no phone is bound.
+            if(account != null && !string.IsNullOrEmpty(account.Phone))
             {
                 GameData.IsBindPhone = true;
             }
@@ -235,7 +235,7 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
 	{
         Debug.LogFormat("OnLogout, result:{0}", resultCode);
 
-        if (resultCode == SOLMEVIOResult.kSuccess)
+        if (resultCode == SOLMEVIOResult.RESULT_OK)
         {
             SGData.IsLogin = false;
             GameData.IsBindPhone = false;
@@ -265,7 +265,7 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
                 Debug.LogWarningFormat("sgLogout exception: {0}", e.Message);
             }
 
-            Statistic.Get.LogEvent(TStatisticEvent.EventID.Logout, string.Empty, (int)TStatisticEvent.LogOutAction.Logout);
+            Statistic.Get.LogEvent((int)EStatistic.Logout, string.Empty, (int)EStatistic.LogoutAction_Logout);
         }
     }
 
@@ -300,7 +300,7 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
     }
 
     /// <summary>
-    /// Only kSuccessWithCache results are acted on, and for that code order_state must be non-null.
+    /// Only RESULT_OK results are acted on, and for that code order_state must be non-null.
     /// </summary>
     public void OnOrderState(SOLMEVIOResult resultCode, SOLMEVIOOrderState order_state)
     {
@@ -313,7 +313,7 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
             Debug.LogFormat("OnOrderState, order_state == null, resultCode:{0}", resultCode);
         }
 
-        if (resultCode == SOLMEVIOResult.kSuccessWithCache)
+        if (resultCode == SOLMEVIOResult.RESULT_OK)
         {
             if (order_state.State == "accepted")
             {//2 訂單處理中.訂單處理中
@@ -371,7 +371,7 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
     public void OnPay(SOLMEVIOResult resultCode)
 	{
         Debug.LogFormat("#### OnPay: resultCode={0} ####", resultCode);
-        if (resultCode == SOLMEVIOResult.kSuccess)
+        if (resultCode == SOLMEVIOResult.RESULT_OK)
         {
             // A successful payment starts polling at once and then every 2 s.
             if (!IsInvoking(CHECKORDERSTATE_FUN))
@@ -379,11 +379,11 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
                 InvokeRepeating(CHECKORDERSTATE_FUN, 0f, 2f);
             }
         }
-        else if (resultCode == SOLMEVIOResult.kUserCancelled)
+        else if (resultCode == SOLMEVIOResult.RESULT_CANCELLED)
         {
             UIHint.Get.ShowHint(TextConst.S(1180), EHint.Warn);            
         }
-        else if (resultCode == SOLMEVIOResult.kFail)
+        else if (resultCode == SOLMEVIOResult.RESULT_FAIL)
         {
         }
     }
@@ -406,8 +406,8 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
 
         // Only these two codes are skipped. Every other code, failures included, still stores a
         // non-null product.
-        if (resultCode == SOLMEVIOResult.kCannotListenOnPort ||
-            resultCode == SOLMEVIOResult.kUserCancelled)
+        if (resultCode == SOLMEVIOResult.RESULT_NO_NEED ||
+            resultCode == SOLMEVIOResult.RESULT_CANCELLED)
         {
             return;
         }
@@ -448,8 +448,8 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
 	{
         Debug.LogFormat("OnTreasureList, resultCode:{0}", resultCode);
 
-        if (resultCode == SOLMEVIOResult.kCannotListenOnPort ||
-            resultCode == SOLMEVIOResult.kUserCancelled)
+        if (resultCode == SOLMEVIOResult.RESULT_NO_NEED ||
+            resultCode == SOLMEVIOResult.RESULT_CANCELLED)
         {
             return;
         }
@@ -477,7 +477,7 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
     {
         Debug.LogFormat("OnShareScreen, result:{0}", resultCode);
         // The share panel is closed only after a successful share.
-        if (resultCode != SOLMEVIOResult.kSuccess)
+        if (resultCode != SOLMEVIOResult.RESULT_OK)
         {
             return;
         }
@@ -490,7 +490,7 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
 
     public void OnFuncRequest(SOLMEVIOResult resultCode, string func, string id, string arg)
     {
-        if (resultCode == SOLMEVIOResult.kUserCancelled)
+        if (resultCode == SOLMEVIOResult.RESULT_CANCELLED)
         {
             return;
         }

@@ -901,7 +901,7 @@ public class UIFishSwish : UIBase<UIFishSwish>
         if (mGameStatus == EGameStatus.Intro)
             return;
         doPauseAll();
-        Statistic.Get.LogEvent(EventType.PlayGameRestart, GameData.PlayingStageID.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString());
         mComponent.ButtonRestart.gameObject.SetActive(false);
         mGAFMCQuackSwimming.gameObject.SetActive(true);
         mGAFMCQuackSwimming.setSequence("quack_loop_start", true);

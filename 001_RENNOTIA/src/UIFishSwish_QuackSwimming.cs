@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ironsource;
 using GAF.Core;
 using GAF.Objects;
 

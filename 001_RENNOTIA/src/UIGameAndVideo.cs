@@ -1,5 +1,4 @@
 using UnityEngine;
-using Ironsource;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -536,7 +536,7 @@ public class UIHopToIt : UIBase< UIHopToIt > {
 	{
 		// Also the finish screen's restart callback; ignored mid-hop and mid-tutorial.
 		if( EGameStatus.Idle != mGameStatus ) { return; }
-		Statistic.Get.LogEvent(Statistic.EventType.ReStartGame, GameData.PlayingStageID.ToString());
+		Statistic.Get.LogEvent((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString());
 		init();
 	}
 

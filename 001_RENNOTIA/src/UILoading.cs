@@ -48,7 +48,7 @@ public class UILoading : UIBase<UILoading> {
 	}
 
 	private void checkLanguage() {
-		if(GameData.Setting.Language == Language.EN) {
+		if(GameData.Setting.Language == ELanguage.EN) {
 			this.mComponent.Logo_EN.SetActive(true);
 			this.mComponent.Logo_TW.SetActive(false);
 		} else {

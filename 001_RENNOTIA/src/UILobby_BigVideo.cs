@@ -122,7 +122,7 @@ public class UILobby_BigVideo : MonoBehaviour {
     
     // Event: Button OnCancel, 
     public void OnCancel() {
-        Statistic.Get.LogEvent(Statistic.EType.DownloadCancel, ID.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.DownloadCancel, ID.ToString());
         Singleton<DownloadMgr>.Get.CancelDownload(ID);
         LockKind = EVideoLock.OnlineWatch;
     }

@@ -156,7 +156,7 @@ public class UILobby_DownloadMgr : MonoBehaviour {
         // leaves GetDownloadedList.
         mUserList[idx].IsDownloadDone = false;
         GameData.UserAndVideo.Save();
-        Statistic.Get.LogEvent(Statistic.EType.DownloadDelete, id.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.DownloadDelete, id.ToString());
 		if(mSelectItemSet.Contains(id))
 		{
 			mSelectItemSet.Remove(id);
@@ -180,7 +180,7 @@ public class UILobby_DownloadMgr : MonoBehaviour {
             }
             userData.Delete(Application.persistentDataPath);
             userData.IsDownloadDone = false;
-            Statistic.Get.LogEvent(Statistic.EType.DownloadDelete, IDArray[i].ToString());
+            Statistic.Get.LogEvent((int)EStatistic.DownloadDelete, IDArray[i].ToString());
         }
         mSelectItemSet.Clear();
         GameData.UserAndVideo.Save();

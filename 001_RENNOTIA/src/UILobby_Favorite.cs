@@ -81,7 +81,7 @@ public class UILobby_Favorite : MonoBehaviour {
         int idx = System.Convert.ToInt32(videoIndex);
         // Setting Downloading starts the URL lookup and download in the frame.
         mBigVideoList[idx].LockKind = EVideoLock.Downloading;
-        Statistic.Get.LogEvent(Statistic.EType.DownloadStart, mBigVideoList[idx].ID.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.DownloadStart, mBigVideoList[idx].ID.ToString());
     }
 
 #region Event

@@ -78,7 +78,7 @@ public class UIPaintSplat : UIBase<UIPaintSplat>
     {
         if(mIndex > 0 && !mComponent.QuackJump.isPlaying())
         {
-            Statistic.Get.LogEvent(EEventQueueType.ChangeGame, GameData.PlayingStageID.ToString());
+            Statistic.Get.LogEvent((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString());
 
             mComponent.ButtonRestart.gameObject.SetActive(false);
             mComponent.ChirpGoal.gameObject.SetActive(false);

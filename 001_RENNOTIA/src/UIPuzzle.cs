@@ -284,7 +284,7 @@ public class UIPuzzle : UIBase<UIPuzzle>
                 {
                     movePos = new Vector3(mRealScreenSize.x / 2 - 168, -mRealScreenSize.y / 2);
                 }
-                UITutorial.Get.SetHandPosition((int)UITutorial.EHandImage.Move, movePos);
+                UITutorial.Get.SetHandPosition(10, movePos);
                 break;
             #endregion
             case 1:
@@ -299,7 +299,7 @@ public class UIPuzzle : UIBase<UIPuzzle>
                 {
                     promptPos = new Vector3(mRealScreenSize.x / 2 - 168 + 126, -mRealScreenSize.y / 2 + 220);
                 }
-                UITutorial.Get.SetHandPosition((int)UITutorial.EHandImage.Touch, promptPos);
+                UITutorial.Get.SetHandPosition(11, promptPos);
                 break;
             #endregion
             case 2:

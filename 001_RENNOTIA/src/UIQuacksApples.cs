@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using GAF.Core;
+using GAFInternal.Core;
 using UnityEngine;
 
 /// <summary>

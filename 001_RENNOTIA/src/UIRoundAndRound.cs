@@ -858,6 +858,6 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
 
     public void OnRestart()
     {
-        Statistic.Get.LogEvent((int)EEventName.ReStarted, GameData.PlayingStageID.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString());
     }
 }

@@ -19,8 +19,8 @@ public class UIStart : UIBase<UIStart>
         mComponent.LabelLogin.text = string.Empty;
 	
 		// Loading these here keeps the games and lobby UIs ready before the lobby is entered.
-		Singleton<ResourceMgr>.Get.LoadUI("UIGameAndVideo");
-		Singleton<ResourceMgr>.Get.LoadUI("UILobby");
+		Singleton<ResourceMgr>.Get.LoadUI("UIGameAndVideo", null);
+		Singleton<ResourceMgr>.Get.LoadUI("UILobby", null);
 
         // Every language other than EN gets the CH icon.
         if( GameData.Setting.Language != ELanguage.EN )

@@ -97,7 +97,7 @@ public class UIVideo : UIBase<UIVideo>
 
         mComponent.ButtonUnlock.gameObject.SetActive(false);
 
-        if (GameData.Setting.Language == ELanguage.English)
+        if (GameData.Setting.Language == ELanguage.EN)
             mComponent.ButtonSubtitle.gameObject.SetActive(false);
         else
         {

@@ -434,7 +434,7 @@ public class UIWhichFish : UIBase<UIWhichFish>
         {
             return;
         }
-        Statistic.Get.LogEvent(StatisticFormat.Behavior.Omit, GameData.PlayingStageID.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString());
         // Clearing the queue makes gameStart build a new set of seven questions.
         mFishPatternQueue.Clear();
         gameStart();
