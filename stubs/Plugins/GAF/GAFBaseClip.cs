@@ -1,4 +1,5 @@
 // Stand-in for GAF's clip base, settings, wrap modes and clip interface (GAFInternal.Core).
+using System;
 using UnityEngine;
 
 namespace GAFInternal.Core
@@ -9,9 +10,13 @@ namespace GAFInternal.Core
         Loop,
     }
 
+    [Serializable]
     public class GAFAnimationPlayerSettings
     {
         public uint targetFPS = 30;
+        // Set in a clip's prefab: the clip plays by itself when enabled. A placeholder clip has no
+        // prefab data, so it waits for the code (or a test or the Player that sets this).
+        public bool playAutomatically;
     }
 
     public interface IGAFMovieClip

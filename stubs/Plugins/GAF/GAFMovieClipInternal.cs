@@ -12,8 +12,9 @@ namespace GAFInternal.Core
     /// sequence; internalFrameNumber is the 0-based position. While playing, frames advance with
     /// Time.deltaTime at settings.targetFPS; a trigger fires when playback steps onto its frame
     /// (a trigger past the last frame never fires). In Once mode (the default) the clip stops on
-    /// the last frame and raises on_stop_play; in Loop mode it goes back to frame 1. The clip
-    /// starts playing when it is enabled, and stop() rewinds without raising on_stop_play.
+    /// the last frame and raises on_stop_play; in Loop mode it goes back to frame 1. stop() rewinds
+    /// without raising on_stop_play. A clip plays by itself when enabled only if
+    /// settings.playAutomatically is set.
     /// </summary>
     public class GAFMovieClipInternal : GAFBaseClip, IGAFMovieClip
     {
@@ -119,7 +120,8 @@ namespace GAFInternal.Core
 
         protected void OnEnable()
         {
-            play();
+            if (settings.playAutomatically)
+                play();
         }
 
         protected void Update()

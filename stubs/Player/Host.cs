@@ -1,0 +1,237 @@
+// Plays Unity's part for the game: builds each scene's root objects, runs the frame loop, fires the start animation's end event, and clicks buttons by name as NGUI would.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+namespace Stubs
+{
+    public static class Host
+    {
+        // Simulated seconds the start animation plays before its end event.
+        public const float StartAnimationLength = 2f;
+
+        static DataServer server;
+        static UIStartComponent startShown;
+        static float startSince;
+        static bool startEnded;
+        static GameObject pendingClick;
+        static List<Type> screenTypes;
+
+        // The data server stand-in, while one runs.
+        public static DataServer Server { get { return server; } }
+
+        // A fresh engine, the data server (when server is true) with GAME_DATA_URL set to it, the device
+        // online or not (UNITY_INTERNET_REACHABLE), and scene 0 loaded.
+        public static void Start(bool online = true, bool server = true)
+        {
+            Engine.Reset();
+            // 50 frames a second: each frame runs one FixedUpdate, so a key read there (LobbyStart's back key) counts once.
+            Engine.Step = 0.02f;
+            Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", online ? null : "0");
+            if (server)
+            {
+                Host.server = new DataServer(Path.Combine(AppContext.BaseDirectory, "Resources", "GameData"));
+                Host.server.Start();
+                Environment.SetEnvironmentVariable("GAME_DATA_URL", Host.server.Url);
+            }
+            startShown = null;
+            pendingClick = null;
+            Engine.Frame -= OnFrame;
+            Engine.Frame += OnFrame;
+            SceneManager.sceneBuilder = BuildScene;
+            SceneManager.LoadScene(0);
+        }
+
+        public static void Stop()
+        {
+            Engine.Quit();
+            Engine.Frame -= OnFrame;
+            SceneManager.sceneBuilder = null;
+            if (server != null)
+            {
+                server.Dispose();
+                server = null;
+                Environment.SetEnvironmentVariable("GAME_DATA_URL", null);
+            }
+        }
+
+        // Scenes 0 and 1: the splash with one blank group; scene 2: the LobbyStart object.
+        static void BuildScene(int index)
+        {
+            if (index <= 1)
+            {
+                GameObject root = new GameObject("InGameSplash");
+                GameObject group = new GameObject("Splash");
+                group.transform.SetParent(root.transform);
+                root.AddComponent<InGameSplash>().splashGroups = new[] { group.AddComponent<CanvasGroup>() };
+            }
+            else if (index == 2)
+            {
+                new GameObject("LobbyStart").AddComponent<LobbyStart>();
+            }
+            else
+            {
+                Debug.LogError("No scene " + index);
+            }
+        }
+
+        static void OnFrame()
+        {
+            if (pendingClick != null)
+            {
+                GameObject go = pendingClick;
+                pendingClick = null;
+                Click(go);
+            }
+            // The start animation ends StartAnimationLength after each appearance of the start screen.
+            UIStartComponent start = Object.FindObjectOfType(typeof(UIStartComponent)) as UIStartComponent;
+            if (!ReferenceEquals(start, startShown))
+            {
+                startShown = start;
+                startSince = Time.time;
+                startEnded = false;
+            }
+            if (start != null && !startEnded && Time.time - startSince >= StartAnimationLength - 1e-4f)
+            {
+                startEnded = true;
+                start.OnAnimationEnd();
+            }
+        }
+
+        static void Click(GameObject go)
+        {
+            UnityEngine.UI.Button button = Own<UnityEngine.UI.Button>(go);
+            if (button != null)
+            {
+                button.onClick.Invoke();
+                return;
+            }
+            go.SendMessage("OnPress", true);
+            go.SendMessage("OnPress", false);
+            go.SendMessage("OnClick");
+        }
+
+        // Clicks the active object of that name in the next frame, preferring one with a button or toggle,
+        // in the newest screen. "Screen/Name" looks in that screen only. False if there is none.
+        public static bool Press(string name)
+        {
+            string screen = null;
+            int slash = name.IndexOf('/');
+            if (slash >= 0)
+            {
+                screen = name.Substring(0, slash);
+                name = name.Substring(slash + 1);
+            }
+            GameObject found = null;
+            foreach (GameObject s in Screens())
+                if (screen == null || s.name == screen)
+                    foreach (GameObject go in Subtree(s))
+                        if (go.name == name && go.activeInHierarchy
+                            && (Own<UIButton>(go) != null || Own<UIToggle>(go) != null || Own<UnityEngine.UI.Button>(go) != null))
+                            found = go;
+            if (found == null && screen == null) found = GameObject.Find(name);
+            if (found == null) return false;
+            pendingClick = found;
+            Engine.Tick();
+            return true;
+        }
+
+        public static void Back()
+        {
+            Engine.PressKey(KeyCode.Escape);
+            Engine.Tick();
+        }
+
+        public static void Wait(float seconds)
+        {
+            Engine.Run(seconds);
+        }
+
+        // One line per visible screen with its visible labels' texts, then a line naming its visible buttons.
+        public static string Screen()
+        {
+            List<GameObject> screens = Screens();
+            var text = new StringBuilder();
+            foreach (GameObject s in screens)
+            {
+                var labels = new List<string>();
+                var buttons = new List<string>();
+                foreach (GameObject go in Subtree(s))
+                {
+                    if (!go.activeInHierarchy || ScreenOf(go, screens) != s) continue;
+                    UILabel label = Own<UILabel>(go);
+                    if (label != null && !string.IsNullOrEmpty(label.text))
+                        labels.Add("\"" + label.text.Replace("\n", "\\n") + "\"");
+                    if (go != s && (Own<UIButton>(go) != null || Own<UIToggle>(go) != null || Own<UnityEngine.UI.Button>(go) != null))
+                        buttons.Add(go.name);
+                }
+                text.Append(s.name).Append(':');
+                foreach (string l in labels) text.Append(' ').Append(l);
+                text.AppendLine();
+                if (buttons.Count > 0) text.Append("  buttons: ").AppendLine(string.Join(" ", buttons));
+            }
+            return text.ToString();
+        }
+
+        // The active screens (UIBase/SGUIBase screens and the splash): the UI root's children in order, then the rest.
+        static List<GameObject> Screens()
+        {
+            if (screenTypes == null)
+            {
+                screenTypes = new List<Type> { typeof(InGameSplash) };
+                foreach (Type t in typeof(UIStart).Assembly.GetTypes())
+                    if (!t.IsAbstract && !t.ContainsGenericParameters && IsScreen(t)) screenTypes.Add(t);
+            }
+            var found = new List<GameObject>();
+            foreach (Type t in screenTypes)
+            {
+                Component c = Object.FindObjectOfType(t) as Component;
+                if (c != null && !found.Contains(c.gameObject)) found.Add(c.gameObject);
+            }
+            var ordered = new List<GameObject>();
+            UI2D root = Object.FindObjectOfType(typeof(UI2D)) as UI2D;
+            if (root != null)
+                foreach (Transform child in root.transform)
+                    if (found.Contains(child.gameObject)) ordered.Add(child.gameObject);
+            foreach (GameObject go in found)
+                if (!ordered.Contains(go)) ordered.Add(go);
+            return ordered;
+        }
+
+        static bool IsScreen(Type t)
+        {
+            for (Type b = t.BaseType; b != null; b = b.BaseType)
+                if (b.IsGenericType && (b.GetGenericTypeDefinition() == typeof(UIBase<>) || b.GetGenericTypeDefinition() == typeof(RENNOTIA.SGUIBase<>)))
+                    return true;
+            return false;
+        }
+
+        // The nearest screen at or above go.
+        static GameObject ScreenOf(GameObject go, List<GameObject> screens)
+        {
+            for (Transform t = go.transform; t != null; t = t.parent)
+                if (screens.Contains(t.gameObject)) return t.gameObject;
+            return null;
+        }
+
+        static List<GameObject> Subtree(GameObject root)
+        {
+            var list = new List<GameObject> { root };
+            for (int i = 0; i < list.Count; i++)
+                foreach (Transform child in list[i].transform) list.Add(child.gameObject);
+            return list;
+        }
+
+        // The object's own T, without adding one (GetComponent adds a missing one on a placeholder).
+        static T Own<T>(GameObject go) where T : Component
+        {
+            foreach (T c in go.GetComponentsInChildren<T>(true))
+                if (c.gameObject == go) return c;
+            return null;
+        }
+    }
+}
