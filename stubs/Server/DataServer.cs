@@ -24,6 +24,11 @@ namespace Stubs
     {
         // Silver one "addsilver" request adds to the record.
         const int SilverGift = 100;
+        // The shipped tables name the code's own China data host (video urls, the carrier-billing
+        // host); this server serves them with its own address in its place.
+        const string DataHost = "data-cn.example:21000";
+        // Bytes of the blank placeholder video served for video/<name>.mp4.
+        const int VideoLength = 65536;
 
         readonly string folder;
         readonly Dictionary<string, Record> records = new Dictionary<string, Record>();
@@ -31,6 +36,7 @@ namespace Stubs
         readonly object gate = new object();
         HttpListener listener;
         Thread thread;
+        int startVersion;
 
         public DataServer(string gameDataFolder)
         {
@@ -54,6 +60,8 @@ namespace Stubs
             probe.Stop();
 
             Url = "http://127.0.0.1:" + port + "/";
+            // Tables served with this start's address are newer than any copy kept from before.
+            startVersion = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 60);
             listener = new HttpListener();
             listener.Prefixes.Add(Url);
             listener.Start();
@@ -120,12 +128,18 @@ namespace Stubs
                 string full = Path.Combine(folder, file);
                 if (file.EndsWith(".json", StringComparison.Ordinal) && file.IndexOfAny(new[] { '/', '\\' }) < 0 && File.Exists(full))
                 {
-                    Reply(context, 200, File.ReadAllText(full));
+                    Reply(context, 200, File.ReadAllText(full).Replace(DataHost, new Uri(Url).Authority));
                 }
                 else
                 {
                     Reply(context, 404, "Not Found");
                 }
+                return;
+            }
+
+            if (path.StartsWith("video/", StringComparison.Ordinal) && path.EndsWith(".mp4", StringComparison.Ordinal))
+            {
+                ServeVideo(context);
                 return;
             }
 
@@ -202,6 +216,14 @@ namespace Stubs
             }
             string shippedPath = Path.Combine(folder, "dataversion.json");
             JArray versions = File.Exists(shippedPath) ? JArray.Parse(File.ReadAllText(shippedPath)) : new JArray();
+            foreach (JToken row in versions)
+            {
+                string table = Path.Combine(folder, (string)row["FileName"] + ".json");
+                if (File.Exists(table) && File.ReadAllText(table).Contains(DataHost))
+                {
+                    own.Add(new JObject { ["FileName"] = row["FileName"], ["Version"] = startVersion });
+                }
+            }
             foreach (JToken newer in own)
             {
                 JToken shipped = null;
@@ -316,6 +338,25 @@ namespace Stubs
         static string Error(string message)
         {
             return "{err: " + message + "}";
+        }
+
+        // A blank placeholder video; a "Range: bytes=N-" request gets the rest from N (206), as a
+        // resumed download asks.
+        static void ServeVideo(HttpListenerContext context)
+        {
+            string range = context.Request.Headers["Range"];
+            int from = 0;
+            if (range != null && range.StartsWith("bytes=", StringComparison.Ordinal))
+            {
+                from = Math.Min(Int(range.Substring(6).TrimEnd('-')), VideoLength);
+                context.Response.StatusCode = 206;
+                context.Response.AddHeader("Content-Range", "bytes " + from + "-" + (VideoLength - 1) + "/" + VideoLength);
+            }
+            context.Response.ContentType = "video/mp4";
+            context.Response.ContentLength64 = VideoLength - from;
+            byte[] blank = new byte[VideoLength - from];
+            context.Response.OutputStream.Write(blank, 0, blank.Length);
+            context.Response.OutputStream.Close();
         }
 
         static void Reply(HttpListenerContext context, int status, string text)
