@@ -54,6 +54,9 @@ public class AQYPlayer : ClassSingleton<AQYPlayer>
 
     private string getURLResponse(string url)
     {
+        // A setting (the environment variable AQY_API_URL) points the open API's host at another server.
+        string setting = Environment.GetEnvironmentVariable("AQY_API_URL");
+        if (!string.IsNullOrEmpty(setting)) url = System.Text.RegularExpressions.Regex.Replace(url, @"^https?://openapi\.iqiyi\.com/", setting);
         // The validation callback is process-wide, so this replaces it for every later request,
         // HttpDownLoad's included.
         ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(MyRemoteCertificateValidationCallback);

@@ -121,7 +121,7 @@ public class UIFinish : UIBase<UIFinish>
                     }
                 }
 
-                mComponent.LabelTop.text = string.Format(TextConst.S(t.BestText), Mathf.RoundToInt(GameData.GameRecord.GetStageScore(GameData.PlayingStageID, true)));
+                mComponent.LabelTop.text = string.Format(TextConst.S(t.BestText), Mathf.RoundToInt(GameData.GameRecord.GetStageScore(GameData.PlayingStageID, increment)));
                 //星星初始化
                 if (t.Stars != null)
                 {

@@ -837,16 +837,18 @@ public class UIFishSwish : UIBase<UIFishSwish>
     }
 
     /// <summary>
-    /// Clips are paused, pending invokes cancelled and voice stopped, so no queued step fires after
-    /// leaving or restarting.
+    /// Clips are paused, the background slide stopped, pending invokes cancelled and voice stopped,
+    /// so no queued step fires after leaving or restarting.
     /// </summary>
     private void doPauseAll()
     {
         mComponent.GAFMCQuackWalking.pause();
         mIntroFish.pause();
         mGAFMCQuackSwimming.pause();
+        mQuackSwimmingController.MCQuackBalloon.pause();
         mComponent.GAFMCPeep_Chirp.pause();
         stopAllInvoke();
+        mUnderWater.TransformUnderWaterBG.DOKill();
         doNineFishPause();
         mUnderWater.FishAll.SetActive(false);
         doNineFishJump_Hide();

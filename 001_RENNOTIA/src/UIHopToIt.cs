@@ -12,7 +12,7 @@ public class UIHopToIt : UIBase< UIHopToIt > {
 
 	private const int GAME_ID = 0;
 	/// <summary>
-	/// Slots in a full run. A hop that takes the total past this finishes the game.
+	/// Slots in a full run, 0 to 34. A hop that takes the total to this or past finishes the game.
 	/// </summary>
 	private const int FULL_PAD = 35; 
 	/// <summary>
@@ -448,9 +448,9 @@ public class UIHopToIt : UIBase< UIHopToIt > {
 		mPadCount += count;
 		mJumpForce = count;
 
-		// Past the last slot the game ends whatever lies there, e.g. 34 + 2 = 36. Otherwise the
+		// Past the last slot the game ends whatever lies there, e.g. 34 + 1 = 35. Otherwise the
 		// landing slot decides between a safe hop and a fall.
-		if( FULL_PAD < mPadCount ) {
+		if( FULL_PAD <= mPadCount ) {
 			mGameStatus = EGameStatus.GameComplete;
 		} else {
 			bool havePad = checkForwardHavePad( count );

@@ -77,7 +77,7 @@ public class UILobby : UIBase<UILobby> {
     private IEnumerator waitLoading() {
         // The short wait gives the loading screen time to appear before the UI load starts.
         yield return new WaitForSeconds(0.4f);
-        Singleton<ResourceMgr>.Get.LoadUI(name, waitPlay);
+        Singleton<ResourceMgr>.Get.LoadUI("UIVideo", waitPlay);
     }
 
     // Play Video for ID

@@ -123,6 +123,7 @@ public class UILobby_BigVideo : MonoBehaviour {
     // Event: Button OnCancel, 
     public void OnCancel() {
         Statistic.Get.LogEvent((int)EStatistic.DownloadCancel, ID.ToString());
+        StopAllCoroutines();
         Singleton<DownloadMgr>.Get.CancelDownload(ID);
         LockKind = EVideoLock.OnlineWatch;
     }

@@ -47,13 +47,15 @@ public class UIPuzzleRoot : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens win on top of the open windows and calls onDone. anim names the entry effect; 0, the
-    /// only one the windows use, is none, so the window shows at once.
+    /// Opens win on top of the open windows (its root's last child, drawn over the others) and calls
+    /// onDone. anim names the entry effect; 0, the only one the windows use, is none, so the window
+    /// shows at once.
     /// </summary>
     public static void Show(GameObject win, int anim, Action onDone)
     {
         Windows.Remove(win);
         Windows.Add(win);
+        win.transform.SetAsLastSibling();
         win.SetActive(true);
         if (onDone != null)
         {

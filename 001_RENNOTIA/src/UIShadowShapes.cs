@@ -741,9 +741,7 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
     {
         string correctName = mTopicList[mTopicIndex].ObjectName[0];
 
-        // Only the first miss (count 0) and the third miss (count 2) speak. OnSliderDragFinish
-        // increments the count before calling, so in practice only case 2 is reached, on the third
-        // wrong release.
+        // Only the first miss (count 0) and the third miss (count 2) speak.
         switch (mWrongCount)
         {
             case 0:
@@ -984,8 +982,8 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
 
         if (!mIsCorrect)
         {
-            mWrongCount++;
             playWrongVoice();
+            mWrongCount++;
             return;
         }
 

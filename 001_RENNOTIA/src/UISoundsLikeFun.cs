@@ -710,6 +710,7 @@ public class UISoundsLikeFun : UIBase<UISoundsLikeFun>
     public void OnBack()
     {
         Singleton<AudioMgr>.Get.StopSound();
+        Singleton<AudioMgr>.Get.ReplayMusic();
 
         Singleton<UI2D>.Get.TempUI = this;
         Visible = false;

@@ -33,7 +33,8 @@ public class UIWidget : UIRect
         }
     }
 
-    public Material material { get { return mMat; } }
+    // Set in the prefab (e.g. a masking material); a test building that prefab sets it too.
+    public Material material { get { return mMat; } set { mMat = value; } }
 
     // The widget's own texture, else its material's.
     public Texture mainTexture

@@ -15,6 +15,8 @@ namespace Stubs
         public const float StartAnimationLength = 2f;
 
         static DataServer server;
+        static AQYServer aqy;
+        static bool running;
         static UIStartComponent startShown;
         static float startSince;
         static bool startEnded;
@@ -24,30 +26,40 @@ namespace Stubs
         // The data server stand-in, while one runs.
         public static DataServer Server { get { return server; } }
 
-        // A fresh engine, the data server (when server is true) with GAME_DATA_URL set to it, the device
+        // The AQY open API stand-in, while the data server runs.
+        public static AQYServer AQY { get { return aqy; } }
+
+        // A fresh engine, the data server (when server is true) with GAME_DATA_URL set to it and the AQY
+        // open API stand-in with AQY_API_URL, the device
         // online or not (UNITY_INTERNET_REACHABLE), and scene 0 loaded.
         public static void Start(bool online = true, bool server = true)
         {
+            Stop();
             Engine.Reset();
-            // 50 frames a second: each frame runs one FixedUpdate, so a key read there (LobbyStart's back key) counts once.
-            Engine.Step = 0.02f;
             Environment.SetEnvironmentVariable("UNITY_INTERNET_REACHABLE", online ? null : "0");
             if (server)
             {
                 Host.server = new DataServer(Path.Combine(AppContext.BaseDirectory, "Resources", "GameData"));
                 Host.server.Start();
                 Environment.SetEnvironmentVariable("GAME_DATA_URL", Host.server.Url);
+                aqy = new AQYServer(Path.Combine(AppContext.BaseDirectory, "Resources", "GameData"), Host.server);
+                aqy.Start();
+                Environment.SetEnvironmentVariable("AQY_API_URL", aqy.Url);
             }
             startShown = null;
             pendingClick = null;
             Engine.Frame -= OnFrame;
             Engine.Frame += OnFrame;
             SceneManager.sceneBuilder = BuildScene;
+            running = true;
             SceneManager.LoadScene(0);
         }
 
+        // Quits the game (OnApplicationQuit) and stops the data server; nothing if not started.
         public static void Stop()
         {
+            if (!running) return;
+            running = false;
             Engine.Quit();
             Engine.Frame -= OnFrame;
             SceneManager.sceneBuilder = null;
@@ -56,6 +68,12 @@ namespace Stubs
                 server.Dispose();
                 server = null;
                 Environment.SetEnvironmentVariable("GAME_DATA_URL", null);
+            }
+            if (aqy != null)
+            {
+                aqy.Dispose();
+                aqy = null;
+                Environment.SetEnvironmentVariable("AQY_API_URL", null);
             }
         }
 
@@ -116,7 +134,8 @@ namespace Stubs
         }
 
         // Clicks the active object of that name in the next frame, preferring one with a button or toggle,
-        // in the newest screen. "Screen/Name" looks in that screen only. False if there is none.
+        // in the newest screen. "Screen/Name" looks in that screen only; "Name#n" takes the n-th (from 1)
+        // of the same-named ones in the order Screen() lists them. False if there is none.
         public static bool Press(string name)
         {
             string screen = null;
@@ -126,13 +145,20 @@ namespace Stubs
                 screen = name.Substring(0, slash);
                 name = name.Substring(slash + 1);
             }
+            int nth = 0;
+            int hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
             GameObject found = null;
-            foreach (GameObject s in Screens())
+            int seen = 0;
+            List<GameObject> screens = Screens();
+            foreach (GameObject s in screens)
                 if (screen == null || s.name == screen)
                     foreach (GameObject go in Subtree(s))
                         if (go.name == name && go.activeInHierarchy
-                            && (Own<UIButton>(go) != null || Own<UIToggle>(go) != null || Own<UnityEngine.UI.Button>(go) != null))
+                            && (Own<UIButton>(go) != null || Own<UIToggle>(go) != null || Own<UnityEngine.UI.Button>(go) != null)
+                            && (nth <= 0 || (ScreenOf(go, screens) == s && ++seen <= nth)))
                             found = go;
+            if (nth > 0 && seen < nth) return false;
             if (found == null && screen == null) found = GameObject.Find(name);
             if (found == null) return false;
             pendingClick = found;

@@ -9,15 +9,26 @@ namespace Stubs
     {
         public static int Main(string[] args)
         {
-            if (args.Length > 0)
+            // The scene argument "puzzle" starts the picture-puzzle windows instead (see PuzzleScene).
+            bool puzzle = args.Length > 0 && args[0] == "puzzle";
+            if (args.Length > 0 && !puzzle)
             {
-                // A scene argument will start the picture-puzzle windows.
-                Console.Error.WriteLine("Scene '" + args[0] + "' is not built yet.");
+                Console.Error.WriteLine("No scene '" + args[0] + "' (the only scene argument is 'puzzle').");
                 return 2;
             }
-            Console.WriteLine("Type a button's name (or Screen/Name) to press it, 'back', 'wait N' (seconds of play) or 'quit'.");
-            Host.Start(Environment.GetEnvironmentVariable("UNITY_INTERNET_REACHABLE") != "0");
-            Console.Write(Host.Screen());
+            Func<string, bool> press = Host.Press;
+            Func<string> screen = Host.Screen;
+            Console.WriteLine("Type a button's name (or Screen/Name) to press it, 'back', 'wait N' (seconds of play) or 'quit'."
+                + (puzzle ? " 'gameover' ends the board." : ""));
+            if (puzzle)
+            {
+                PuzzleScene.Start();
+                press = PuzzleScene.Press;
+                screen = PuzzleScene.Screen;
+            }
+            else
+                Host.Start(Environment.GetEnvironmentVariable("UNITY_INTERNET_REACHABLE") != "0");
+            Console.Write(screen());
             string line;
             while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
             {
@@ -30,10 +41,15 @@ namespace Stubs
                     Host.Back();
                 else if (line.StartsWith("wait ") && float.TryParse(line.Substring(5), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
                     Host.Wait(seconds);
-                else if (!Host.Press(line))
+                else if (puzzle && line == "gameover")
+                {
+                    if (!PuzzleScene.GameOver()) Console.WriteLine("(no board is open)");
+                }
+                else if (!press(line))
                     Console.WriteLine("(nothing named " + line + ")");
-                Console.Write(Host.Screen());
+                Console.Write(screen());
             }
+            PuzzleScene.Stop();
             Host.Stop();
             return 0;
         }

@@ -37,6 +37,7 @@ namespace Stubs
         HttpListener listener;
         Thread thread;
         int startVersion;
+        int orders;
 
         public DataServer(string gameDataFolder)
         {
@@ -199,6 +200,12 @@ namespace Stubs
                 case "followwechat":
                     // The only failure UIPay shows a hint for.
                     return Error("Key error.");
+                case "api/single/smscode":
+                    // Carrier billing (UIMobilePoint, MobilePointIP): a code is "sent" for one new order.
+                    return "{\"resultCode\":200,\"data\":[{\"order_id\":\"MP" + (++orders) + "\"}]}";
+                case "api/single/consume":
+                    // The carrier charges nothing: every consume is refused as unpaid.
+                    return "{\"resultCode\":402,\"message\":\"Not paid.\"}";
                 default:
                     return null;
             }

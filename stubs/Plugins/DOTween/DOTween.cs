@@ -112,6 +112,7 @@ namespace DG.Tweening
             mSetup = setup;
         }
 
+        internal UnityEngine.Object Target { get { return mTarget; } }
         internal override float Duration { get { return mDuration; } }
         internal override bool TargetGone { get { return mTarget == null; } }
         internal override void Begin() { mApply = mSetup(); }
@@ -199,6 +200,12 @@ namespace DG.Tweening
         internal static void Remove(Tween tween)
         {
             sRunning.Remove(tween);
+        }
+
+        // Stops the running tweens of a target where they are, without their OnComplete.
+        internal static int Kill(UnityEngine.Object target)
+        {
+            return sRunning.RemoveAll(t => t is Tweener && ReferenceEquals(((Tweener)t).Target, target));
         }
 
         private static void Update()

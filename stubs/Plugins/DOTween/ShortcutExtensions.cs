@@ -6,6 +6,12 @@ namespace DG.Tweening
 {
     public static class ShortcutExtensions
     {
+        // Kills the target's tweens (complete = false: left where they are, no OnComplete).
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target);
+        }
+
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             return Move(target, duration, () => target.position, v => target.position = v, endValue);

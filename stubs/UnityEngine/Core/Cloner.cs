@@ -60,7 +60,7 @@ namespace UnityEngine
             return d;
         }
 
-        // Value fields, Object references (remapped), arrays and lists (new, elements remapped) and
+        // Value fields, Object references (remapped), arrays and lists (new, elements remapped or copied) and
         // [Serializable] classes (copied); delegates, readonly and other runtime objects keep the new instance's value.
         static void CopyFields(object src, object dst, Type type, Dictionary<Object, Object> map, int depth)
         {
@@ -84,13 +84,13 @@ namespace UnityEngine
             {
                 Array a = (Array)v;
                 Array n = Array.CreateInstance(type.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) n.SetValue(Remap(a.GetValue(i), map), i);
+                for (int i = 0; i < a.Length; i++) n.SetValue(Element(a.GetValue(i), map, depth), i);
                 return n;
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 IList n = (IList)Activator.CreateInstance(type);
-                foreach (object e in (IList)v) n.Add(Remap(e, map));
+                foreach (object e in (IList)v) n.Add(Element(e, map, depth));
                 return n;
             }
             if (type.IsDefined(typeof(SerializableAttribute), false) && !(v is Delegate) && depth < 5 && (type.Namespace == null || !type.Namespace.StartsWith("System")))
@@ -105,6 +105,13 @@ namespace UnityEngine
                 return n;
             }
             return Skip;
+        }
+
+        // An array or list element: an Object remapped, a [Serializable] class copied, anything else kept.
+        static object Element(object e, Dictionary<Object, Object> map, int depth)
+        {
+            object c = Copy(e, map, depth + 1);
+            return c == Skip ? e : c;
         }
 
         static object Remap(object v, Dictionary<Object, Object> map)

@@ -8,7 +8,8 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public static float Step = 1f / 30f;
+        // 50 frames a second: each frame runs one FixedUpdate, so a key read there counts once.
+        public static float Step = 0.02f;
         internal const float FixedStep = 0.02f;
         public static bool QuitRequested;
         // Raised once per frame after the Updates and coroutines (tweens may use it).

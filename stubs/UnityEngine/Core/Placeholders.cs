@@ -44,7 +44,8 @@ namespace UnityEngine
         }
 
         // Fills the component's null serialized fields as a prefab would have them: GameObject and
-        // component references with blank children named after the field, empty arrays, lists and strings.
+        // component references with blank children named after the field, a blank material, empty
+        // arrays, lists and strings.
         internal static void Fill(Component c)
         {
             GameObject owner = c.gameObject;
@@ -58,6 +59,7 @@ namespace UnityEngine
                     if (ft == typeof(string)) value = "";
                     else if (ft.IsArray) value = Array.CreateInstance(ft.GetElementType(), 0);
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) value = Activator.CreateInstance(ft);
+                    else if (ft == typeof(Material)) value = new Material { name = f.Name };
                     else if (ft == typeof(GameObject)) value = ChildFor(owner, f.Name);
                     else if (ft == typeof(Transform) || GameObject.CanAdd(ft)) value = ChildFor(owner, f.Name).GetComponent(ft);
                     if (value != null) f.SetValue(c, value);

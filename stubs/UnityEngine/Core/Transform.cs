@@ -59,6 +59,14 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
         }
 
+        // Drawn over its siblings: the last of its parent's children.
+        public void SetAsLastSibling()
+        {
+            if (parentT == null) return;
+            parentT.children.Remove(this);
+            parentT.children.Add(this);
+        }
+
         // "a/b" walks down by child names; on a placeholder object a missing child is made.
         public Transform Find(string path)
         {

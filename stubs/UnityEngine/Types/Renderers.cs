@@ -3,7 +3,14 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public Material sharedMaterial { get; set; }
+        // Serialized, so a placeholder renderer gets a blank material as a prefab's would have.
+        [SerializeField] Material m_SharedMaterial;
+
+        public Material sharedMaterial
+        {
+            get { return m_SharedMaterial; }
+            set { m_SharedMaterial = value; }
+        }
         public int sortingOrder { get; set; }
     }
 

@@ -1,0 +1,166 @@
+// Stand-in for the AQY (iQiyi) open API that AQYPlayer calls (authorize, videoListForExternal), on 127.0.0.1.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Stubs
+{
+    /// <summary>
+    /// Answers GET api/iqiyi/authorize with an access token, and GET api/file/videoListForExternal
+    /// (with that token) with the videos it serves: the video table's IQY file ids as the data server
+    /// serves them, each with its play count, the times the data server was asked for that file.
+    /// </summary>
+    public sealed class AQYServer : IDisposable
+    {
+        const string Success = "A00000";
+        const string Token = "stand-in-access-token";
+
+        readonly string videoTable;
+        readonly DataServer videos;
+        readonly List<string> requests = new List<string>();
+        readonly object gate = new object();
+        HttpListener listener;
+
+        // The video table (GameData/video.json) and the data server that serves its files.
+        public AQYServer(string gameDataFolder, DataServer videos)
+        {
+            videoTable = Path.Combine(gameDataFolder, "video.json");
+            this.videos = videos;
+        }
+
+        /// <summary>"http://127.0.0.1:PORT/" once started.</summary>
+        public string Url { get; private set; }
+
+        /// <summary>The paths asked so far, in order (e.g. "api/iqiyi/authorize").</summary>
+        public string[] Requests
+        {
+            get { lock (gate) return requests.ToArray(); }
+        }
+
+        public void Start()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+
+            Url = "http://127.0.0.1:" + port + "/";
+            listener = new HttpListener();
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true, Name = "AQYServer" }.Start();
+        }
+
+        public void Dispose()
+        {
+            if (listener != null)
+            {
+                listener.Close();
+                listener = null;
+            }
+        }
+
+        void Serve()
+        {
+            HttpListener own = listener;
+            while (true)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = own.GetContext();
+                }
+                catch (Exception)
+                {
+                    return; // closed by Dispose
+                }
+                try
+                {
+                    string path = context.Request.Url.AbsolutePath.TrimStart('/');
+                    lock (gate) requests.Add(path);
+                    string reply = Answer(path, context.Request.QueryString["access_token"]);
+                    Reply(context, reply == null ? 404 : 200, reply ?? "Not Found");
+                }
+                catch (Exception e)
+                {
+                    try
+                    {
+                        Reply(context, 500, e.Message);
+                    }
+                    catch (Exception)
+                    {
+                        // the caller has gone
+                    }
+                }
+            }
+        }
+
+        string Answer(string path, string token)
+        {
+            switch (path)
+            {
+                case "api/iqiyi/authorize":
+                    return new JObject
+                    {
+                        ["code"] = Success,
+                        ["msg"] = "success",
+                        ["data"] = new JObject { ["access_token"] = Token },
+                    }.ToString(Formatting.None);
+                case "api/file/videoListForExternal":
+                    if (token != Token)
+                    {
+                        return new JObject { ["code"] = "A00001", ["msg"] = "invalid access_token" }.ToString(Formatting.None);
+                    }
+                    return new JObject { ["code"] = Success, ["msg"] = "success", ["data"] = VideoList() }.ToString(Formatting.None);
+                default:
+                    return null;
+            }
+        }
+
+        // Each distinct IQY file id of the table (its url as the data server serves it) with its plays.
+        JArray VideoList()
+        {
+            string authority = new Uri(videos.Url).Authority;
+            var asked = new Dictionary<string, int>();
+            foreach (string path in videos.Requests)
+            {
+                int n;
+                asked.TryGetValue(path, out n);
+                asked[path] = n + 1;
+            }
+            var list = new JArray();
+            var seen = new HashSet<string>();
+            foreach (JToken row in JArray.Parse(File.ReadAllText(videoTable)))
+            {
+                foreach (string field in new[] { "IQYVideoIDEN", "IQYVideoIDCN", "IQYVideoIDTW" })
+                {
+                    string id = (string)row[field];
+                    Uri uri;
+                    if (string.IsNullOrEmpty(id) || !Uri.TryCreate(id, UriKind.Absolute, out uri)) continue;
+                    string fileId = id.Replace(uri.Authority, authority);
+                    if (!seen.Add(fileId)) continue;
+                    int plays;
+                    asked.TryGetValue(uri.AbsolutePath.TrimStart('/'), out plays);
+                    list.Add(new JObject { ["fileId"] = fileId, ["playCount"] = plays });
+                }
+            }
+            return list;
+        }
+
+        static void Reply(HttpListenerContext context, int status, string text)
+        {
+            byte[] bytes = Encoding.UTF8.GetBytes(text);
+            context.Response.StatusCode = status;
+            context.Response.ContentType = status == 200 ? "application/json; charset=utf-8" : "text/plain; charset=utf-8";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.OutputStream.Close();
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System.IO;
+using System.Linq;
+using Stubs;
+using UnityEngine;
+using Xunit;
+
+public class StartTests : GameFixture
+{
+    public override void Dispose()
+    {
+        Host.Stop();
+        base.Dispose();
+    }
+
+    [Fact]
+    public void StartUpReachesHomeWithTheServersNewerTablesAndBackAsksToQuit()
+    {
+        Host.Start();
+        Host.Wait(20);
+
+        Assert.True(UIGameAndVideo.Visible);
+        string[] asked = Host.Server.Requests;
+        Assert.Equal("dataversion", asked[0]);
+        Assert.Contains("gamedata/video.json", asked);
+        Assert.DoesNotContain("gamedata/shop.json", asked);
+        // The downloaded table is parsed and saved: its urls name the stand-in.
+        Assert.StartsWith(Host.Server.Url + "video/", GameData.VideoData[0].IQYVideoIDCN);
+        Assert.Contains(Host.Server.Url, File.ReadAllText(Path.Combine(DataPath, "GameData", "video.json")));
+
+        // The first start shows the UI tutorial: the back key offers to skip it first.
+        Host.Back();
+        Host.Press("UIMessage/ButtonYes");
+        Host.Back();
+        Assert.Contains(1021.S(), Host.Screen());
+        Host.Press("UIMessage/ButtonYes");
+        Host.Wait(1);
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void OfflineStartUpLoadsTheLocalTables()
+    {
+        Host.Start(online: false);
+        Host.Wait(20);
+
+        Assert.True(UIGameAndVideo.Visible);
+        Assert.Empty(Host.Server.Requests);
+        Assert.Equal("http://data-cn.example:21000/video/1.mp4", GameData.VideoData[0].IQYVideoIDCN);
+        Assert.True(TextConst.HasText(1021));
+    }
+}
