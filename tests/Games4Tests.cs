@@ -361,5 +361,13 @@ public class Games4Tests : GameFixture
         Click(c.FlowerFields[7].Low);
         Engine.Run(10f);
         Assert.Equal(new Vector3(700, 110), c.TransformHummingBird.localPosition);
+
+        // The back key, in LobbyStart's order, leaves for the games list.
+        new GameObject("LobbyStart").AddComponent<LobbyStart>();
+        Engine.Tick();
+        UIStart.Visible = false;
+        Engine.PressKey(KeyCode.Escape);
+        Engine.Tick();
+        Assert.True(UIGames.Visible && !UIHumAlong.Visible && !UIMessage.Visible);
     }
 }

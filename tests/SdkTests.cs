@@ -38,8 +38,7 @@ public class SdkTests : GameFixture
 
     public SdkTests()
     {
-        Engine.Step = 0.02f;    // one FixedUpdate a frame, as the Player runs it
-        ResetSdkState(sdk);
+        NewProcess(sdk);
     }
 
     public override void Dispose()
@@ -47,18 +46,7 @@ public class SdkTests : GameFixture
         if (Host.Server != null) Host.Stop();
         if (server != null) server.Dispose();
         base.Dispose();
-        ResetSdkState(null);
-    }
-
-    // The SDK state as a new process has it, with the given platform layer (null: the build's own).
-    static void ResetSdkState(SOLMEVIOInterface layer)
-    {
-        const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Static;
-        typeof(SOLMEVIO).GetField("mInterface", Static).SetValue(null, layer);
-        typeof(SOLMEVIO).GetField("mCallbackEntity", Static).SetValue(null, null);
-        typeof(SOLMEVIO).GetProperty("initialized").SetValue(null, false);
-        SGData.IsInit = SGData.IsLogin = GameData.IsBindPhone = LobbyStart.IsSDK = false;
-        SGData.KidFace = SGData.OpenID = GameData.OpenID = string.Empty;
+        NewProcess(null);
     }
 
     static SOLMEVIOCallbackEntity Callbacks { get { return SOLMEVIO.getCallbackEntity(); } }
@@ -103,7 +91,7 @@ public class SdkTests : GameFixture
         Assert.True(SGData.IsLogin);
         Assert.True(GameData.IsBindPhone);
         Assert.True(UIGameAndVideo.Visible);
-        Assert.Equal(new[] { "LogEvent 7 Account Login  201", "GetTreasureList", "StartGame" }, sdk.Calls);
+        Assert.Equal(new[] { "LogEvent 7 Account Login  201", "GetTreasureList", "StartGame" }, sdk.Calls.Where(c => !c.StartsWith("LogScreen")));
 
         SGData.IsLogin = false;
         Callbacks.OnLogin(SOLMEVIOResult.RESULT_CANCELLED, null);
@@ -352,6 +340,9 @@ public class SdkTests : GameFixture
     public void StatisticEventsReachTheSdkWithTheirTableRowAndOfflineOnlyTheCustomOnesAreDropped()
     {
         InitSdk();
+        UIHint.Visible = true;
+        Assert.Equal(new[] { "LogScreen UIHint" }, sdk.Calls);
+        sdk.Calls.Clear();
         Statistic.Get.LogEvent((int)EStatistic.PlayGame, "5");
         Statistic.Get.LogEvent((int)EStatistic.FinishGame, "5", 80);
         Statistic.Get.LogEvent(99);

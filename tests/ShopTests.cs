@@ -30,21 +30,6 @@ public abstract class ShopFixture : GameFixture
     protected ShopFixture() { NewProcess(sdk); }
     public override void Dispose() { Host.Stop(); base.Dispose(); NewProcess(null); }
 
-    // The static state as a new process has it, with that SDK layer (null: the build's own).
-    protected static void NewProcess(SOLMEVIOInterface layer)
-    {
-        const BindingFlags Static = BindingFlags.NonPublic | BindingFlags.Static;
-        typeof(SOLMEVIO).GetField("mInterface", Static).SetValue(null, layer);
-        typeof(SOLMEVIO).GetField("mCallbackEntity", Static).SetValue(null, null);
-        typeof(SOLMEVIO).GetProperty("initialized").SetValue(null, false);
-        SGData.IsInit = SGData.IsLogin = GameData.IsBindPhone = LobbyStart.IsSDK = false;
-        GameData.Setting = new TClientSetting();
-        GameData.GameRecord = new TGameRecord();
-        GameData.OpenID = SGData.OpenID = string.Empty;
-        GameData.DParameters.Clear();
-        TransactionMgr.DestroyInst();
-    }
-
     // Start (then build what only the real prefabs hold), reach home, skip the UI tutorial and
     // open the games list on a tab (1-3) if asked.
     protected void Home(Action prefabs = null, int tab = 0)
@@ -206,13 +191,13 @@ public class PurchaseTests : ShopFixture
     {
         sdk.Channel = "mobilepoint";
         Home(tab: 1);
-        GameData.DStageData[7].MobilePoint = 199;               // a carrier product, as a stage row naming one would
         PayPrefab();
         Press("ButtonLock#1");
         Press("UIPay/ButtonOK");
         Assert.True(UIPayChannel.Visible && !UIPay.Visible);
         Press("ButtonMobilePoint");
         Assert.Contains("10086", Message);
+        Assert.Contains("MP199", Message);
         Press("ButtonYes");
         UIMobilePointComponent m = UIMobilePoint.Get.GetComponent<UIMobilePointComponent>();
         m.InputPhoneNumber.value = "13800000000";

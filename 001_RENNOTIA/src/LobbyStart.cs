@@ -205,6 +205,10 @@ public class LobbyStart : MonoBehaviour
 						{
 							UIQuacksApples.Get.OnBack();
 						}
+						else if (UIHumAlong.Visible)
+						{
+							UIHumAlong.Get.OnBack();
+						}
 						else
 						{
 							AskQuitGame();

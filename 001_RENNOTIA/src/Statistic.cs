@@ -19,7 +19,7 @@ public class Statistic
     /// </summary>
     private Statistic()
     {
-        // Only StatisticSGEye is registered, so screen logs reach only its empty LogScreen.
+        // Only StatisticSGEye is registered: screens and events reach the SDK through SGEye.
         mServices.Add(new StatisticSGEye());
     }
 
