@@ -3,9 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -16,16 +13,13 @@ namespace Stubs
     /// (with that token) with the videos it serves: the video table's IQY file ids as the data server
     /// serves them, each with its play count, the times the data server was asked for that file.
     /// </summary>
-    public sealed class AQYServer : IDisposable
+    public sealed class AQYServer : LoopbackServer
     {
         const string Success = "A00000";
         const string Token = "stand-in-access-token";
 
         readonly string videoTable;
         readonly DataServer videos;
-        readonly List<string> requests = new List<string>();
-        readonly object gate = new object();
-        HttpListener listener;
 
         // The video table (GameData/video.json) and the data server that serves its files.
         public AQYServer(string gameDataFolder, DataServer videos)
@@ -34,71 +28,10 @@ namespace Stubs
             this.videos = videos;
         }
 
-        /// <summary>"http://127.0.0.1:PORT/" once started.</summary>
-        public string Url { get; private set; }
-
-        /// <summary>The paths asked so far, in order (e.g. "api/iqiyi/authorize").</summary>
-        public string[] Requests
+        protected override void Answer(HttpListenerContext context, string path)
         {
-            get { lock (gate) return requests.ToArray(); }
-        }
-
-        public void Start()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-
-            Url = "http://127.0.0.1:" + port + "/";
-            listener = new HttpListener();
-            listener.Prefixes.Add(Url);
-            listener.Start();
-            new Thread(Serve) { IsBackground = true, Name = "AQYServer" }.Start();
-        }
-
-        public void Dispose()
-        {
-            if (listener != null)
-            {
-                listener.Close();
-                listener = null;
-            }
-        }
-
-        void Serve()
-        {
-            HttpListener own = listener;
-            while (true)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = own.GetContext();
-                }
-                catch (Exception)
-                {
-                    return; // closed by Dispose
-                }
-                try
-                {
-                    string path = context.Request.Url.AbsolutePath.TrimStart('/');
-                    lock (gate) requests.Add(path);
-                    string reply = Answer(path, context.Request.QueryString["access_token"]);
-                    Reply(context, reply == null ? 404 : 200, reply ?? "Not Found");
-                }
-                catch (Exception e)
-                {
-                    try
-                    {
-                        Reply(context, 500, e.Message);
-                    }
-                    catch (Exception)
-                    {
-                        // the caller has gone
-                    }
-                }
-            }
+            string reply = Answer(path, context.Request.QueryString["access_token"]);
+            Reply(context, reply == null ? 404 : 200, reply ?? "Not Found");
         }
 
         string Answer(string path, string token)
@@ -151,16 +84,6 @@ namespace Stubs
                 }
             }
             return list;
-        }
-
-        static void Reply(HttpListenerContext context, int status, string text)
-        {
-            byte[] bytes = Encoding.UTF8.GetBytes(text);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = status == 200 ? "application/json; charset=utf-8" : "text/plain; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.OutputStream.Close();
         }
     }
 }

@@ -5,9 +5,7 @@ using System.Collections.Specialized;
 using System.Globalization;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Web;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -20,7 +18,7 @@ namespace Stubs
     /// status 200, which the game's checkResponse treats as a failed request. Every real-money
     /// purchase is answered unpaid.
     /// </summary>
-    public sealed class DataServer : IDisposable
+    public sealed class DataServer : LoopbackServer
     {
         // Silver one "addsilver" request adds to the record.
         const int SilverGift = 100;
@@ -32,11 +30,8 @@ namespace Stubs
 
         readonly string folder;
         readonly Dictionary<string, Record> records = new Dictionary<string, Record>();
-        readonly List<string> requests = new List<string>();
-        readonly object gate = new object();
-        HttpListener listener;
-        Thread thread;
-        int startVersion;
+        // Tables served with this start's address are newer than any copy kept from before.
+        readonly int startVersion = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 60);
         int orders;
 
         public DataServer(string gameDataFolder)
@@ -44,78 +39,8 @@ namespace Stubs
             folder = gameDataFolder;
         }
 
-        /// <summary>"http://127.0.0.1:PORT/" once started.</summary>
-        public string Url { get; private set; }
-
-        /// <summary>The paths asked so far, in order (e.g. "dataversion", "gamedata/stage.json").</summary>
-        public string[] Requests
+        protected override void Answer(HttpListenerContext context, string path)
         {
-            get { lock (gate) return requests.ToArray(); }
-        }
-
-        public void Start()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-
-            Url = "http://127.0.0.1:" + port + "/";
-            // Tables served with this start's address are newer than any copy kept from before.
-            startVersion = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 60);
-            listener = new HttpListener();
-            listener.Prefixes.Add(Url);
-            listener.Start();
-            thread = new Thread(Serve) { IsBackground = true, Name = "DataServer" };
-            thread.Start();
-        }
-
-        public void Dispose()
-        {
-            if (listener != null)
-            {
-                listener.Close();
-                listener = null;
-            }
-        }
-
-        void Serve()
-        {
-            HttpListener own = listener;
-            while (true)
-            {
-                HttpListenerContext context;
-                try
-                {
-                    context = own.GetContext();
-                }
-                catch (Exception)
-                {
-                    return; // closed by Dispose
-                }
-                try
-                {
-                    Answer(context);
-                }
-                catch (Exception e)
-                {
-                    try
-                    {
-                        Reply(context, 500, e.Message);
-                    }
-                    catch (Exception)
-                    {
-                        // the caller has gone
-                    }
-                }
-            }
-        }
-
-        void Answer(HttpListenerContext context)
-        {
-            string path = context.Request.Url.AbsolutePath.TrimStart('/');
-            lock (gate) requests.Add(path);
-
             string body;
             using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
             {
@@ -363,16 +288,6 @@ namespace Stubs
             context.Response.ContentLength64 = VideoLength - from;
             byte[] blank = new byte[VideoLength - from];
             context.Response.OutputStream.Write(blank, 0, blank.Length);
-            context.Response.OutputStream.Close();
-        }
-
-        static void Reply(HttpListenerContext context, int status, string text)
-        {
-            byte[] bytes = Encoding.UTF8.GetBytes(text);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = status == 200 ? "application/json; charset=utf-8" : "text/plain; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.OutputStream.Close();
         }
 

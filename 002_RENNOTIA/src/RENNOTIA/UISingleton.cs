@@ -1,31 +1,10 @@
-using UnityEngine;
-
 namespace RENNOTIA
 {
     /// <summary>
-    /// One instance per type for the SDK's objects that serve its screens: one already in the
-    /// scene, or else a new object that survives scene loads.
+    /// One instance per type for the SDK's objects that serve its screens, kept as SGSingleton keeps
+    /// the SDK's helpers.
     /// </summary>
-    public class UISingleton<T> : MonoBehaviour where T : UISingleton<T>
+    public class UISingleton<T> : SGSingleton<T> where T : UISingleton<T>
     {
-        static T mInstance;
-
-        public static T Get
-        {
-            get
-            {
-                if (mInstance == null)
-                {
-                    mInstance = FindObjectOfType(typeof(T)) as T;
-                    if (mInstance == null)
-                    {
-                        GameObject obj = new GameObject(typeof(T).Name);
-                        DontDestroyOnLoad(obj);
-                        mInstance = obj.AddComponent<T>();
-                    }
-                }
-                return mInstance;
-            }
-        }
     }
 }
