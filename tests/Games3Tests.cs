@@ -384,4 +384,23 @@ public class Games3Tests : GameFixture
         c.ButtonBack.SendMessage("OnClick");
         Assert.False(UIRoundAndRound.Visible);
     }
+
+    // Round and Round's voice lists rest on this: a list stopped mid-entry leaves the next list to its own times.
+    [Fact]
+    public void AStoppedVoiceListDoesNotAdvanceTheNextList()
+    {
+        AudioMgr audio = Singleton<AudioMgr>.Get;
+        audio.AddVoiceList("a");
+        audio.AddVoiceList("b");
+        audio.PlayVoiceList();
+        Engine.Run(1.5f);                       // "b" playing
+        audio.StopVoiceList();
+        var done = new List<int>();
+        foreach (string name in new[] { "c", "d", "e" }) audio.AddVoiceList(name);
+        audio.PlayVoiceList((index, end) => done.Add(index));
+        Engine.Run(0.8f);                       // past the stopped "b"'s end, before "c"'s
+        Assert.Empty(done);
+        Engine.Run(0.4f);
+        Assert.Equal(new[] { 0 }, done);
+    }
 }

@@ -324,9 +324,9 @@ public class AudioMgr : Singleton<AudioMgr>
         }
         if (mVoiceList.Count > mVoiceListIndex)
         {
-            // Replays the remaining entries recursively, nesting one coroutine per entry, so the
-            // whole list stays under the single handle held in mVoiceListCoroutine.
-            yield return playVoiceCoroutine();
+            // The next entry runs as a new coroutine held in mVoiceListCoroutine, so stopping the
+            // list stops the entry that is playing.
+            mVoiceListCoroutine = StartCoroutine(playVoiceCoroutine());
         }
         else
         {
