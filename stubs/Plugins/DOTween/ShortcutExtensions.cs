@@ -24,30 +24,12 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.Add(new Tweener(target, duration, () =>
-            {
-                float start = target.localPosition.x;
-                return p =>
-                {
-                    Vector3 v = target.localPosition;
-                    v.x = start + (endValue - start) * p;
-                    target.localPosition = v;
-                };
-            }));
+            return Move(target, duration, () => target.localPosition.x, x => target.localPosition = new Vector3(x, target.localPosition.y, target.localPosition.z), endValue);
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return DOTween.Add(new Tweener(target, duration, () =>
-            {
-                float start = target.localPosition.y;
-                return p =>
-                {
-                    Vector3 v = target.localPosition;
-                    v.y = start + (endValue - start) * p;
-                    target.localPosition = v;
-                };
-            }));
+            return Move(target, duration, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z), endValue);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
@@ -57,16 +39,7 @@ namespace DG.Tweening
 
         public static Tweener DOScaleY(this Transform target, float endValue, float duration)
         {
-            return DOTween.Add(new Tweener(target, duration, () =>
-            {
-                float start = target.localScale.y;
-                return p =>
-                {
-                    Vector3 v = target.localScale;
-                    v.y = start + (endValue - start) * p;
-                    target.localScale = v;
-                };
-            }));
+            return Move(target, duration, () => target.localScale.y, y => target.localScale = new Vector3(target.localScale.x, y, target.localScale.z), endValue);
         }
 
         /// <summary>
@@ -129,6 +102,15 @@ namespace DG.Tweening
             return DOTween.Add(new Tweener(target, duration, () =>
             {
                 Vector3 start = get();
+                return p => set(start + (endValue - start) * p);
+            }));
+        }
+
+        private static Tweener Move(Transform target, float duration, Func<float> get, Action<float> set, float endValue)
+        {
+            return DOTween.Add(new Tweener(target, duration, () =>
+            {
+                float start = get();
                 return p => set(start + (endValue - start) * p);
             }));
         }
