@@ -262,22 +262,13 @@ public class SettingsTests : ShopFixture
     public SettingsTests() { Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", null); }
     public override void Dispose() { base.Dispose(); Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", null); }
 
-    // The home screen's music and the settings screen's toggles, as their prefabs hold them.
-    static void Prefabs()
-    {
-        Prefab<UIGameAndVideoComponent>("UIGameAndVideo").BGM = "Home";
-        UISettingComponent c = Prefab<UISettingComponent>("UISetting");
-        c.ToggleAudios = new[] { "Music", "Sound", "Voice" }.Select(n => Child<UIToggle>(c.UIAudio.transform, "Toggle" + n)).ToArray();
-        c.ToggleLanguages = new[] { "EN", "CN", "TW" }.Select(n => Child<UIToggle>(c.UILanguage.transform, "Toggle" + n)).ToArray();
-    }
-
     static IEnumerable<Transform> Audio { get { return Singleton<AudioMgr>.Get.transform.Cast<Transform>(); } }
     static bool Playing(string name) { return Audio.Any(t => t.name == name && t.GetComponent<AudioSource>().isPlaying); }
 
     [Fact]
     public void MuteIsSavedAndAppliedAtTheNextStart()
     {
-        Home(Prefabs);
+        Home();
         Assert.True(Playing("Home"));
         Press("ButtonSetting");
         Press("ToggleMusic");
@@ -287,7 +278,6 @@ public class SettingsTests : ShopFixture
         Host.Stop();
         NewProcess(sdk);                                        // the next start, on the same device
         Host.Start();
-        Prefabs();
         Host.Wait(20);
         Assert.True(GameData.Setting.MuteMusic);
         Assert.False(Playing("Home"));
@@ -301,7 +291,7 @@ public class SettingsTests : ShopFixture
     public void ChinaBuildTakesTheDevicesLanguageAndLinksPrivacyAndRestore()
     {
         Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", "ChineseSimplified");
-        Home(Prefabs);
+        Home();
         Assert.Equal(ELanguage.CN, GameData.Setting.Language);
         Press("ButtonSetting");
         UISettingComponent c = UISetting.Get.GetComponent<UISettingComponent>();
@@ -320,7 +310,7 @@ public class SettingsTests : ShopFixture
     [Fact]
     public void BackKeyClosesTheTopLayerFirstAndAnswersMessagesNo()
     {
-        Home(Prefabs);
+        Home();
         Press("ButtonBuyGold");
         Press("ButtonSetting");
         Host.Back();

@@ -1,5 +1,6 @@
 // Part of the Unity engine stand-in (UnityEngine): blank placeholders for assets and prefabs that are not written (scenes and art).
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -45,15 +46,15 @@ namespace UnityEngine
 
         // Fills the component's null serialized fields as a prefab would have them: GameObject and
         // component references with blank children named after the field, a blank material, empty
-        // arrays, lists and strings.
-        internal static void Fill(Component c)
+        // arrays, lists and strings. Fields named in kept are left as they are.
+        internal static void Fill(Component c, ICollection<string> kept = null)
         {
             GameObject owner = c.gameObject;
             for (Type t = c.GetType(); !IsEngineBase(t); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (!Serialized(f) || f.GetValue(c) != null) continue;
+                    if (!Serialized(f) || f.GetValue(c) != null || (kept != null && kept.Contains(f.Name))) continue;
                     Type ft = f.FieldType;
                     object value = null;
                     if (ft == typeof(string)) value = "";

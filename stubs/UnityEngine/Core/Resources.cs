@@ -15,9 +15,12 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
+        // A prefab (a GameObject or a component of one) is built from its data file when it has one.
         public static Object Load(string path, Type type)
         {
-            if (type == null || type.IsAssignableFrom(typeof(TextAsset)))
+            bool prefab = type == typeof(GameObject) || (type != null && typeof(Component).IsAssignableFrom(type))
+                || ((type == null || type == typeof(Object)) && Guess(path) == typeof(GameObject));
+            if (!prefab && (type == null || type.IsAssignableFrom(typeof(TextAsset))))
             {
                 TextAsset text = LoadText(path);
                 if (text != null || type == typeof(TextAsset)) return text;
@@ -26,7 +29,14 @@ namespace UnityEngine
             string key = type.FullName + ":" + path;
             Object found;
             if (cache.TryGetValue(key, out found) && found) return found;
-            found = Placeholders.Asset(type, path.Substring(path.LastIndexOf('/') + 1));
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            TextAsset data = prefab ? LoadText(path) : null;
+            if (data == null) found = Placeholders.Asset(type, name);
+            else
+            {
+                GameObject go = Prefabs.Build(data.text, name);
+                found = type == typeof(GameObject) ? go : go.GetComponent(type);
+            }
             if (found != null) cache[key] = found;
             return found;
         }
