@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 // Quack Snacks, Quack's Apples and Round and Round: each opened as UIGames opens it and played through
-// its own buttons, drags and the callbacks the engine raises. Objects only the prefab holds are built here.
+// its own buttons, drags and the callbacks the engine raises.
 public class Games3Tests : GameFixture
 {
     // What UIGames.openGame does for a stage: the last scene (PlayingStageID), the timer, the screen's prefab, then Visible.
@@ -27,31 +27,11 @@ public class Games3Tests : GameFixture
             .Any(a => a.gameObject == t.gameObject && a.isPlaying)).Select(t => t.name).ToList();
     }
 
-    static GameObject Prefab(string path) { return Resources.Load<GameObject>(path); }
-
-    static T Part<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
     static string Sequence(GAF.Core.GAFMovieClip clip) { return clip.sequenceIndexToName(clip.getCurrentSequenceIndex()); }
     static string BestLabel() { return UIFinish.Get.GetComponent<UIFinishComponent>().LabelTop.text; }
 
-    // The prefab's item kinds: 0 a hole, 1-2 fixed pieces, 3 a one-hole piece, 4 a tire, 5 a two-hole plank;
-    // the humming bird's ball trigger and the duck's animation events.
     static UIQuackSnacksComponent OpenQuackSnacks()
     {
-        UIQuackSnacksComponent p = Prefab("Prefab/UI/UIQuackSnacks").GetComponent<UIQuackSnacksComponent>();
-        p.Items = new GameObject[6];
-        for (int i = 0; i < 6; i++) (p.Items[i] = Prefab("Prefab/QuackSnacks/Item" + i)).GetComponent<UISprite>().width = i == 5 ? 120 : 60;
-        p.Items[0].tag = "Hole";
-        p.Items[4].tag = "Tire";
-        p.WinVoices = new[] { "done_1", "done_2", "done_3" };
-        p.EndVoices = new[] { "end_1", "end_2", "end_3" };
-        p.HummingBird.AddComponent<BallTrigger>();
-        p.AnimatorQuack.gameObject.AddComponent<UIAnimationComponent>();
         Open(4, "UIQuackSnacks", () => UIQuackSnacks.Visible = true);
         return UIQuackSnacks.Get.GetComponent<UIQuackSnacksComponent>();
     }
@@ -151,18 +131,8 @@ public class Games3Tests : GameFixture
         Assert.Equal(Up(c, "4").transform.position, single.position);
     }
 
-    // The scene's three bunny holes, seven sticks (log buttons with colliders), the apple named Apple, and one trigger of each kind.
     static UIQuacksApplesComponent OpenQuacksApples()
     {
-        UIQuacksApplesComponent p = Prefab("Prefab/UI/UIQuacksApples").GetComponent<UIQuacksApplesComponent>();
-        p.BunnyHoles = new UIQuacksApples_HoleController[3];
-        for (int i = 0; i < 3; i++) p.BunnyHoles[i] = Part<UIQuacksApples_HoleController>(p.HoleGroup, "Hole" + i);
-        p.Sticks = new GameObject[7];
-        for (int i = 0; i < 7; i++) (p.Sticks[i] = Part<UIQuacksApples_LogButton>(p.GameGroup, "Stick" + i).gameObject).AddComponent<BoxCollider2D>();
-        p.GAFMCApple.gameObject.name = "Apple";
-        p.GAFMCApple.gameObject.AddComponent<UIQuacksApples_Apple>();
-        foreach (UIQuacksApples_Trigger.ETriggerKind kind in System.Enum.GetValues(typeof(UIQuacksApples_Trigger.ETriggerKind)))
-            Part<UIQuacksApples_Trigger>(p.GameGroup, kind.ToString()).Kind = kind;
         Open(13, "UIQuacksApples", () => UIQuacksApples.Visible = true);
         return UIQuacksApples.Get.GetComponent<UIQuacksApplesComponent>();
     }
@@ -259,29 +229,8 @@ public class Games3Tests : GameFixture
         Assert.False(c.GAFMCApple.GetComponent<Rigidbody2D>().simulated);
     }
 
-    // The scene's six arrows (with their animation-event receiver), six drop and six drag slots, and the
-    // picture button prefab the screen copies six times (drag item, button and picture on one object).
     static UIRoundAndRoundComponent OpenRoundAndRound()
     {
-        GameObject button = Prefab("Prefab/UI/Sub/RoundAndRoundButton");
-        UIDragDropItemRoundAndRound drag = button.AddComponent<UIDragDropItemRoundAndRound>();
-        UIButton click = button.AddComponent<UIButton>();
-        RoundAndRoundButton picture = button.AddComponent<RoundAndRoundButton>();
-        picture.DragDropItem = drag;
-        picture.Button = click;
-
-        UIRoundAndRoundComponent p = Prefab("Prefab/UI/UIRoundAndRound").GetComponent<UIRoundAndRoundComponent>();
-        p.AnimatorArrows = new Animator[6];
-        p.DropAy = new UIDragDropContainerRoundAndRound[6];
-        p.DragAy = new UIDragDropContainerRoundAndRound[6];
-        for (int i = 0; i < 6; i++)
-        {
-            p.AnimatorArrows[i] = Part<Animator>(p.CircleCycle, "Arrow" + i);
-            p.AnimatorArrows[i].gameObject.AddComponent<UIRoundAndRoundCircleAni>();
-            p.DropAy[i] = Part<UIDragDropContainerRoundAndRound>(p.GameGroup, "Drop" + i);
-            p.DropAy[i].AreaKind = ERoundAndRoundArea.Drop;
-            p.DragAy[i] = Part<UIDragDropContainerRoundAndRound>(p.GameGroup, "Drag" + i);
-        }
         Open(7, "UIRoundAndRound", () => UIRoundAndRound.Visible = true);
         return UIRoundAndRound.Get.GetComponent<UIRoundAndRoundComponent>();
     }
