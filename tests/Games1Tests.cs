@@ -30,16 +30,6 @@ public class Games1Tests : GameFixture
         return UIBase<T>.Get;
     }
 
-    // The screen's prefab (blank, as its art is not here); a test adds what only the real one holds.
-    static T Prefab<T>(string name) where T : Component => Resources.Load<GameObject>("Prefab/UI/" + name).GetComponent<T>();
-
-    static T Child<T>(Component parent, string name) where T : Component
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.GetComponent<T>();
-    }
-
     static void Click(Component button) => button.gameObject.SendMessage("OnClick");
 
     // The voice or sound of that name is playing.
@@ -76,10 +66,6 @@ public class Games1Tests : GameFixture
 
     static Frog OpenHopToIt()
     {
-        UIHopToItComponent prefab = Prefab<UIHopToItComponent>("UIHopToIt");
-        prefab.ButtonJumpAy = Enumerable.Range(1, 3).Select(i => Child<UIButton>(prefab.TransformButtonJumpGroup, "ButtonJump" + i)).ToArray();
-        prefab.TransformPadAy = Enumerable.Range(0, 8).Select(i => Child<UIPadComponent>(prefab.TransformPadGroup, "Pad" + i).transform).ToArray();
-        prefab.TextureEndBG.mainTexture = new Texture2D(1600, 720);
         var c = Open<UIHopToIt>(1).GetComponent<UIHopToItComponent>();
         return new Frog { C = c, Events = c.TransformFrog.GetComponent<UIFrogComponent>(), Slot = c.TransformPadAy[1].localPosition.x };
     }
@@ -158,12 +144,7 @@ public class Games1Tests : GameFixture
 
     // ---------------------------------------------------------------- Which Fish
 
-    static UIWhichFishComponent OpenWhichFish()
-    {
-        UIWhichFishComponent prefab = Prefab<UIWhichFishComponent>("UIWhichFish");
-        prefab.ButtonChoiceAy = Enumerable.Range(0, 3).Select(i => Child<UIFishButtonComponent>(prefab.GameObjectControlPanel.transform, "ButtonChoice" + i).GetComponent<UIButton>()).ToArray();
-        return Open<UIWhichFish>(2).GetComponent<UIWhichFishComponent>();
-    }
+    static UIWhichFishComponent OpenWhichFish() => Open<UIWhichFish>(2).GetComponent<UIWhichFishComponent>();
 
     // The choice button whose fish has (or has not) that body colour.
     static UIButton Choice(UIWhichFishComponent c, Color body, bool same) =>
@@ -262,15 +243,7 @@ public class Games1Tests : GameFixture
         }
     }
 
-    static Leaves OpenHouseHunt()
-    {
-        UIHouseHuntComponent prefab = Prefab<UIHouseHuntComponent>("UIHouseHunt");
-        prefab.ButtonLeaves = Enumerable.Range(0, 12).Select(i => Child<UIButton>(prefab, "Leaf" + i)).ToArray();
-        for (int i = 0; i < 12; i++) prefab.ButtonLeaves[i].GetComponent<UIButtonLeaf>().LeafKind = i % 4 + 1;
-        prefab.TextureLeafBackAy = Enumerable.Range(0, 2).Select(i => Child<UITexture>(prefab, "LeafBack" + i)).ToArray();
-        foreach (UITexture back in prefab.TextureLeafBackAy) back.material = new Material();
-        return new Leaves { C = Open<UIHouseHunt>(3).GetComponent<UIHouseHuntComponent>() };
-    }
+    static Leaves OpenHouseHunt() => new Leaves { C = Open<UIHouseHunt>(3).GetComponent<UIHouseHuntComponent>() };
 
     [Fact]
     public void HouseHuntPairsEachHouseWithItsAnimalAndFinishesWithTheTime()
@@ -321,15 +294,7 @@ public class Games1Tests : GameFixture
 
     static UIButton Answer(UIFishSwishComponent c, bool right) => c.ButtonAnswers.First(b => (Label(b) == FishShown().ToString()) == right);
 
-    static UIFishSwishComponent OpenFishSwish()
-    {
-        UIFishSwishComponent prefab = Prefab<UIFishSwishComponent>("UIFishSwish");
-        prefab.ButtonAnswers = Enumerable.Range(0, 3).Select(i => Child<UIButton>(prefab.AnswerGroup.transform, "ButtonAnswer" + i)).ToArray();
-        // Quack's walk and the six fish of the intro play by themselves when shown.
-        prefab.GAFMCQuackWalking.settings.playAutomatically = true;
-        Resources.Load<GameObject>("Prefab/UI/Sub/FishSwish/6Fish").GetComponent<GAF.Core.GAFMovieClip>().settings.playAutomatically = true;
-        return Open<UIFishSwish>(12).GetComponent<UIFishSwishComponent>();
-    }
+    static UIFishSwishComponent OpenFishSwish() => Open<UIFishSwish>(12).GetComponent<UIFishSwishComponent>();
 
     [Fact]
     public void FishSwishCountsTheFishOnFiveRoundsAndScoresTheFirstTryAnswers()

@@ -9,6 +9,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using Newtonsoft.Json.Linq;
 
@@ -55,11 +56,36 @@ namespace UnityEngine
         {
             Type found;
             if (types.TryGetValue(name, out found)) return found;
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-                foreach (Type t in a.GetTypes())
-                    if ((t.FullName == name || t.Name == name) && typeof(Component).IsAssignableFrom(t)) found = t;
+            found = Find(name);
+            if (found == null)
+            {
+                // A plugin's assembly loads only once code that uses it runs: load what those assemblies reference.
+                foreach (Assembly a in WithComponents())
+                    foreach (AssemblyName r in a.GetReferencedAssemblies())
+                        try { Assembly.Load(r); } catch (IOException) { }
+                found = Find(name);
+            }
             if (found == null) throw new ArgumentException("No component type " + name);
             return types[name] = found;
+        }
+
+        static Type Find(string name)
+        {
+            Type found = null;
+            foreach (Assembly a in WithComponents())
+                foreach (Type t in a.GetTypes())
+                    if ((t.FullName == name || t.Name == name) && typeof(Component).IsAssignableFrom(t)) found = t;
+            return found;
+        }
+
+        // The loaded assemblies that can hold components: the engine's and those that reference it.
+        static List<Assembly> WithComponents()
+        {
+            Assembly engine = typeof(Component).Assembly;
+            var list = new List<Assembly>();
+            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+                if (a == engine || Array.Exists(a.GetReferencedAssemblies(), r => r.Name == engine.GetName().Name)) list.Add(a);
+            return list;
         }
 
         // Sets each named field or property of target.
