@@ -6,7 +6,6 @@ using System.Reflection;
 using RENNOTIA;
 using Stubs;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -300,13 +299,6 @@ public class SdkTests : GameFixture
     public void SharePanelsAskShowTheCaptureAndSendItToTheChosenTarget()
     {
         InitSdk();
-        // The share menu's prefab holds five share groups and their buttons.
-        var menu = Resources.Load<GameObject>("Prefab/UI/SGShareMenu").AddComponent<SGShareMenuComponent>();
-        menu.ShareGroups = Enumerable.Range(0, 5).Select(i => new GameObject("Group" + i)).ToArray();
-        menu.ButtonShares = Enumerable.Range(0, 5).Select(i => new GameObject("Share" + i).AddComponent<Button>()).ToArray();
-        foreach (GameObject group in menu.ShareGroups) group.transform.SetParent(menu.transform);
-        foreach (Button button in menu.ButtonShares) button.transform.SetParent(menu.ShareGroups[4].transform);
-
         bool goOn = false;
         SGShareMessageBox.ShowMessage(EShareMessage.Painting, () => goOn = true);
         Assert.True(SGShareMessageBox.Visible);

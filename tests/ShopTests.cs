@@ -30,12 +30,10 @@ public abstract class ShopFixture : GameFixture
     protected ShopFixture() { NewProcess(sdk); }
     public override void Dispose() { Host.Stop(); base.Dispose(); NewProcess(null); }
 
-    // Start (then build what only the real prefabs hold), reach home, skip the UI tutorial and
-    // open the games list on a tab (1-3) if asked.
-    protected void Home(Action prefabs = null, int tab = 0)
+    // Start, reach home, skip the UI tutorial and open the games list on a tab (1-3) if asked.
+    protected void Home(int tab = 0)
     {
         Host.Start();
-        if (prefabs != null) prefabs();
         Host.Wait(20);
         Assert.True(UIGameAndVideo.Visible);
         Host.Back();
@@ -50,17 +48,6 @@ public abstract class ShopFixture : GameFixture
     protected static string Hint { get { return UIHint.Get.GetComponent<UIHintComponent>().LabelText.text; } }
     protected static int Count(string request) { return Host.Server.Requests.Count(r => r == request); }
     protected static EGameLock[] Locks() { return UIGames.Get.GetComponentsInChildren<UIGamesBigFrame>().Select(f => f.LockKind).ToArray(); }
-
-    // A screen's blank prefab, to which a test adds what only the real prefab holds.
-    protected static T Prefab<T>(string name) where T : Component { return Resources.Load<GameObject>("Prefab/UI/" + name).GetComponent<T>(); }
-
-    protected static GameObject Child(Component parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-    protected static T Child<T>(Component parent, string name) where T : Component { return Child(parent, name).AddComponent<T>(); }
 }
 
 public class GamesListTests : ShopFixture
@@ -107,12 +94,6 @@ public class GamesListTests : ShopFixture
 
 public class FinishTests : ShopFixture
 {
-    static void Stars()
-    {
-        UIFinishComponent c = Prefab<UIFinishComponent>("UIFinish");
-        c.UIStars = Enumerable.Range(0, 3).Select(i => Child(c, "Star" + i)).ToArray();
-    }
-
     static bool[] ShownStars() { return UIFinish.Get.GetComponent<UIFinishComponent>().UIStars.Select(s => s.activeSelf).ToArray(); }
 
     static UIFinishComponent Finish(int stage, float score, bool increment, EventDelegate.Callback close = null)
@@ -126,7 +107,7 @@ public class FinishTests : ShopFixture
     public void FinishShowsBestAndStarsAndUploadsANewBestThenNextRunsItsButtons()
     {
         sdk.Channel = "sg";                                     // signed in with an OpenID
-        Home(Stars);
+        Home();
         int closed = 0, next = 0;
         UIFinishComponent c = Finish(12, 4, false, () => closed++);        // as Fish Swish ends
         Host.Wait(0.5f);
@@ -143,7 +124,7 @@ public class FinishTests : ShopFixture
     [Fact]
     public void BestFollowsTheGamesDirectionAndNothingIsUploadedWithoutOpenID()
     {
-        Home(Stars);                                            // 360: no OpenID
+        Home();                                                 // 360: no OpenID
         UIFinishComponent c = Finish(12, 0, false);             // higher is better, nothing right yet
         Assert.Equal(("You got 0 right!", "Best: 0 right"), (c.LabelScore.text, c.LabelTop.text));
         UIFinish.Get.OnClose();
@@ -159,22 +140,12 @@ public class FinishTests : ShopFixture
 
 public class PurchaseTests : ShopFixture
 {
-    static void PayPrefab()
-    {
-        UIPayComponent p = Prefab<UIPayComponent>("UIPay");
-        p.ToggleProducts = Enumerable.Range(0, 4).Select(i => Child<UIButton>(p, "ToggleProduct" + i).gameObject.AddComponent<UIToggle>()).ToArray();
-        p.TransformLine = new[] { Child(p, "Line").transform };
-        p.LabelPrice = new[] { Child<UILabel>(p, "LabelPrice") };
-        p.PayData = new[] { Child<UIPayData>(p, "PayData0"), Child<UIPayData>(p, "PayData1") };
-    }
-
     [Fact]
     public void PayScreenBuysThroughTheSdkAndTheServerCreditsNothingUnpaid()
     {
         sdk.Channel = "sg";
         sdk.OrderState = "delivered";                           // the SDK's word; the data server has no payment
         Home(tab: 1);
-        PayPrefab();
         Press("ButtonLock#1");                                  // Round and Round, a paid stage
         Assert.Equal("US$1.99", UIPay.Get.GetComponent<UIPayComponent>().LabelPrice[0].text);
         Press("UIPay/ButtonOK");
@@ -191,7 +162,6 @@ public class PurchaseTests : ShopFixture
     {
         sdk.Channel = "mobilepoint";
         Home(tab: 1);
-        PayPrefab();
         Press("ButtonLock#1");
         Press("UIPay/ButtonOK");
         Assert.True(UIPayChannel.Visible && !UIPay.Visible);
@@ -238,16 +208,7 @@ public class PurchaseTests : ShopFixture
     [Fact]
     public void ShopOffersTheGoldProductsAndAnUnpaidBuyCreditsNothing()
     {
-        Home(() =>
-        {
-            UIShopComponent p = Prefab<UIShopComponent>("UIShop");
-            p.ButtonBuy = Enumerable.Range(0, 4).Select(i =>
-            {
-                UIShopButton b = Child<UIShopButton>(p, "Slot" + i);
-                (b.ButtonBuy, b.LabelGold, b.LabelPrice) = (Child<UIButton>(b, "ButtonBuy"), Child<UILabel>(b, "LabelGold"), Child<UILabel>(b, "LabelPrice"));
-                return b;
-            }).ToArray();
-        });
+        Home();
         Press("ButtonBuyGold");
         UIShopButton second = UIShop.Get.GetComponent<UIShopComponent>().ButtonBuy[1];
         Assert.Equal(("300", "US$4.99"), (second.LabelGold.text, second.LabelPrice.text));

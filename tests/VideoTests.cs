@@ -21,7 +21,6 @@ public class VideoTests : GameFixture
     {
         Environment.SetEnvironmentVariable("UNITY_SYSTEM_LANGUAGE", language);
         Host.Start(online, server);
-        BuildVideoScreen();
         Host.Wait(20);
         if (UITutorial.Visible)
         {
@@ -33,18 +32,6 @@ public class VideoTests : GameFixture
         Host.Wait(2);
         Assert.True(Host.Press("ToggleHotVideo"));
         Host.Wait(1);
-    }
-
-    // The video screen's prefab as the scene has it: the bars carry their fade tweens, and the
-    // subtitle button's toggle comes before its button.
-    static void BuildVideoScreen()
-    {
-        GameObject prefab = Resources.Load<GameObject>("Prefab/UI/UIVideo");
-        prefab.transform.Find("ButtonSubtitle").gameObject.AddComponent<UIToggle>();
-        UIVideoComponent c = prefab.GetComponent<UIVideoComponent>();
-        c.TweenAlphaTop = c.TextureTopBar.gameObject.AddComponent<TweenAlpha>();
-        c.TweenAlphaBottom = c.TextureBottomBar.gameObject.AddComponent<TweenAlpha>();
-        c.TweenAlphaTop.to = c.TweenAlphaBottom.to = 0f;
     }
 
     static UIVideoComponent Video { get { return UIVideo.Get.GetComponent<UIVideoComponent>(); } }
