@@ -9,16 +9,6 @@ using Xunit;
 /// </summary>
 public class Games4Tests : GameFixture
 {
-    // ---- the scene's parts, as the prefabs hold them ----
-
-    static T Part<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        go.transform.localPosition = Vector3.zero;
-        return go.AddComponent<T>();
-    }
-
     // What UIGames does for a stage: remember it as the last scene, load the screen, show it.
     static void Open(int stageId, string screen, System.Action show)
     {
@@ -42,37 +32,11 @@ public class Games4Tests : GameFixture
 
     // ---- Shadow Shapes ----
 
-    // The screen prefab's item buttons, lights and sliders, and a mesh per slider step for each
-    // object's mesh prefab (Mesh/ShadowShapes/<kind prefix><object>).
     static UIShadowShapesComponent OpenShadowShapes()
     {
         FileMgr.Get.LoadFileResource();
-        GameObject prefab = Resources.Load<GameObject>("Prefab/UI/UIShadowShapes");
-        UIShadowShapesComponent c = prefab.GetComponent<UIShadowShapesComponent>();
-        c.ButtonSelectItems = new UIButton[3];
-        c.SpriteSelectItems = new UISprite[3];
-        c.ButtonLights = new UIButton[3];
-        c.Flashlights = new GameObject[3];
-        for (int i = 0; i < 3; i++)
-        {
-            c.ButtonSelectItems[i] = Part<UIButton>(prefab, "Item" + i);
-            c.ButtonSelectItems[i].gameObject.AddComponent<UIToggle>();
-            c.SpriteSelectItems[i] = Part<UISprite>(c.ButtonSelectItems[i].gameObject, "Sprite");
-            c.ButtonLights[i] = Part<UIButton>(prefab, "Light" + i);
-            c.ButtonLights[i].gameObject.AddComponent<UIToggle>();
-            c.Flashlights[i] = Part<Transform>(prefab, "Flashlight" + i).gameObject;
-        }
-        c.SliderVertical.numberOfSteps = 5;
-        c.SliderHorizontal.numberOfSteps = 5;
-        foreach (string kind in new[] { "M_V_", "M_H_", "R_", "L_", "Three_" })
-            foreach (string obj in new[] { "bunny", "cup", "star" })
-            {
-                GameObject mesh = Resources.Load<GameObject>("Mesh/ShadowShapes/" + kind + obj);
-                for (int s = 0; s < 5; s++) Part<MeshFilter>(mesh, "step" + s).sharedMesh = new Mesh { name = obj + s };
-            }
-
         Open(9, "UIShadowShapes", () => UIShadowShapes.Visible = true);
-        c = UIShadowShapes.Get.GetComponent<UIShadowShapesComponent>();
+        UIShadowShapesComponent c = UIShadowShapes.Get.GetComponent<UIShadowShapesComponent>();
         Click(c.ButtonSkip);   // intro
         Click(c.ButtonSkip);   // tutorial
         return c;
@@ -199,7 +163,6 @@ public class Games4Tests : GameFixture
     static UISoundsLikeFunComponent OpenSoundsLikeFun()
     {
         FileMgr.Get.LoadFileResource();
-        Resources.Load<GameObject>("Prefab/UI/UIGames").GetComponent<UIGamesComponent>().BGM = "Games";
         UIGames.Visible = true;
         Engine.Tick();
         Open(6, "UISoundsLikeFun", () => { UISoundsLikeFun.Visible = true; UIGames.Visible = false; });
@@ -271,31 +234,9 @@ public class Games4Tests : GameFixture
 
     // ---- Hum Along ----
 
-    static UIHumAlong_Flower Flower(GameObject stalk, string name)
-    {
-        UIHumAlong_Flower f = Part<UIHumAlong_Flower>(stalk, name);
-        f.ToggleFlower = f.gameObject.AddComponent<UIToggle>();
-        f.BtnFlower = f.gameObject.AddComponent<UIButton>();
-        f.AniFlower = f.gameObject.AddComponent<Animator>();
-        f.gameObject.AddComponent<BoxCollider>();
-        return f;
-    }
-
-    // The prefab's eight stalks of low, middle and high flowers and its nine flower animators.
     static UIHumAlongComponent OpenHumAlong()
     {
         FileMgr.Get.LoadFileResource();
-        GameObject prefab = Resources.Load<GameObject>("Prefab/UI/UIHumAlong");
-        UIHumAlongComponent c = prefab.GetComponent<UIHumAlongComponent>();
-        c.FlowerAnimator = new RuntimeAnimatorController[9];
-        for (int i = 0; i < 9; i++) c.FlowerAnimator[i] = new RuntimeAnimatorController { name = "flower" + i };
-        c.FlowerFields = new UIHumAlong_FlowerField[8];
-        for (int i = 0; i < 8; i++)
-        {
-            GameObject stalk = Part<Transform>(c.TransformStalkGroup.gameObject, "Stalk" + i).gameObject;
-            stalk.transform.localPosition = new Vector3(100 * i, 0);
-            c.FlowerFields[i] = new UIHumAlong_FlowerField { Stalk = stalk.transform, Low = Flower(stalk, "Low"), Med = Flower(stalk, "Med"), High = Flower(stalk, "High") };
-        }
         Open(18, "UIHumAlong", () => UIHumAlong.Visible = true);
         return UIHumAlong.Get.GetComponent<UIHumAlongComponent>();
     }
