@@ -8,7 +8,7 @@ using Xunit;
 using Object = UnityEngine.Object;
 
 // Memory Game, Night Light, Paint Splat and Puzzle, opened as UIGames opens them and played through their own buttons,
-// drags and callbacks. What only a prefab holds (leaves, scenes, animals, tubes, the drop area) is built on the prefab.
+// drags and callbacks. What only a prefab holds (leaves, scenes, animals, tubes, the drop area) comes from its data file.
 public class Games2Tests : GameFixture
 {
     readonly StringWriter log = new StringWriter();
@@ -28,15 +28,6 @@ public class Games2Tests : GameFixture
         // An exception in a game's callback is logged and the frame goes on, as in Unity: none may happen.
         Assert.DoesNotContain("[Unity Exception]", log.ToString());
     }
-
-    static T Part<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    static T PrefabPart<T>(string screen) where T : Component => Resources.Load<GameObject>("Prefab/UI/" + screen).GetComponent<T>();
 
     // As UIGames.openGame: the stage becomes the last scene (GameData.PlayingStageID), then the screen shows.
     static T Open<T>(int stageId, Action show) where T : Component
@@ -58,10 +49,6 @@ public class Games2Tests : GameFixture
 
     static UIMemoryGameComponent OpenMemory(int stageId, UIMemoryGame.EMemoryLevel level)
     {
-        UIMemoryGameComponent c = PrefabPart<UIMemoryGameComponent>("UIMemoryGame");
-        c.ButtonLeaves = Enumerable.Range(0, 16).Select(i => Part<UIButton>(c.GridLeafs.gameObject, "Leaf" + i)).ToArray();
-        for (int i = 0; i < 16; i++) c.ButtonLeaves[i].gameObject.AddComponent<UIButtonLeaf>().LeafKind = i % 4 + 1;
-        c.TextureLeafBackAy = new[] { Part<UITexture>(c.gameObject, "Back0"), Part<UITexture>(c.gameObject, "Back1") };
         return Open<UIMemoryGameComponent>(stageId, () => UIMemoryGame.Get.Play(level));
     }
 
@@ -142,24 +129,8 @@ public class Games2Tests : GameFixture
 
     // ---- Night Light ----
 
-    static readonly string[] Spots = { "bush", "log", "rock", "stump", "tree" };
-
     static UINightLightComponent OpenNightLight()
     {
-        UINightLightComponent c = PrefabPart<UINightLightComponent>("UINightLight");
-        c.Scenes = Enumerable.Range(0, 3).Select(i => Part<UINightLightScene>(c.GameObjectLightGroup, "Scene" + i)).ToArray();
-        foreach (UINightLightScene scene in c.Scenes)
-        {
-            scene.SceneObjects = Spots.Select(spot => Part<SpriteRenderer>(scene.gameObject, spot)).ToArray();
-            for (int k = 0; k < Spots.Length; k++)
-                (scene.SceneObjects[k].sortingOrder, scene.SceneObjects[k].transform.localPosition) = (10 * (k + 1), new Vector3(k - 2, -1));
-        }
-        c.GameAnimals = Enumerable.Range(0, 5).Select(i => Part<UINightLightAnimal>(c.GameObjectLightGroup, "Animal" + i)).ToArray();
-        c.AnimatorIntroAnimals = Enumerable.Range(0, 5).Select(i => Part<Animator>(c.GridIntroAnimals.gameObject, "Intro" + i)).ToArray();
-        c.AnimatorDance.gameObject.AddComponent<UINightLightSuccess>();
-        c.TransfromFlashLight.gameObject.AddComponent<UITexture>().mainTexture = new Texture2D(200, 400);
-        c.TransformLight.gameObject.AddComponent<UITexture>().mainTexture = new Texture2D(300, 300);
-        c.TextureBeame.mainTexture = new Texture2D(300, 100);
         return Open<UINightLightComponent>(5, () => UINightLight.Visible = true);
     }
 
@@ -244,10 +215,7 @@ public class Games2Tests : GameFixture
 
     static UIPaintSplatComponent OpenPaintSplat()
     {
-        UIPaintSplatComponent c = PrefabPart<UIPaintSplatComponent>("UIPaintSplat");
-        c.ButtonToothpastes = Enumerable.Range(0, 3).Select(i => Part<UIButton>(c.gameObject, "Tube" + i)).ToArray();
-        c.Toothpastes = c.ButtonToothpastes.Select(b => Part<GAFMovieClip>(b.gameObject, "Paste")).ToArray();
-        c = Open<UIPaintSplatComponent>(8, () => UIPaintSplat.Visible = true);
+        UIPaintSplatComponent c = Open<UIPaintSplatComponent>(8, () => UIPaintSplat.Visible = true);
         // Quack greets, asks for a tube, then Chirp shows the colour to match.
         Assert.Contains("hiquack", Playing());
         Engine.Run(2.1f);
@@ -315,13 +283,6 @@ public class Games2Tests : GameFixture
     // The board is 1920x1080 with a drop area (a container whose DragDropScale says puzzle area); the tray lies below it.
     static UIPuzzleComponent OpenPuzzle(int stageId, UIPuzzle.EPuzzleLevel level)
     {
-        UIPuzzleComponent c = PrefabPart<UIPuzzleComponent>("UIPuzzle");
-        c.GameObjectPuzzleRoot.AddComponent<UIWidget>().SetDimensions(1920, 1080);
-        DragDropScale area = Part<DragDropScale>(c.GameObjectPuzzleRoot, "PuzzleArea");
-        (area.IsPuzzleArea, area.DropScale) = (true, 1);
-        area.gameObject.AddComponent<UIDragDropContainer>().reparentTarget = null;
-        c.Grid16X9.transform.SetParent(c.GameObject16X9.transform);
-        c.GameObject16X9.transform.localPosition = new Vector3(0, -540);
         return Open<UIPuzzleComponent>(stageId, () => UIPuzzle.Get.Play(level));
     }
 
@@ -397,11 +358,7 @@ public class Games2Tests : GameFixture
     [Fact]
     public void PuzzleKitCutsTheHardBoardWithMatchingJoints()
     {
-        // The kit's cell draws joint masks: the flat edge and two shapes.
-        PuzzleTexture kitPrefab = Resources.Load<GameObject>("Prefab/UI/Sub/PuzzleTexture").GetComponent<PuzzleTexture>();
-        CellDraw drawPrefab = kitPrefab.prefGroup.GetComponentInChildren<Cell>().draw;
-        for (int j = 0; j < 3; j++) drawPrefab.jointMasks.Add(Part<MeshRenderer>(drawPrefab.gameObject, "joint" + j));
-
+        // The kit's cell draws joint masks (from its data file): the flat edge and two shapes.
         UIPuzzleComponent c = OpenPuzzle(15, UIPuzzle.EPuzzleLevel.Hard);
         PuzzleTexture kit = (PuzzleTexture)Object.FindObjectOfType(typeof(PuzzleTexture));
         Assert.Equal("5 X 4", c.LabelLevel.text);
