@@ -1,4 +1,4 @@
-// Plays Unity's part for the game: builds each scene's root objects, runs the frame loop, fires the start animation's end event, and clicks buttons by name as NGUI would.
+// Plays Unity's part for the game: builds each scene's root objects, runs the frame loop, fires the start animation's end event, clicks buttons and drags objects by name as NGUI would, and hears the sounds.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,8 +20,9 @@ namespace Stubs
         static UIStartComponent startShown;
         static float startSince;
         static bool startEnded;
-        static GameObject pendingClick;
+        static Action pending;
         static List<Type> screenTypes;
+        static readonly List<string> sounds = new List<string>();
 
         // The data server stand-in, while one runs.
         public static DataServer Server { get { return server; } }
@@ -47,9 +48,12 @@ namespace Stubs
                 Environment.SetEnvironmentVariable("AQY_API_URL", aqy.Url);
             }
             startShown = null;
-            pendingClick = null;
+            pending = null;
+            sounds.Clear();
             Engine.Frame -= OnFrame;
             Engine.Frame += OnFrame;
+            AudioSource.Started -= OnSound;
+            AudioSource.Started += OnSound;
             SceneManager.sceneBuilder = BuildScene;
             running = true;
             SceneManager.LoadScene(0);
@@ -62,6 +66,7 @@ namespace Stubs
             running = false;
             Engine.Quit();
             Engine.Frame -= OnFrame;
+            AudioSource.Started -= OnSound;
             SceneManager.sceneBuilder = null;
             if (server != null)
             {
@@ -99,11 +104,11 @@ namespace Stubs
 
         static void OnFrame()
         {
-            if (pendingClick != null)
+            if (pending != null)
             {
-                GameObject go = pendingClick;
-                pendingClick = null;
-                Click(go);
+                Action action = pending;
+                pending = null;
+                action();
             }
             // The start animation ends StartAnimationLength after each appearance of the start screen.
             UIStartComponent start = Object.FindObjectOfType(typeof(UIStartComponent)) as UIStartComponent;
@@ -133,10 +138,54 @@ namespace Stubs
             go.SendMessage("OnClick");
         }
 
-        // Clicks the active object of that name in the next frame, preferring one with a button or toggle,
-        // in the newest screen. "Screen/Name" looks in that screen only; "Name#n" takes the n-th (from 1)
-        // of the same-named ones in the order Screen() lists them. False if there is none.
+        // A sound the device's speaker lets out: a muted one plays at volume 0, and a nameless clip is the
+        // placeholder for an empty path, where Unity would load none.
+        static void OnSound(AudioSource source)
+        {
+            if (source.volume > 0f && !string.IsNullOrEmpty(source.clip.name)) sounds.Add(source.clip.name);
+        }
+
+        // The clip names started since the last call, oldest first.
+        public static List<string> Sounds()
+        {
+            var started = new List<string>(sounds);
+            sounds.Clear();
+            return started;
+        }
+
+        // Clicks the active object of that name in the next frame, preferring one with a button or toggle
+        // (names as in Find). False if there is none.
         public static bool Press(string name)
+        {
+            GameObject found = Find(name, IsButton);
+            if (found == null) return false;
+            pending = () => Click(found);
+            Engine.Tick();
+            return true;
+        }
+
+        // Drags the drag item of that name onto the object of that name, preferring a drop container or a
+        // collider (names as in Find), in the next frame, as NGUI delivers a touch that moves from one to
+        // the other and lets go there. False if either is missing.
+        public static bool Drag(string item, string onto)
+        {
+            GameObject go = Find(item, x => Own<UIDragDropItem>(x) != null);
+            GameObject surface = Find(onto, x => Own<UIDragDropContainer>(x) != null || Own<Collider>(x) != null || Own<Collider2D>(x) != null);
+            if (go == null || surface == null) return false;
+            pending = () => UICamera.Drag(go, surface.transform.position - go.transform.position, surface);
+            Engine.Tick();
+            return true;
+        }
+
+        static bool IsButton(GameObject go)
+        {
+            return Own<UIButton>(go) != null || Own<UIToggle>(go) != null || Own<UnityEngine.UI.Button>(go) != null;
+        }
+
+        // The active object of that name that fits, in the newest screen, else GameObject.Find's.
+        // "Screen/Name" looks in that screen only; "Name#n" takes the n-th (from 1) of the same-named
+        // ones that fit, in the order Screen() lists them.
+        static GameObject Find(string name, Func<GameObject, bool> fits)
         {
             string screen = null;
             int slash = name.IndexOf('/');
@@ -154,16 +203,12 @@ namespace Stubs
             foreach (GameObject s in screens)
                 if (screen == null || s.name == screen)
                     foreach (GameObject go in Subtree(s))
-                        if (go.name == name && go.activeInHierarchy
-                            && (Own<UIButton>(go) != null || Own<UIToggle>(go) != null || Own<UnityEngine.UI.Button>(go) != null)
+                        if (go.name == name && go.activeInHierarchy && fits(go)
                             && (nth <= 0 || (ScreenOf(go, screens) == s && ++seen <= nth)))
                             found = go;
-            if (nth > 0 && seen < nth) return false;
+            if (nth > 0 && seen < nth) return null;
             if (found == null && screen == null) found = GameObject.Find(name);
-            if (found == null) return false;
-            pendingClick = found;
-            Engine.Tick();
-            return true;
+            return found;
         }
 
         public static void Back()
@@ -177,7 +222,8 @@ namespace Stubs
             Engine.Run(seconds);
         }
 
-        // One line per visible screen with its visible labels' texts, then a line naming its visible buttons.
+        // One line per visible screen with its visible labels' texts, then a line naming its visible buttons
+        // and the picture each shows.
         public static string Screen()
         {
             List<GameObject> screens = Screens();
@@ -192,8 +238,7 @@ namespace Stubs
                     UILabel label = Own<UILabel>(go);
                     if (label != null && !string.IsNullOrEmpty(label.text))
                         labels.Add("\"" + label.text.Replace("\n", "\\n") + "\"");
-                    if (go != s && (Own<UIButton>(go) != null || Own<UIToggle>(go) != null || Own<UnityEngine.UI.Button>(go) != null))
-                        buttons.Add(go.name);
+                    if (go != s && IsButton(go)) buttons.Add(go.name + Picture(go));
                 }
                 text.Append(s.name).Append(':');
                 foreach (string l in labels) text.Append(' ').Append(l);
@@ -201,6 +246,18 @@ namespace Stubs
                 if (buttons.Count > 0) text.Append("  buttons: ").AppendLine(string.Join(" ", buttons));
             }
             return text.ToString();
+        }
+
+        // "[name]" of the sprite or texture the object's own widget (or uGUI Image) shows, if any.
+        internal static string Picture(GameObject go)
+        {
+            UISprite sprite = Own<UISprite>(go);
+            UITexture texture = Own<UITexture>(go);
+            UnityEngine.UI.Image image = Own<UnityEngine.UI.Image>(go);
+            string name = sprite != null ? sprite.spriteName
+                : texture != null && texture.mainTexture != null ? texture.mainTexture.name
+                : image != null && image.sprite != null ? image.sprite.name : null;
+            return string.IsNullOrEmpty(name) ? "" : "[" + name + "]";
         }
 
         // The active screens (UIBase/SGUIBase screens and the splash): the UI root's children in order, then the rest.

@@ -1,5 +1,6 @@
-// Plays the Unity player from a console: typed lines press buttons, go back or let time pass; the visible screens are printed after each.
+// Plays the Unity player from a console: typed lines press buttons, drag, go back or let time pass; the visible screens and the sounds heard are printed after each.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
@@ -18,8 +19,8 @@ namespace Stubs
             }
             Func<string, bool> press = Host.Press;
             Func<string> screen = Host.Screen;
-            Console.WriteLine("Type a button's name (or Screen/Name) to press it, 'back', 'wait N' (seconds of play) or 'quit'."
-                + (puzzle ? " 'gameover' ends the board." : ""));
+            Console.WriteLine("Type a button's name (or Screen/Name) to press it, " + (puzzle ? "" : "'drag NAME onto NAME', ")
+                + "'back', 'wait N' (seconds of play) or 'quit'." + (puzzle ? " 'gameover' ends the board." : ""));
             if (puzzle)
             {
                 PuzzleScene.Start();
@@ -28,7 +29,7 @@ namespace Stubs
             }
             else
                 Host.Start(Environment.GetEnvironmentVariable("UNITY_INTERNET_REACHABLE") != "0");
-            Console.Write(screen());
+            Show(screen());
             string line;
             while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
             {
@@ -37,21 +38,35 @@ namespace Stubs
                 if (line == "quit") break;
                 Console.WriteLine("> " + line);
                 float seconds;
+                int onto = line.IndexOf(" onto ");
                 if (line == "back")
                     Host.Back();
                 else if (line.StartsWith("wait ") && float.TryParse(line.Substring(5), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
                     Host.Wait(seconds);
+                else if (!puzzle && line.StartsWith("drag ") && onto > 5)
+                {
+                    string item = line.Substring(5, onto - 5).Trim(), target = line.Substring(onto + 6).Trim();
+                    if (!Host.Drag(item, target)) Console.WriteLine("(no " + item + " to drag or no " + target + " to drop on)");
+                }
                 else if (puzzle && line == "gameover")
                 {
                     if (!PuzzleScene.GameOver()) Console.WriteLine("(no board is open)");
                 }
                 else if (!press(line))
                     Console.WriteLine("(nothing named " + line + ")");
-                Console.Write(screen());
+                Show(screen());
             }
             PuzzleScene.Stop();
             Host.Stop();
             return 0;
+        }
+
+        // The screens, then the clips whose sound started since the last line.
+        static void Show(string screen)
+        {
+            Console.Write(screen);
+            List<string> sounds = Host.Sounds();
+            if (sounds.Count > 0) Console.WriteLine("sounds: " + string.Join(" ", sounds));
         }
     }
 }

@@ -105,7 +105,7 @@ namespace Stubs
             return true;
         }
 
-        // One line per open window (bottom first, the top one last) with its buttons, then the selection and the boards started.
+        // One line per open window (bottom first, the top one last) with its buttons (and their pictures), then the selection and the boards started.
         public static string Screen()
         {
             var text = new StringBuilder();
@@ -113,7 +113,7 @@ namespace Stubs
             {
                 var buttons = new List<string>();
                 foreach (Button b in win.GetComponentsInChildren<Button>(true))
-                    if (b.gameObject.activeInHierarchy) buttons.Add(b.gameObject.name);
+                    if (b.gameObject.activeInHierarchy) buttons.Add(b.gameObject.name + Host.Picture(b.gameObject));
                 text.Append(win.name).Append(": buttons: ").AppendLine(string.Join(" ", buttons));
             }
             text.Append("Game: gameID=").Append(Game.gameID).Append(" image=").AppendLine(Game.image != null ? Game.image.name : "none");

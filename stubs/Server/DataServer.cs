@@ -30,13 +30,29 @@ namespace Stubs
 
         readonly string folder;
         readonly Dictionary<string, Record> records = new Dictionary<string, Record>();
-        // Tables served with this start's address are newer than any copy kept from before.
-        readonly int startVersion = (int)(DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 60);
+        // Tables served with this start's address are newer than any copy kept from before: its version
+        // is the start's second, and past the last start's, which a file in the temp folder keeps for
+        // later processes.
+        static readonly string versionFile = Path.Combine(Path.GetTempPath(), "Stubs.DataServer.version");
+        static readonly object versionGate = new object();
+        readonly int startVersion = NextVersion();
         int orders;
 
         public DataServer(string gameDataFolder)
         {
             folder = gameDataFolder;
+        }
+
+        static int NextVersion()
+        {
+            lock (versionGate)
+            {
+                int last;
+                int.TryParse(File.Exists(versionFile) ? File.ReadAllText(versionFile) : "", out last);
+                int version = Math.Max((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(), last + 1);
+                File.WriteAllText(versionFile, version.ToString(CultureInfo.InvariantCulture));
+                return version;
+            }
         }
 
         protected override void Answer(HttpListenerContext context, string path)

@@ -6,6 +6,9 @@ namespace UnityEngine
         bool started;
         float startTime;
 
+        // Host hook: raised when a source starts its clip.
+        public static event System.Action<AudioSource> Started;
+
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
@@ -19,6 +22,7 @@ namespace UnityEngine
         {
             started = clip != null;
             startTime = Time.time;
+            if (started && Started != null) Started(this);
         }
 
         public void Stop() { started = false; }
