@@ -164,13 +164,13 @@ namespace Stubs
             return true;
         }
 
-        // Drags the drag item of that name onto the object of that name, preferring a drop container or a
-        // collider (names as in Find), in the next frame, as NGUI delivers a touch that moves from one to
-        // the other and lets go there. False if either is missing.
+        // Drags the drag item of that name onto the object of that name (names as in Find), in the next
+        // frame, as NGUI delivers a touch that moves from one to the other and lets go there. False if
+        // either is missing.
         public static bool Drag(string item, string onto)
         {
             GameObject go = Find(item, x => Own<UIDragDropItem>(x) != null);
-            GameObject surface = Find(onto, x => Own<UIDragDropContainer>(x) != null || Own<Collider>(x) != null || Own<Collider2D>(x) != null);
+            GameObject surface = Find(onto, x => true);
             if (go == null || surface == null) return false;
             pending = () => UICamera.Drag(go, surface.transform.position - go.transform.position, surface);
             Engine.Tick();
@@ -248,9 +248,12 @@ namespace Stubs
             return text.ToString();
         }
 
-        // "[name]" of the sprite or texture the object's own widget (or uGUI Image) shows, if any.
+        // "[name]" of the sprite or texture the object's own widget (or uGUI Image) shows, if any; a button
+        // shows its state on its tween target.
         internal static string Picture(GameObject go)
         {
+            UIButton button = Own<UIButton>(go);
+            if (button != null && button.tweenTarget != null) go = button.tweenTarget;
             UISprite sprite = Own<UISprite>(go);
             UITexture texture = Own<UITexture>(go);
             UnityEngine.UI.Image image = Own<UnityEngine.UI.Image>(go);

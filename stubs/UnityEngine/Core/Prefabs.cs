@@ -1,7 +1,7 @@
 // Part of the Unity engine stand-in (UnityEngine): builds a prefab from its plain data file (JSON) under Resources.
 // The file maps each object's path in the prefab ("" is the root; the order is the children's order) to the
 // components it carries, each with the members the prefab sets:
-//   { "": { "UIShopComponent": { "Slots": ["Slot0"] } }, "Slot0": { "GameObject": { "tag": "Hole" }, "UIButton": {} } }
+//   { "": { "UIShopComponent": { "Slots": ["Slot0"] } }, "Slot0": { "GameObject": { "tag": "Hole", "active": false }, "UIButton": {} } }
 // A member's value: for a GameObject or component, the path of an object in the prefab, or { "load": "Resources path" };
 // for another asset, its Resources path, or an object of its members (a blank one of that type); a struct, an
 // array of its fields in order; an array or list, an array of its elements; a class, an object of its members.
@@ -42,7 +42,11 @@ namespace UnityEngine
             foreach (var entry in file)
             {
                 JObject go = (JObject)((JObject)entry.Value)["GameObject"];
-                if (go != null) Set(root.transform.Find(entry.Key).gameObject, go, root);
+                if (go == null) continue;
+                GameObject obj = root.transform.Find(entry.Key).gameObject;
+                if (go["active"] != null) obj.SetActive((bool)go["active"]);
+                go.Remove("active");
+                Set(obj, go, root);
             }
             foreach (var (c, members) in added)
             {
