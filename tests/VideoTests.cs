@@ -71,6 +71,14 @@ public class VideoTests : GameFixture
         Assert.True(done());
     }
 
+    // A download runs on its own thread in real time: frames go on until the video is saved (ten seconds at most).
+    static void WaitForDownload(int id)
+    {
+        for (var clock = System.Diagnostics.Stopwatch.StartNew(); !GameData.UserAndVideo.GetUserData(id).IsDownloadDone && clock.Elapsed.TotalSeconds < 10; System.Threading.Thread.Sleep(1))
+            Engine.Tick();
+        Host.Wait(0.5f);
+    }
+
     static string VideoFile(int id)
     {
         return Path.Combine(Application.persistentDataPath, ".Video" + id + ".mp4");
@@ -256,7 +264,7 @@ public class VideoTests : GameFixture
         Assert.Equal(EVideoLock.Downloading, frame.LockKind);
         Assert.True(frame.ProgressBar.activeSelf);
         Assert.Equal(string.Format(TextConst.S(1144), 0), frame.LabelProgress.text);
-        Host.Wait(3);
+        WaitForDownload(3);
 
         Assert.Equal(EVideoLock.LocalWatch, frame.LockKind);
         Assert.False(frame.ButtonDownload.gameObject.activeSelf);
@@ -325,7 +333,7 @@ public class VideoTests : GameFixture
         // A partial file is extended from where it stopped, not fetched again.
         File.WriteAllBytes(VideoFile(1), Enumerable.Repeat((byte)7, 1000).ToArray());
         Click(Frames()[0].ButtonDownload);
-        Host.Wait(3);
+        WaitForDownload(1);
         byte[] file = File.ReadAllBytes(VideoFile(1));
         Assert.Equal(65536, file.Length);
         Assert.Equal(7, file[999]);
@@ -353,7 +361,7 @@ public class VideoTests : GameFixture
 
         // Asked again, it completes.
         Click(frame.ButtonDownload);
-        Host.Wait(3);
+        WaitForDownload(2);
         Assert.Equal(EVideoLock.LocalWatch, frame.LockKind);
         Assert.Equal(65536, new FileInfo(VideoFile(2)).Length);
     }
