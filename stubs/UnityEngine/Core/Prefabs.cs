@@ -27,26 +27,24 @@ namespace UnityEngine
             root.placeholder = true;
             JObject file = JObject.Parse(json);
             var added = new List<(Component, JObject)>();
-            // The objects and their components first, so that members can refer to any of them.
+            // The objects, their own tag and activity, and their components first, so that members can refer to any of them.
             foreach (var entry in file)
             {
                 GameObject go = root.transform.Find(entry.Key).gameObject;
                 foreach (var comp in (JObject)entry.Value)
                 {
-                    if (comp.Key == "GameObject") continue;
+                    JObject members = (JObject)comp.Value;
+                    if (comp.Key == "GameObject")
+                    {
+                        if (members["active"] != null) go.SetActive((bool)members["active"]);
+                        members.Remove("active");
+                        Set(go, members, root);
+                        continue;
+                    }
                     Type type = TypeOf(comp.Key);
                     Component c = typeof(Transform).IsAssignableFrom(type) ? go.AddComponent(type) : go.AddRaw(type);
-                    added.Add((c, (JObject)comp.Value));
+                    added.Add((c, members));
                 }
-            }
-            foreach (var entry in file)
-            {
-                JObject go = (JObject)((JObject)entry.Value)["GameObject"];
-                if (go == null) continue;
-                GameObject obj = root.transform.Find(entry.Key).gameObject;
-                if (go["active"] != null) obj.SetActive((bool)go["active"]);
-                go.Remove("active");
-                Set(obj, go, root);
             }
             foreach (var (c, members) in added)
             {
