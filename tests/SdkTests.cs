@@ -115,7 +115,7 @@ public class SdkTests : GameFixture
         Assert.False(GameData.IsBindPhone);
         Assert.Contains("LogEvent 8 Account Logout  1", sdk.Calls);
 
-        Host.Wait(Host.StartAnimationLength + 0.5f);
+        Host.Wait(2.5f);   // the start animation's end event (UIStart's data)
         Assert.True(SGData.IsLogin);
         Assert.True(UIGameAndVideo.Visible);
         Assert.False(UIStart.Visible);

@@ -1,4 +1,4 @@
-// Plays Unity's part for the game: builds each scene's root objects, runs the frame loop, fires the start animation's end event, clicks buttons and drags objects by name as NGUI would, and hears the sounds.
+// Plays Unity's part for the game: builds each scene's root objects, runs the frame loop, clicks buttons and drags objects by name as NGUI would, and hears the sounds.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,15 +11,9 @@ namespace Stubs
 {
     public static class Host
     {
-        // Simulated seconds the start animation plays before its end event.
-        public const float StartAnimationLength = 2f;
-
         static DataServer server;
         static AQYServer aqy;
         static bool running;
-        static UIStartComponent startShown;
-        static float startSince;
-        static bool startEnded;
         static Action pending;
         static List<Type> screenTypes;
         static readonly List<string> sounds = new List<string>();
@@ -47,7 +41,6 @@ namespace Stubs
                 aqy.Start();
                 Environment.SetEnvironmentVariable("AQY_API_URL", aqy.Url);
             }
-            startShown = null;
             pending = null;
             sounds.Clear();
             Engine.Frame -= OnFrame;
@@ -109,19 +102,6 @@ namespace Stubs
                 Action action = pending;
                 pending = null;
                 action();
-            }
-            // The start animation ends StartAnimationLength after each appearance of the start screen.
-            UIStartComponent start = Object.FindObjectOfType(typeof(UIStartComponent)) as UIStartComponent;
-            if (!ReferenceEquals(start, startShown))
-            {
-                startShown = start;
-                startSince = Time.time;
-                startEnded = false;
-            }
-            if (start != null && !startEnded && Time.time - startSince >= StartAnimationLength - 1e-4f)
-            {
-                startEnded = true;
-                start.OnAnimationEnd();
             }
         }
 

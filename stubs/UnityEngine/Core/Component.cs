@@ -36,6 +36,7 @@ namespace UnityEngine
             {
                 if (enabledFlag == value) return;
                 enabledFlag = value;
+                if (this is Animator && !destroyed && go != null && go.activeInHierarchy) ((Animator)this).Running(value);
                 MonoBehaviour mb = this as MonoBehaviour;
                 if (mb != null && !destroyed && go != null && go.activeInHierarchy && mb.awoken)
                 {

@@ -18,6 +18,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal static readonly List<Animator> animators = new List<Animator>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
@@ -66,6 +67,8 @@ namespace UnityEngine
             RunStarts();
             CallAll("Update");
             RunCoroutines(false);
+            foreach (Animator a in animators.ToArray())
+                if (!a.Advance()) animators.Remove(a);
             CallAll("LateUpdate");
             if (Frame != null)
                 foreach (Action handler in Frame.GetInvocationList())
@@ -109,6 +112,7 @@ namespace UnityEngine
             objects.Clear();
             pendingDestroy.Clear();
             coroutines.Clear();
+            animators.Clear();
             invokes.Clear();
             pendingKeys.Clear();
             keys.Clear();
@@ -172,6 +176,7 @@ namespace UnityEngine
         {
             foreach (Component c in only != null ? new[] { only } : go.components.ToArray())
             {
+                if (c is Animator && !c.destroyed && go.activeInHierarchy) ((Animator)c).Running(((Animator)c).enabled);
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb == null || mb.destroyed || !go.activeInHierarchy) continue;
                 if (!mb.awoken)
@@ -187,6 +192,7 @@ namespace UnityEngine
         {
             foreach (Component c in go.components.ToArray())
             {
+                if (c is Animator) ((Animator)c).Running(false);
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb == null) continue;
                 Disable(mb);

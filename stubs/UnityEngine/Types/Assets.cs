@@ -1,4 +1,5 @@
-// Stand-in for Unity's Sprite, Material, Mesh, AudioClip and RuntimeAnimatorController (UnityEngine): plain asset objects.
+// Stand-in for Unity's Sprite, Material, Mesh, AudioClip, RuntimeAnimatorController, AnimationClip and AnimationEvent
+// (UnityEngine): plain asset objects.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -46,7 +47,45 @@ namespace UnityEngine
         public float length { get; set; } = 1f;
     }
 
+    // What the Animator stand-in plays, as a prefab's data gives it (Unity builds it in the editor): the clips, each
+    // played by the state of its name; the state an enabled Animator starts in; and the state that an integer
+    // parameter's value enters, as the controller's transitions would, e.g. "transitions": [["Status", 1, "Jump1"]].
     public class RuntimeAnimatorController : Object
     {
+        public AnimationClip[] animationClips = new AnimationClip[0];
+        internal string defaultState;
+        internal Transition[] transitions = new Transition[0];
+
+        internal struct Transition
+        {
+            public string parameter;
+            public int value;
+            public string state;
+        }
+
+        internal AnimationClip Clip(string state)
+        {
+            return System.Array.Find(animationClips, c => c.name == state);
+        }
+
+        internal string StateFor(string parameter, int value)
+        {
+            foreach (Transition t in transitions)
+                if (t.parameter == parameter && t.value == value) return t.state;
+            return null;
+        }
+    }
+
+    public class AnimationClip : Object
+    {
+        // In time order.
+        public AnimationEvent[] events = new AnimationEvent[0];
+    }
+
+    public class AnimationEvent
+    {
+        public float time;
+        public string functionName;
+        public int intParameter;
     }
 }
