@@ -195,8 +195,8 @@ public class Games3Tests : GameFixture
 
         // A tap turns a stick a step: 1, 0, -1, then back to 1 (-30 degrees).
         var stick = c.Sticks[0].GetComponent<UIQuacksApples_LogButton>();
-        while (stick.RotateStatus != -1) stick.OnRotate();
-        stick.OnRotate();
+        for (int i = 0; i < 2 && stick.RotateStatus != -1; i++) c.Sticks[0].SendMessage("OnClick");
+        c.Sticks[0].SendMessage("OnClick");
         Assert.Equal(1, stick.RotateStatus);
         Assert.Equal(330, Mathf.RoundToInt(stick.transform.localEulerAngles.z));
 

@@ -56,10 +56,7 @@ public class Games4Tests : GameFixture
     // A drag of the slider to a step, released.
     static void Drag(UIShadowShapesComponent c, int step)
     {
-        UISlider slider = Slider(c);
-        slider.thumb.SendMessage("OnPress", true);
-        slider.value = step / 4f;
-        slider.onDragFinished();
+        UICamera.Slide(Slider(c), step / 4f);
     }
 
     static void SelectObject(UIShadowShapesComponent c, string name)

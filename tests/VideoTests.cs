@@ -58,10 +58,7 @@ public class VideoTests : GameFixture
     // A drag of the progress slider's thumb to value.
     static void Seek(float value)
     {
-        GameObject slider = Video.SliderProgressBar.gameObject;
-        slider.SendMessage("OnPress", true);
-        Video.SliderProgressBar.value = value;
-        slider.SendMessage("OnPress", false);
+        UICamera.Slide(Video.SliderProgressBar, value);
         Engine.Run(0.1f);
     }
 

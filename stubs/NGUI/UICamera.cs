@@ -24,11 +24,7 @@ public class UICamera : MonoBehaviour
     // order (OnPress true, OnDragStart, OnDrag, OnDragEnd, OnPress false), as a touch would.
     public static void Drag(GameObject go, Vector2 delta, GameObject surface)
     {
-        current = (UICamera)Object.FindObjectOfType(typeof(UICamera));
-        currentTouch = new MouseOrTouch { current = go };
-        currentTouchID = -1;
-        lastHit = default(RaycastHit);
-        try
+        Touch(go, () =>
         {
             go.SendMessage("OnPress", true);
             go.SendMessage("OnDragStart");
@@ -37,6 +33,33 @@ public class UICamera : MonoBehaviour
             if (surface != null) lastHit = new RaycastHit { collider = surface.GetComponent<Collider>() };
             go.SendMessage("OnDragEnd");
             go.SendMessage("OnPress", false);
+        });
+    }
+
+    // Host entry: drags the slider's thumb to value (0..1) as a touch would: OnPress true, the new value,
+    // onDragFinished, OnPress false. The touch lands on the thumb if it has a collider of its own, else on the bar.
+    public static void Slide(UISlider slider, float value)
+    {
+        GameObject go = slider.thumb != null && HasCollider(slider.thumb.gameObject) ? slider.thumb.gameObject : slider.gameObject;
+        Touch(go, () =>
+        {
+            go.SendMessage("OnPress", true);
+            slider.value = value;
+            if (slider.onDragFinished != null) slider.onDragFinished();
+            go.SendMessage("OnPress", false);
+        });
+    }
+
+    // Runs events with a touch on go as the current one.
+    static void Touch(GameObject go, System.Action events)
+    {
+        current = (UICamera)Object.FindObjectOfType(typeof(UICamera));
+        currentTouch = new MouseOrTouch { current = go };
+        currentTouchID = -1;
+        lastHit = default(RaycastHit);
+        try
+        {
+            events();
         }
         finally
         {
@@ -44,5 +67,13 @@ public class UICamera : MonoBehaviour
             currentTouch = null;
             currentTouchID = -100;
         }
+    }
+
+    // A collider on go itself (looked up without adding one to a placeholder).
+    static bool HasCollider(GameObject go)
+    {
+        foreach (Component c in go.GetComponentsInChildren<Component>(true))
+            if (c.gameObject == go && (c is Collider || c is Collider2D)) return true;
+        return false;
     }
 }

@@ -1,6 +1,7 @@
-// Plays Unity's part for the game: builds each scene's root objects, runs the frame loop, clicks buttons and drags objects by name as NGUI would, and hears the sounds.
+// Plays Unity's part for the game: builds each scene's root objects, runs the frame loop, clicks buttons, drags objects and slides sliders by name as NGUI would, and hears the sounds.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UnityEngine;
@@ -157,6 +158,17 @@ namespace Stubs
             return true;
         }
 
+        // Drags the thumb of the slider of that name (names as in Find) to value (0..1), in the next frame,
+        // as NGUI delivers it. False if there is none.
+        public static bool Slide(string name, float value)
+        {
+            GameObject go = Find(name, x => Own<UISlider>(x) != null);
+            if (go == null) return false;
+            pending = () => UICamera.Slide(Own<UISlider>(go), value);
+            Engine.Tick();
+            return true;
+        }
+
         static bool IsButton(GameObject go)
         {
             return Own<UIButton>(go) != null || Own<UIToggle>(go) != null || Own<UnityEngine.UI.Button>(go) != null;
@@ -203,7 +215,7 @@ namespace Stubs
         }
 
         // One line per visible screen with its visible labels' texts, then a line naming its visible buttons
-        // and the picture each shows.
+        // and the picture each shows, and its sliders with their values.
         public static string Screen()
         {
             List<GameObject> screens = Screens();
@@ -219,6 +231,8 @@ namespace Stubs
                     if (label != null && !string.IsNullOrEmpty(label.text))
                         labels.Add("\"" + label.text.Replace("\n", "\\n") + "\"");
                     if (go != s && IsButton(go)) buttons.Add(go.name + Picture(go));
+                    UISlider slider = Own<UISlider>(go);
+                    if (slider != null) buttons.Add(go.name + "(" + slider.value.ToString("0.##", CultureInfo.InvariantCulture) + ")");
                 }
                 text.Append(s.name).Append(':');
                 foreach (string l in labels) text.Append(' ').Append(l);

@@ -1,4 +1,4 @@
-// Plays the Unity player from a console: typed lines press buttons, drag, go back or let time pass; the visible screens and the sounds heard are printed after each.
+// Plays the Unity player from a console: typed lines press buttons, drag, slide, go back or let time pass; the visible screens and the sounds heard are printed after each.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,7 +19,7 @@ namespace Stubs
             }
             Func<string, bool> press = Host.Press;
             Func<string> screen = Host.Screen;
-            Console.WriteLine("Type a button's name (or Screen/Name) to press it, " + (puzzle ? "" : "'drag NAME onto NAME', ")
+            Console.WriteLine("Type a button's name (or Screen/Name) to press it, " + (puzzle ? "" : "'drag NAME onto NAME', 'slide NAME to V' (0 to 1), ")
                 + "'back', 'wait N' (seconds of play) or 'quit'." + (puzzle ? " 'gameover' ends the board." : ""));
             if (puzzle)
             {
@@ -37,8 +37,8 @@ namespace Stubs
                 if (line.Length == 0) continue;
                 if (line == "quit") break;
                 Console.WriteLine("> " + line);
-                float seconds;
-                int onto = line.IndexOf(" onto ");
+                float seconds, value;
+                int onto = line.IndexOf(" onto "), to = line.LastIndexOf(" to ");
                 if (line == "back")
                     Host.Back();
                 else if (line.StartsWith("wait ") && float.TryParse(line.Substring(5), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
@@ -47,6 +47,12 @@ namespace Stubs
                 {
                     string item = line.Substring(5, onto - 5).Trim(), target = line.Substring(onto + 6).Trim();
                     if (!Host.Drag(item, target)) Console.WriteLine("(no " + item + " to drag or no " + target + " to drop on)");
+                }
+                else if (!puzzle && line.StartsWith("slide ") && to > 6
+                    && float.TryParse(line.Substring(to + 4), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+                {
+                    string slider = line.Substring(6, to - 6).Trim();
+                    if (!Host.Slide(slider, value)) Console.WriteLine("(no slider named " + slider + ")");
                 }
                 else if (puzzle && line == "gameover")
                 {
