@@ -238,12 +238,13 @@ public class Games3Tests : GameFixture
     // The active pictures in order: button1 belongs in drop slot 0, and so on.
     static List<RoundAndRoundButton> Pictures(UIRoundAndRoundComponent c) { return c.GameGroup.GetComponentsInChildren<RoundAndRoundButton>().OrderBy(b => b.name).ToList(); }
 
-    // Intro skipped, a topic picked; the first of Peep's three lines lays out the board, and they are let finish.
+    // Intro skipped, a topic picked; the first of Peep's three lines lays out the board and plays the first
+    // arrow in, each arrow's end event the next; they are let finish.
     static void OpenTopic(UIRoundAndRoundComponent c, UIButton topic)
     {
         c.ButtonSkip.SendMessage("OnClick");
         topic.SendMessage("OnClick");
-        Engine.Run(4.1f);
+        Engine.Run(5.5f);
     }
 
     // Drops each loose picture on the empty slot after its own: every one lands wrong.
@@ -267,6 +268,7 @@ public class Games3Tests : GameFixture
         List<RoundAndRoundButton> pictures = Pictures(c);
         Assert.Equal(6, pictures.Count);
         Assert.Equal("cycleButterfly0006", pictures[5].SpriteItem.spriteName);
+        Assert.All(c.DropAy, d => Assert.Equal(1f, d.transform.localScale.x));   // all six arrows' end events
         int placed = pictures.Count(b => b.IsLock);
         Assert.InRange(placed, 1, 3);
 
@@ -302,11 +304,9 @@ public class Games3Tests : GameFixture
         OpenTopic(c, c.ButtonBirdIntro);
         List<RoundAndRoundButton> pictures = Pictures(c);
 
-        // Each arrow's end event grows the next drop slot.
-        Assert.Equal(0.5f, c.DropAy[1].transform.localScale.x);
-        c.AnimatorArrows[0].SendMessage("OnArrowInEnd");
-        Engine.Run(1.1f);
-        Assert.Equal(1f, c.DropAy[1].transform.localScale.x);
+        // A four-picture cycle: its four arrows came in, each growing the next drop slot.
+        Assert.Equal(4, pictures.Count);
+        Assert.All(c.DropAy.Take(4), d => Assert.Equal(1f, d.transform.localScale.x));
 
         // A loose picture in a drop slot goes back when tapped; a placed (locked) one stays.
         RoundAndRoundButton loose = pictures.First(b => !b.IsLock), locked = pictures.First(b => b.IsLock);

@@ -192,6 +192,14 @@ public class Games4Tests : GameFixture
         Engine.Run(1.1f);   // "on" ends: back to Default
         Assert.Equal("Default", Sequence(c.MCQuack));
 
+        Click(c.ButtonNewton);   // Newton_on's hit event sounds him; the next tap stops him and puts him to sleep
+        Engine.Run(0.6f);
+        Assert.Contains("newton", Playing());
+        Click(c.ButtonNewton);
+        Assert.DoesNotContain("newton", Playing());
+        Engine.Run(0.6f);
+        Assert.DoesNotContain("newton", Playing());
+
         Click(c.ButtonBunny);
         Engine.Run(1.1f);
         Assert.Equal("loop", Sequence(c.MCBunny));

@@ -76,7 +76,10 @@ public class GamesListTests : ShopFixture
     public void OffThe360ChannelLocksFollowTheRecordAndEachLockAnswersItsWay()
     {
         sdk.Channel = "sg";
-        Home(tab: 1);
+        Home();
+        GameData.DStageData[6].VideoOpen = new[] { 1 };        // the shipped table locks no stage behind a video
+        Press("ButtonGame");
+        Press("ToggleTab#1");
         Assert.Equal(new[] { EGameLock.Play, EGameLock.Play, EGameLock.Play, EGameLock.Play, EGameLock.Coin,
             EGameLock.Quest, EGameLock.Pay, EGameLock.Pay }, Locks().Take(8));
         Press("ButtonPlay#6");                                  // video-locked: a yes-only message naming the video
