@@ -54,13 +54,11 @@ public class Games1Tests : GameFixture
         public bool PadAt(int slot) => C.TransformPadAy.Any(p => p.gameObject.activeSelf && Mathf.RoundToInt(p.localPosition.x / Slot) == slot);
         public int FirstPad => PadAt(At + 1) ? 1 : PadAt(At + 2) ? 2 : 3;
 
-        // A press of the strength button, then the animation's take-off and landing events.
+        // A press of the strength button, then the jump clip's take-off and landing.
         public void Hop(int strength)
         {
             Click(C.ButtonJumpAy[strength - 1]);
-            Events.SendMessage("OnJumpStart", strength);
-            Engine.Run(0.2f * strength + 0.05f);
-            Events.SendMessage("OnJumpEnd", strength);
+            Engine.Run(0.2f * strength + 0.2f);
         }
     }
 
@@ -100,6 +98,7 @@ public class Games1Tests : GameFixture
         frog.Hop(first);
         Engine.Run(0.1f);
         Assert.True(frog.Events.LabelHopCount.text == "1" && Playing("01"));
+        Assert.StartsWith("Land", frog.C.TransformPadAy[first].GetComponent<UIPadComponent>().AnimatorPad.CurrentState);
         Engine.Run(2f);
         Assert.True(frog.At == first && frog.C.ButtonRestart.gameObject.activeSelf);
 
@@ -108,10 +107,11 @@ public class Games1Tests : GameFixture
         for (; (gap = Enumerable.Range(1, 3).FirstOrDefault(k => !frog.PadAt(frog.At + k))) == 0; Engine.Run(2f)) frog.Hop(1);
         frog.Hop(gap);
         Assert.True(Playing("oops") && frog.C.AnimatorFrog.Integers["Status"] == 3 + gap);
-        frog.Events.SendMessage("OnJumpToWaterEnd");
+        Engine.Run(0.5f);
         Assert.False(frog.C.TransformFrog.gameObject.activeSelf);
         Engine.Run(3f);
         Assert.True(frog.C.TransformFrog.gameObject.activeSelf && frog.At == 0 && !frog.C.ButtonRestart.gameObject.activeSelf);
+        Assert.Equal(0, frog.C.AnimatorFrog.Integers["Status"]);
 
         // The whole board, then the finish screen with the hops of this run.
         int hops = HopToTheEnd(frog);
@@ -182,8 +182,7 @@ public class Games1Tests : GameFixture
         Assert.Equal("fish_Walk", success.AnimatorSuccessFish.CurrentState);
         Engine.Run(1.1f);
         Assert.Equal("fish_Dance", success.AnimatorSuccessFish.CurrentState);
-        success.AnimatorSuccessFish.GetComponent<FishDance>().SendMessage("OnDanceEnd");
-        Engine.Run(7.1f);
+        Engine.Run(10.1f);   // the dance clip ends, "letPlayAgain", the next pattern's intro
         Assert.True(c.GameObjectGameGroup.activeSelf && !success.gameObject.activeSelf && FishBody(c, 7).Equals(Color.white));
         Assert.NotEqual(FishBody(c, 0), FishBody(c, 1));
 

@@ -170,8 +170,7 @@ public class Games2Tests : GameFixture
             Engine.Run(3.5f);
             Assert.True(c.TransformSuccessScene.gameObject.activeSelf);
             Assert.Equal("Success_Shadow", c.AnimatorDance.CurrentState);
-            c.AnimatorDance.gameObject.SendMessage("OnDanceEnd");   // the dance animation's end event
-            Engine.Run(0.1f);
+            Engine.Run(2f);   // the dance clip ends
             Assert.Equal(round < 5, c.GameObjectIntroGroup.activeSelf && Shown(c.ButtonRestart));
         }
         // The finish shows the time played as a new best (lower is better).
