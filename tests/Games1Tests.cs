@@ -296,12 +296,26 @@ public class Games1Tests : GameFixture
 
     static UIFishSwishComponent OpenFishSwish() => Open<UIFishSwish>(12).GetComponent<UIFishSwishComponent>();
 
+    // The voices and sounds started (each time one starts) until done.
+    static List<string> HeardUntil(System.Func<bool> done, float seconds)
+    {
+        var heard = new List<string>();
+        System.Action<AudioSource> started = source => heard.Add(source.name);
+        AudioSource.Started += started;
+        try { Until(done, seconds); }
+        finally { AudioSource.Started -= started; }
+        return heard;
+    }
+
     [Fact]
     public void FishSwishCountsTheFishOnFiveRoundsAndScoresTheFirstTryAnswers()
     {
         UIFishSwishComponent c = OpenFishSwish();
         Assert.True(c.Ground.activeSelf);
-        Until(() => Playing("game_howmany"), 8f);
+        // Quack walks in, says hi and dives (the walk's triggers), and the intro fish swim by once.
+        List<string> heard = HeardUntil(() => Playing("game_howmany"), 12f);
+        Assert.Equal(new[] { "sfx_splash_quicker", "intro_hiquack", "sfx_splash_quick" }, heard.Where(h => h.StartsWith("sfx_splash") || h == "intro_hiquack"));
+        Assert.Single(heard, "intro_tellquack");
         Assert.Equal(new[] { "1", "2", "3" }, c.ButtonAnswers.Select(Label));
 
         // A wrong count: "that wasn't right", and the fish swim back to be counted again.
@@ -312,10 +326,12 @@ public class Games1Tests : GameFixture
         Assert.True(Playing("success_a"));
 
         // Each round starts one higher; right on the first try, Quack rides the balloons and Peep
-        // and Chirp watch the fish jump.
+        // and Chirp watch the fish jump. Each voice of a round's start is heard once.
         for (int round = 2; round <= 5; round++)
         {
-            Until(() => Playing("game_howmany"), 20f);
+            heard = HeardUntil(() => Playing("game_howmany"), 20f);
+            Assert.Single(heard, "letsplayagain");
+            Assert.Single(heard, "intro_tellquack");
             Assert.Equal(round.ToString(), Label(c.ButtonAnswers[0]));
             Click(Answer(c, true));
             Until(() => c.GAFMCPeep_Chirp.gameObject.activeInHierarchy, 10f);
@@ -340,7 +356,7 @@ public class Games1Tests : GameFixture
     public void FishSwishRestartDuringTheBalloonRideStartsOverAtRoundOne(float pressedAfter)
     {
         UIFishSwishComponent c = OpenFishSwish();
-        Until(() => Playing("game_howmany"), 8f);
+        Until(() => Playing("game_howmany"), 12f);
         Click(Answer(c, false));
         Until(() => Playing("game_howmany"), 2f);
         Click(Answer(c, true));

@@ -14,7 +14,7 @@ namespace GAFInternal.Core
     public class GAFAnimationPlayerSettings
     {
         public uint targetFPS = 30;
-        // Set in a clip's prefab: the clip plays by itself when enabled. A placeholder clip has no
+        // Set in a clip's prefab: the clip plays by itself when it starts. A placeholder clip has no
         // prefab data, so it waits for the code (or a test or the Player that sets this).
         public bool playAutomatically;
     }

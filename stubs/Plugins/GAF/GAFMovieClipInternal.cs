@@ -1,20 +1,23 @@
 // Stand-in for GAF's movie clip player (GAFInternal.Core): a placeholder clip with no asset that plays named sequences over simulated time.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace GAFInternal.Core
 {
     /// <summary>
-    /// A placeholder clip has no asset, so any sequence name is accepted and every sequence is
-    /// SequenceFrames long (one second at the default 30 fps). Sequence indices follow the order in
-    /// which names were first used; "Default" is 0. Frames are numbered from 1 within the current
+    /// A placeholder clip has no asset, so any sequence name is accepted and every named sequence
+    /// is SequenceFrames long (one second at the default 30 fps). "Default", GAF's whole timeline,
+    /// is as long as the furthest trigger set on the clip (at least SequenceFrames), so that the
+    /// triggers the code sets fall within the clip. Sequence indices follow the order in which
+    /// names were first used; "Default" is 0. Frames are numbered from 1 within the current
     /// sequence; internalFrameNumber is the 0-based position. While playing, frames advance with
-    /// Time.deltaTime at settings.targetFPS; a trigger fires when playback steps onto its frame
-    /// (a trigger past the last frame never fires). In Once mode (the default) the clip stops on
-    /// the last frame and raises on_stop_play; in Loop mode it goes back to frame 1. stop() rewinds
-    /// without raising on_stop_play. A clip plays by itself when enabled only if
-    /// settings.playAutomatically is set.
+    /// Time.deltaTime at settings.targetFPS; a trigger fires when playback steps onto its frame. In
+    /// Once mode (the default) the clip stops on the last frame and raises on_stop_play; in Loop
+    /// mode it goes back to frame 1. stop() rewinds without raising on_stop_play. A clip plays by
+    /// itself only if settings.playAutomatically is set, and then once, when it starts (its first
+    /// frame active), not each time it is enabled again.
     /// </summary>
     public class GAFMovieClipInternal : GAFBaseClip, IGAFMovieClip
     {
@@ -74,7 +77,7 @@ namespace GAFInternal.Core
         /// </summary>
         public void play()
         {
-            if (mPosition + 1 >= SequenceFrames)
+            if (mPosition + 1 >= frames)
                 internalFrameNumber = 0;
             mPlaying = true;
         }
@@ -118,7 +121,7 @@ namespace GAFInternal.Core
                 mTriggers.RemoveAt(index);
         }
 
-        protected void OnEnable()
+        protected void Start()
         {
             if (settings.playAutomatically)
                 play();
@@ -132,7 +135,7 @@ namespace GAFInternal.Core
             while (mPlaying && mPendingFrames >= 1f)
             {
                 mPendingFrames -= 1f;
-                if (mPosition + 1 < SequenceFrames)
+                if (mPosition + 1 < frames)
                 {
                     mPosition++;
                 }
@@ -150,6 +153,11 @@ namespace GAFInternal.Core
                 }
                 fireTriggers(mPosition + 1);
             }
+        }
+
+        private uint frames
+        {
+            get { return mSequence == 0 && mTriggers.Count > 0 ? Math.Max(SequenceFrames, mTriggers.Max(t => t.Key)) : SequenceFrames; }
         }
 
         private void fireTriggers(uint frameNumber)
