@@ -51,8 +51,9 @@ namespace UnityEngine
                 Enter(runtimeAnimatorController.defaultState);
         }
 
-        // Once a frame, while it has events to raise (false when it has none left): the events of the current state's clip whose time has come, in order, each calling the method
-        // of that name on the object's behaviours, with the event's int where the method takes one.
+        // Once a frame, while it has events to raise (false when it has none left): the events of the current state's
+        // clip whose time has come, in order, each calling the method of that name on the object's behaviours, with
+        // the event's int where the method takes one.
         internal bool Advance()
         {
             if (destroyed || clip == null || fired >= clip.events.Length) return false;
