@@ -311,18 +311,27 @@ public class Games2Tests : GameFixture
         DragDropPuzzle[] pieces = Pieces(c);
         Assert.Equal(6, pieces.Length);
         string picture = c.TextureBG.mainTexture.name;
-        foreach (DragDropPuzzle piece in pieces)
+        // Dropped between the rows: too far from its place, it stays loose; near its place it snaps in and is fixed.
+        DragUp(c, pieces[0]);
+        Assert.Equal(0f, pieces[0].transform.localPosition.y);
+        Assert.True(pieces[0].IsInPuzzleArea && pieces[0].interactable);
+        Assert.Contains("click", Playing());
+        DragTo(c, pieces[0], pieces[0].RightPos + new Vector3(30, -20));
+        Assert.Equal(pieces[0].RightPos, pieces[0].transform.localPosition);
+        Assert.False(pieces[0].interactable);
+        Assert.Contains("LivesPop", Playing());
+        // The hint shows a piece's place only while it is dragged, once the hint is on: the finger takes each piece
+        // up out of the tray onto the hint.
+        GameObject Hint() => c.TexturePrompt.gameObject.activeInHierarchy ? c.TexturePrompt.gameObject : null;
+        UICamera.Drag(pieces[1].gameObject, Hint);
+        Assert.False(pieces[1].IsInPuzzleArea);
+        Click(c.TogglePrompt);
+        foreach (DragDropPuzzle piece in pieces.Skip(1))
         {
-            // Dropped between the rows: too far from its place, it stays loose.
-            DragUp(c, piece);
-            Assert.Equal(0f, piece.transform.localPosition.y);
-            Assert.True(piece.IsInPuzzleArea && piece.interactable);
-            Assert.Contains("click", Playing());
-            // Near its place it snaps in and is fixed.
-            DragTo(c, piece, piece.RightPos + new Vector3(30, -20));
+            UICamera.Drag(piece.gameObject, Hint);
+            Engine.Run(0.1f);
             Assert.Equal(piece.RightPos, piece.transform.localPosition);
             Assert.False(piece.interactable);
-            Assert.Contains("LivesPop", Playing());
         }
         Assert.Contains("Harp", Playing());
         Assert.True(UINext.Visible);

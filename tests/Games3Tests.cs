@@ -205,6 +205,8 @@ public class Games3Tests : GameFixture
         Engine.Run(1.1f);
         c.ButtonQuackPlay.SendMessage("OnClick");
         Assert.Equal("Default", Sequence(c.GAFMCQuackPlay));
+        UICamera.Tap(c.Sticks[0]);   // nor does a stick turn: its collider is off
+        Assert.Equal(1, stick.RotateStatus);
         c.GameGroup.transform.Find("Hole01").SendMessage("OnTriggerEnter2D", c.GAFMCApple.GetComponent<Collider2D>());
         Assert.StartsWith("bunny", Sequence(c.BunnyHoles[0].GAFMCBunny));
         Engine.Run(1.1f);

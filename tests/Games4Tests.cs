@@ -257,7 +257,7 @@ public class Games4Tests : GameFixture
         UIHumAlongComponent c = OpenHumAlong();
         Assert.Equal(3, Stalks(c));
         Assert.Contains("intro_musiceverywhere", Playing());
-        Assert.False(c.FlowerFields[0].Low.GetComponent<BoxCollider>().enabled);   // no taps yet
+        UICamera.Tap(c.FlowerFields[0].Low.gameObject);   // no taps yet: the flowers' colliders are off
         Engine.Run(8f);
         Assert.True(c.TutorialHand.activeSelf);
         Engine.Run(5f);

@@ -20,15 +20,47 @@ public class UICamera : MonoBehaviour
     // What the camera's raycasts hit: 3D colliders or 2D ones.
     public EventType eventType = EventType.UI_3D;
 
-    // Host entry: drags go by delta with the mouse and lets go over surface, sending NGUI's events in
-    // order (OnPress true, OnDragStart, OnDrag, OnDragEnd, OnPress false), as a touch would.
-    public static void Drag(GameObject go, Vector2 delta, GameObject surface)
+    // The first move of a drag: a finger goes up off its place by a touch's drag threshold.
+    static readonly Vector2 Lift = new Vector2(0f, 40f);
+
+    // Host entry: a tap on go, as NGUI sends it (OnPress true, OnPress false, OnClick).
+    public static void Tap(GameObject go)
     {
         Touch(go, () =>
         {
             go.SendMessage("OnPress", true);
+            go.SendMessage("OnPress", false);
+            go.SendMessage("OnClick");
+        });
+    }
+
+    // Host entry: drags go by delta onto surface (see below).
+    public static void Drag(GameObject go, Vector2 delta, GameObject surface)
+    {
+        Drag(go, () => surface, delta);
+    }
+
+    // Host entry: a finger presses go, moves up off its place, then on by the rest of delta (null: to the target,
+    // which is looked up once the drag is under way) and lets go over what takes touches there: the target, else
+    // the nearest object above it that does, else the target itself. NGUI's events go in order (OnPress true,
+    // OnDragStart, OnDrag for each move, OnDragEnd, OnPress false).
+    public static void Drag(GameObject go, System.Func<GameObject> target, Vector2? delta = null)
+    {
+        Touch(go, () =>
+        {
+            Vector3 from = go.transform.position;
+            go.SendMessage("OnPress", true);
             go.SendMessage("OnDragStart");
-            go.SendMessage("OnDrag", delta);
+            go.SendMessage("OnDrag", Lift);
+            GameObject surface = target();
+            Vector2 way = delta ?? (surface != null ? (Vector2)(surface.transform.position - from) : Lift);
+            go.SendMessage("OnDrag", way - Lift);
+            for (Transform t = surface != null ? surface.transform : null; t != null; t = t.parent)
+                if (HasCollider(t.gameObject, true))
+                {
+                    surface = t.gameObject;
+                    break;
+                }
             currentTouch.current = surface;
             if (surface != null) lastHit = new RaycastHit { collider = surface.GetComponent<Collider>() };
             go.SendMessage("OnDragEnd");
@@ -37,10 +69,10 @@ public class UICamera : MonoBehaviour
     }
 
     // Host entry: drags the slider's thumb to value (0..1) as a touch would: OnPress true, the new value,
-    // onDragFinished, OnPress false. The touch lands on the thumb if it has a collider of its own, else on the bar.
+    // onDragFinished, OnPress false. The touch lands on the thumb if it takes touches, else on the bar.
     public static void Slide(UISlider slider, float value)
     {
-        GameObject go = slider.thumb != null && HasCollider(slider.thumb.gameObject) ? slider.thumb.gameObject : slider.gameObject;
+        GameObject go = slider.thumb != null && HasCollider(slider.thumb.gameObject, true) ? slider.thumb.gameObject : slider.gameObject;
         Touch(go, () =>
         {
             go.SendMessage("OnPress", true);
@@ -50,9 +82,11 @@ public class UICamera : MonoBehaviour
         });
     }
 
-    // Runs events with a touch on go as the current one.
+    // Runs events with a touch on go as the current one. NGUI's raycast passes over an object whose own
+    // colliders are all switched off: such a touch reaches nothing.
     static void Touch(GameObject go, System.Action events)
     {
+        if (HasCollider(go, false) && !HasCollider(go, true)) return;
         current = (UICamera)Object.FindObjectOfType(typeof(UICamera));
         currentTouch = new MouseOrTouch { current = go };
         currentTouchID = -1;
@@ -69,11 +103,16 @@ public class UICamera : MonoBehaviour
         }
     }
 
-    // A collider on go itself (looked up without adding one to a placeholder).
-    static bool HasCollider(GameObject go)
+    // Whether go has a collider of its own, or (on) one that is switched on, which takes touches (looked up
+    // without adding one to a placeholder).
+    static bool HasCollider(GameObject go, bool on)
     {
         foreach (Component c in go.GetComponentsInChildren<Component>(true))
-            if (c.gameObject == go && (c is Collider || c is Collider2D)) return true;
+        {
+            if (c.gameObject != go) continue;
+            if (c is Collider collider && (!on || collider.enabled)) return true;
+            if (c is Collider2D collider2D && (!on || collider2D.enabled)) return true;
+        }
         return false;
     }
 }

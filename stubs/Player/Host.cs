@@ -114,9 +114,7 @@ namespace Stubs
                 button.onClick.Invoke();
                 return;
             }
-            go.SendMessage("OnPress", true);
-            go.SendMessage("OnPress", false);
-            go.SendMessage("OnClick");
+            UICamera.Tap(go);
         }
 
         // A sound the device's speaker lets out: a muted one plays at volume 0, and a nameless clip is the
@@ -145,17 +143,22 @@ namespace Stubs
             return true;
         }
 
-        // Drags the drag item of that name onto the object of that name (names as in Find), in the next
-        // frame, as NGUI delivers a touch that moves from one to the other and lets go there. False if
-        // either is missing.
+        // Drags the drag item of that name onto the object of that name (names as in Find, the target looked up
+        // once the drag is under way), in the next frame, as NGUI delivers a touch that moves from one to the
+        // other and lets go there. False if either is missing.
         public static bool Drag(string item, string onto)
         {
             GameObject go = Find(item, x => Own<UIDragDropItem>(x) != null);
-            GameObject surface = Find(onto, x => true);
-            if (go == null || surface == null) return false;
-            pending = () => UICamera.Drag(go, surface.transform.position - go.transform.position, surface);
+            if (go == null) return false;
+            bool found = true;
+            pending = () => UICamera.Drag(go, () =>
+            {
+                GameObject surface = Find(onto, x => true);
+                found = surface != null;
+                return surface;
+            });
             Engine.Tick();
-            return true;
+            return found;
         }
 
         // Drags the thumb of the slider of that name (names as in Find) to value (0..1), in the next frame,
