@@ -122,7 +122,7 @@ public class SdkTests : GameFixture
     }
 
     [Fact]
-    public void PaidOrderIsPolledEveryTwoSecondsTenTimesAndAFailedStateCountsAgain()
+    public void PaidOrderIsPolledEveryTwoSecondsTenTimesAndAFailedStateStopsIt()
     {
         InitSdk();
         Callbacks.OnPay(SOLMEVIOResult.RESULT_OK);
@@ -138,7 +138,7 @@ public class SdkTests : GameFixture
         Callbacks.OnOrderState(SOLMEVIOResult.RESULT_OK, new SOLMEVIOOrderState { State = "failed" });
         Callbacks.OnOrderState(SOLMEVIOResult.RESULT_FAIL, null);
         Engine.Run(30f);
-        Assert.Equal(13, sdk.Count("GetOrderState "));
+        Assert.Equal(3, sdk.Count("GetOrderState "));
 
         Callbacks.OnPay(SOLMEVIOResult.RESULT_CANCELLED);
         Assert.Contains(TextConst.S(1180), Host.Screen());
@@ -306,7 +306,6 @@ public class SdkTests : GameFixture
         Assert.True(goOn);
         Assert.False(SGShareMessageBox.Visible);
 
-        SGUSDKCallback.Get.StartCoroutine(SGShare.DoScreenShotAction(EShareMessage.Painting, null, SGShare.ShowShare));
         Engine.Tick();
         Assert.True(SGShare.Visible);
         Assert.NotNull(SGShare.Get.GetComponent<SGShareComponent>().ScreenShot.texture);

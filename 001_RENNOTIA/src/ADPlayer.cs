@@ -50,6 +50,7 @@ public class ADPlayer : SGSingleton<ADPlayer>
         if (!Platform.IsAndroid) return;
         if (!Platform.Is360) return;
         if (!Singleton<NetworkMgr>.Get.CheckNetwork()) return;
+        if (mADSDK == null) ADInit();
 
         // Even modes load an interstitial and odd modes a rewarded video. Showing happens in
         // onADCallback once loading succeeds.
@@ -71,6 +72,7 @@ public class ADPlayer : SGSingleton<ADPlayer>
         if (!Platform.IsAndroid) return;
         if (!Platform.Is360) return;
         if (!Singleton<NetworkMgr>.Get.CheckNetwork()) return;
+        if (mADSDK == null) ADInit();
 
         // After a BannerShow callback only visibility is toggled; before it, a hide request does
         // nothing.

@@ -338,14 +338,15 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
             }
             else if (order_state.State == "failed")//5 交易失敗.嘗試付款失敗
             {
-                // This resets the try counter. A poll that is already running keeps going and
-                // counts again from 0.
+                // A failed payment ends polling, as "delivered" does.
+                CancelInvoke(CHECKORDERSTATE_FUN);
                 mGetOrderStateTries = -1;
                 //購買未成功
                 Debug.Log("show_msgbox_for_payment_failure");
             }
             else if (order_state.State == "cheated")//6 交易失敗，檢查不符.付款金額不符
             {
+                CancelInvoke(CHECKORDERSTATE_FUN);
                 mGetOrderStateTries = -1;
                 //購買未成功
                 Debug.Log("show_msgbox_for_not_fully_paid");

@@ -87,6 +87,7 @@ namespace RENNOTIA
             {
                 IsOpenSGShare = false;
                 SetViewMode(true);
+                Destroy(mComponent.ScreenShot.texture);
                 mComponent.ScreenShot.texture = getScreenShot();
                 mComponent.ScreenShot.SetNativeSize();
                 // Throws if mMessageKey has no entry in the dictionary.

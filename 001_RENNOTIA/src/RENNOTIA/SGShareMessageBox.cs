@@ -49,6 +49,7 @@ namespace RENNOTIA
             if (mCallback != null)
                 mCallback();
             SGShareMessageBox.Visible = false;
+            SGUSDKCallback.Get.StartCoroutine(SGShare.DoScreenShotAction(mMessageKey, null, SGShare.ShowShare));
         }
     }
 }

@@ -72,7 +72,7 @@ namespace RENNOTIA
             }
             for (int i = 0; i < 16; ++i)
             {
-                builder.Append((char)random.Next('a', 'z'));
+                builder.Append((char)random.Next('a', 'z' + 1));
             }
 
             return builder.ToString();
@@ -246,6 +246,7 @@ namespace RENNOTIA
                     // check return code
                     if (m.ContainsKey("Code") && int.Parse(m["Code"].ToString()) != 2 && m.ContainsKey("Data"))
                     {
+                        result.resultCode = SOLMEVIOResult.RESULT_OK;
                         object data = m["Data"];
                         if (data != null)
                         {

@@ -586,7 +586,7 @@ namespace RENNOTIA
                 case "IAPInit":
                     {
                         Debug.LogFormat("IAPInit");
-                        Debug.LogFormat(cmd_line_args);
+                        Debug.Log(cmd_line_args);
                         // The flag is set before the native call, so the request is not forwarded
                         // again even if the kit does not complete the setup.
                         if (!mIsIAPInit)
