@@ -60,10 +60,12 @@ public class AQYPlayer : ClassSingleton<AQYPlayer>
         // The validation callback is process-wide, so this replaces it for every later request,
         // HttpDownLoad's included.
         ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(MyRemoteCertificateValidationCallback);
-        var webClient = new WebClient();
-        var inputStream = webClient.OpenRead(url);
-        var strreader = new StreamReader(inputStream);
-        return strreader.ReadToEnd();
+        using (var webClient = new WebClient())
+        using (var inputStream = webClient.OpenRead(url))
+        using (var strreader = new StreamReader(inputStream))
+        {
+            return strreader.ReadToEnd();
+        }
     }
 
     public bool MyRemoteCertificateValidationCallback(System.Object sender,
@@ -153,7 +155,7 @@ public class AQYPlayer : ClassSingleton<AQYPlayer>
         if (!mIsInit) init();
 
         // Reads only the first page, so at most 100 videos.
-        string url = string.Format("http://openapi.iqiyi.com/api/file/videoListForExternal?access_token={0}&page_size=100&page=1", mAccessToken);
+        string url = string.Format("https://openapi.iqiyi.com/api/file/videoListForExternal?access_token={0}&page_size=100&page=1", mAccessToken);
         string result = getURLResponse(url);
         var node = SimpleJSON.JSON.Parse(result);
 

@@ -133,6 +133,16 @@ public class YoutubePlayer : RequestResolver
         checkNextEvent();
     }
 
+	// The request at the queue head ends without a URL: its callback gets an empty string and the
+	// next request starts.
+	void onYoutubeUrlsFailed()
+	{
+		doCallback(mCallback, string.Empty);
+		mEventList.Dequeue();
+		mIsGettingURL = false;
+		checkNextEvent();
+	}
+
     /// <summary>
     /// Requests queued for an id that got cached meanwhile are answered from the cache. It recurses
     /// once per consecutive cached entry.
@@ -168,10 +178,11 @@ public class YoutubePlayer : RequestResolver
 
     /// <summary>
     /// Only Mp4 entries with an exact resolution match count. When a matched entry requires
-    /// decryption, it only warns: no callback fires and the request stays at the queue head.
+    /// decryption, or nothing matches, the request ends without a URL.
     /// </summary>
     private void UrlsLoaded()
     {
+        GetURLEvent evt = mEventList.Peek();
         // Select the first video type download Url that is available
         if (mVideoQuality == EYoutubeVideoQuality.LOW)
         {
@@ -264,12 +275,15 @@ public class YoutubePlayer : RequestResolver
             }
 
         }
+        // Still at the queue head: no entry gave a URL.
+        if (mEventList.Count > 0 && mEventList.Peek() == evt)
+            onYoutubeUrlsFailed();
 }
 
 	public void RetryPlayYoutubeVideo()
 	{
 		// The counter increments before the check. With a limit of 3, calls 1 and 2 re-request,
-		// and the third stops and releases the busy flag.
+		// and the third ends the request without a URL.
 		mCurrentRetryTime++;
 		if (mCurrentRetryTime < retryTimeUntilToRequestFromServer)
 		{
@@ -279,8 +293,7 @@ public class YoutubePlayer : RequestResolver
 		else
 		{
 			mCurrentRetryTime = 0;
-			mIsGettingURL = false;
-            checkNextEvent();
+			onYoutubeUrlsFailed();
 		}
 	}
 

@@ -139,10 +139,11 @@ public class YoutubeSearch : Singleton<YoutubeSearch>
 				string description = (string)items[i]["snippet"]["description"];
 				mVideosList.Add(new TYoutubeVideoData(PlaylistId, VideoId, thumbnail, title, description));
 			}
-			// Paging stops once the accumulated count reaches totalResults. Example: a total of
-			// 120 fetches pages of 50, 50 and 20, then calls back once with all 120 items.
+			// Paging stops once the accumulated count reaches totalResults, or when no next page
+			// is given. Example: a total of 120 fetches pages of 50, 50 and 20, then calls back once
+			// with all 120 items.
 			mResultCount += items.Count;
-			if (mResultCount >= total)
+			if (mResultCount >= total || string.IsNullOrEmpty(nextPage))
 			{
 				if (VideosCallBack != null)
 					VideosCallBack(mVideosList, total);
@@ -198,7 +199,7 @@ public class YoutubeSearch : Singleton<YoutubeSearch>
 				mStatisticsList.Add(new TVideoStatisticsData(id, viewCount));
 			}
 			mResultCount += items.Count;
-			if (mResultCount >= total)
+			if (mResultCount >= total || string.IsNullOrEmpty(nextPage))
 			{
 				if (VideosStatisticsCallback != null)
 					VideosStatisticsCallback(mStatisticsList);
