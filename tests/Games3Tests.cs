@@ -296,6 +296,14 @@ public class Games3Tests : GameFixture
         Assert.Equal(UIRoundAndRound.EGameStatus.Intro, game.GameStatus);
         Engine.Run(1f);
         Assert.Equal(UIRoundAndRound.EGameStatus.List, game.GameStatus);
+
+        // Back while a topic's intro voice plays keeps the topics; the board does not come up later.
+        c.ButtonTurtleIntro.SendMessage("OnClick");
+        c.ButtonBack.SendMessage("OnClick");
+        Engine.Run(6f);
+        Assert.True(c.IntroGroup.activeSelf);
+        Assert.False(c.GameGroup.activeSelf);
+        Assert.Equal(UIRoundAndRound.EGameStatus.List, game.GameStatus);
     }
 
     [Fact]

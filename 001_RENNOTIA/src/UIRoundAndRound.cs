@@ -830,7 +830,8 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
     {
         if (GameStatus == EGameStatus.Game || GameStatus == EGameStatus.WaitVoice)
         {
-            StopNonResponseTimer();
+            // Cancels the idle timer and, while a topic's intro voice plays, the pending board start.
+            CancelInvoke();
             GameStatus = EGameStatus.Intro;
             Singleton<AudioMgr>.Get.ClearVoiceList();
             doIntro();
