@@ -153,6 +153,13 @@ public class Games4Tests : GameFixture
         SelectObject(c, topic.ObjectName[0]);
         Assert.Equal("level" + topic.Level + "_hover", c.SpriteShape.spriteName);
         Assert.True(c.Mask.activeSelf);
+
+        // Restart while the success scene shows starts over at topic 1, and stays there.
+        Engine.Run(1.1f);
+        Assert.True(c.SuccessGroup.activeSelf);
+        Click(c.ButtonRestart);
+        Engine.Run(2.2f);
+        Assert.Equal("level1", c.SpriteShape.spriteName);
     }
 
     // ---- Sounds Like Fun ----

@@ -858,6 +858,7 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
     {
 		// Each restart logs event 12 with the current stage id.
 		Statistic.Get.LogEvent (12, GameData.PlayingStageID.ToString ());
+        stopAllInvoke();
         mGameStatus = EGameStatus.Game;
         creatTopic();
         doGame();
