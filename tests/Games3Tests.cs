@@ -229,6 +229,14 @@ public class Games3Tests : GameFixture
         Engine.Run(2.2f);
         Assert.True(c.GAFMCApple.gameObject.activeSelf);
         Assert.False(c.GAFMCApple.GetComponent<Rigidbody2D>().simulated);
+
+        // Restart after a won level starts over: five levels again (so no Restart), the timer from zero.
+        KickInto(c, "Pound");
+        Engine.Run(2.2f);
+        Assert.True(c.ButtonRestart.gameObject.activeSelf);
+        c.ButtonRestart.SendMessage("OnClick");
+        Assert.False(c.ButtonRestart.gameObject.activeSelf);
+        Assert.True(GameData.PlayingSecond < 0.1f);
     }
 
     static UIRoundAndRoundComponent OpenRoundAndRound()

@@ -496,6 +496,8 @@ public class UIQuacksApples : UIBase<UIQuacksApples>
         doPauseGAF();
         Singleton<AudioMgr>.Get.StopVoice();
         CancelInvoke();
+        // An empty list makes NowLevel draw a fresh set of levels and reset the play timer.
+        mTopicList.Clear();
         mGameStatus = EGameStatus.Tap;
         init();
     }
@@ -515,6 +517,7 @@ public class UIQuacksApples : UIBase<UIQuacksApples>
         if (mGameStatus == EGameStatus.Success)
         {
             onSuccessSongEnd();
+            return;
         }
 
         mGameStatus = EGameStatus.Tap;

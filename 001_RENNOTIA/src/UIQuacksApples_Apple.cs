@@ -8,6 +8,7 @@ public class UIQuacksApples_Apple : MonoBehaviour
     /// </summary>
     void OnCollisionEnter2D(Collision2D other)
     {
+        CancelInvoke("onStuck");
         Invoke("onStuck", 4f);
     }
 
