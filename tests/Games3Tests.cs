@@ -229,6 +229,14 @@ public class Games3Tests : GameFixture
         Engine.Run(2.2f);
         Assert.True(c.GAFMCApple.gameObject.activeSelf);
         Assert.False(c.GAFMCApple.GetComponent<Rigidbody2D>().simulated);
+
+        // Restart after a won level starts over: five levels again (so no Restart), the timer from zero.
+        KickInto(c, "Pound");
+        Engine.Run(2.2f);
+        Assert.True(c.ButtonRestart.gameObject.activeSelf);
+        c.ButtonRestart.SendMessage("OnClick");
+        Assert.False(c.ButtonRestart.gameObject.activeSelf);
+        Assert.True(GameData.PlayingSecond < 0.1f);
     }
 
     static UIRoundAndRoundComponent OpenRoundAndRound()
@@ -295,6 +303,14 @@ public class Games3Tests : GameFixture
         Assert.True(c.CircleCycle.activeSelf);
         Assert.Equal(UIRoundAndRound.EGameStatus.Intro, game.GameStatus);
         Engine.Run(1f);
+        Assert.Equal(UIRoundAndRound.EGameStatus.List, game.GameStatus);
+
+        // Back while a topic's intro voice plays keeps the topics; the board does not come up later.
+        c.ButtonTurtleIntro.SendMessage("OnClick");
+        c.ButtonBack.SendMessage("OnClick");
+        Engine.Run(6f);
+        Assert.True(c.IntroGroup.activeSelf);
+        Assert.False(c.GameGroup.activeSelf);
         Assert.Equal(UIRoundAndRound.EGameStatus.List, game.GameStatus);
     }
 
