@@ -95,10 +95,14 @@ public class VideoTests : GameFixture
         Assert.Equal("自然", frames[0].LabelKind.text);
         Assert.NotNull(frames[0].TextureThumbnail.mainTexture);
 
+        // The list is rebuilt for each tab in the same place.
+        float x = UILobby.Get.MainComponent.SBigScroll.transform.localPosition.x;
         Click(tabs[1].ToggleTab);
         frames = Frames();
         Assert.Equal(new[] { "02-01", "02-02", "02-03" }, frames.Select(f => f.LabelNumber.text));
         Assert.Equal(4, frames[0].ID);
+        Host.Wait(0.2f);
+        Assert.Equal(x, UILobby.Get.MainComponent.SBigScroll.transform.localPosition.x);
 
         // Streaming in CN asks first.
         Click(frames[0].ButtonPlay);
@@ -248,6 +252,17 @@ public class VideoTests : GameFixture
         Assert.Contains(string.Format(TextConst.S(1140), "The Lost Egg"), Host.Screen());
         Assert.Empty(Frames());
         Assert.False(GameData.UserAndVideo.GetUserData(2).IsFavorite);
+
+        // Removing one moves the next into its frame, shown with that video's own download state.
+        GameData.UserAndVideo.SetIsFavorite(1, true);
+        GameData.UserAndVideo.SetIsFavorite(3, true);
+        GameData.UserAndVideo.GetUserData(3).IsDownloadDone = true;
+        UILobby.Get.MainComponent.SFavoriteVideo.ShowFavoriteList();
+        Click(Frames()[0].ToggleFavorite);
+        Click(Frames()[0].ButtonFavorite);
+        Host.Press("UIMessage/ButtonYes");
+        Assert.Equal(3, Frames()[0].ID);
+        Assert.Equal(EVideoLock.LocalWatch, Frames()[0].LockKind);
     }
 
     [Fact]

@@ -59,8 +59,8 @@ public class UILobby_Favorite : MonoBehaviour {
 
         UILobby.Get.MainComponent.SBigScroll.Grid.Reposition();
         UILobby.Get.MainComponent.SBigScroll.Scroll.ResetPosition();
-        // After the reset the scroll is moved 70 units to the right and its y is set to 0.
-        UILobby.Get.MainComponent.SBigScroll.transform.localPosition = new Vector3(UILobby.Get.MainComponent.SBigScroll.transform.localPosition.x + 70f, 0,0);
+        // After the reset the scroll is placed at x 70 and y 0.
+        UILobby.Get.MainComponent.SBigScroll.transform.localPosition = new Vector3(70f, 0,0);
     }
 
 
@@ -74,6 +74,7 @@ public class UILobby_Favorite : MonoBehaviour {
         GameData.UserAndVideo.Save();
         UIHint.Get.ShowHint(string.Format(TextConst.S(1140), TextConst.S(GameData.DVideoData[mUserList[idx].ID].Title)), EHint.Normal);
         initFavoriteItem();
+        CheckVideoStatus();
     }
 
     // Send Statistic.

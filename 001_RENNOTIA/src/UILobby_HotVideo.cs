@@ -126,12 +126,8 @@ public class UILobby_HotVideo : MonoBehaviour
             // mBigVideoList and mVideoList.
             int index = i;
             TUserData data = GameData.UserAndVideo.GetUserData(videoIndex);
-            // With no user data the favourite toggle keeps whatever value the reused item last
-            // had.
-            if (data != null)
-            {
-                bigVideo.ToggleFavorite.value = data.IsFavorite;
-            }
+            // A video with no user data yet is not a favourite.
+            bigVideo.ToggleFavorite.value = data != null && data.IsFavorite;
             
             bigVideo.ButtonFavorite.SetCallback(this, "OnFavorite", index);
             bigVideo.ButtonPlay.SetCallback(this, "OnPlay", index);
@@ -152,10 +148,8 @@ public class UILobby_HotVideo : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         UIBase<UILobby>.Get.MainComponent.SBigScroll.Grid.Reposition();
         UIBase<UILobby>.Get.MainComponent.SBigScroll.Scroll.ResetPosition();
-        // Each call adds 70 to the current x, so repeated calls keep moving the scroll view right,
-        // e.g. 0, then 70, then 140.
-        UIBase<UILobby>.Get.MainComponent.SBigScroll.transform.localPosition =
-            new Vector3(UIBase<UILobby>.Get.MainComponent.SBigScroll.transform.localPosition.x + 70f, 0, 0);
+        // The scroll view is placed at x 70 each time, so rebuilding the list does not move it.
+        UIBase<UILobby>.Get.MainComponent.SBigScroll.transform.localPosition = new Vector3(70f, 0, 0);
     }
 
     /// <summary>
