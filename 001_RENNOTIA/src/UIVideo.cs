@@ -64,9 +64,9 @@ public class UIVideo : UIBase<UIVideo>
         UIButtonExt.SetCallback(mComponent.ButtonUnlock, OnVideoUnlock);
         mComponent.ButtonUnlock.gameObject.SetActive(false);
         // Each of these buttons has two callbacks: one restarts the fade timer and one runs the
-        // action.
-        UIButtonExt.SetCallback(mComponent.ButtonPlay, OnResetTimer);
+        // action. Play runs its action first, so the timer sees the state it leaves.
         UIButtonExt.SetCallback(mComponent.ButtonPlay, OnVideoPlay);
+        UIButtonExt.SetCallback(mComponent.ButtonPlay, OnResetTimer);
         UIButtonExt.SetCallback(mComponent.ButtonPre, OnResetTimer);
         UIButtonExt.SetCallback(mComponent.ButtonPre, OnVideoGoPre);
         UIButtonExt.SetCallback(mComponent.ButtonNext, OnResetTimer);
@@ -243,11 +243,15 @@ public class UIVideo : UIBase<UIVideo>
             mComponent.Movie.SetDimensions((int)size.x, (int)size.y);
         }
 
-        // Videos not 720 high are scaled by 720/h, e.g. 1080 high gives 0.667.
+        // Videos not 720 high are scaled by 720/h, e.g. 1080 high gives 0.667; 720 high ones by 1.
         if (h != 720f)
         {
             float s = 720f / h;
             mComponent.Movie.transform.localScale = new Vector3(s, s, 1f);
+        }
+        else
+        {
+            mComponent.Movie.transform.localScale = Vector3.one;
         }
     }
 
@@ -366,7 +370,9 @@ public class UIVideo : UIBase<UIVideo>
         if (IsInvoking(TWEENALPHATIMER))
             CancelInvoke(TWEENALPHATIMER);
 
-        Invoke(TWEENALPHATIMER, 6.0f);
+        // Never while paused, as in enableTweenAlphaTimer.
+        if (!isPause)
+            Invoke(TWEENALPHATIMER, 6.0f);
     }
 
     private void checkPlayEnd()
