@@ -353,5 +353,10 @@ public class Games3Tests : GameFixture
         Assert.Empty(done);
         Engine.Run(0.4f);
         Assert.Equal(new[] { 0 }, done);
+
+        // Clearing the voice cache (a language change) ends the list under way: its last entry is reported done.
+        audio.ClearVoice();
+        Engine.Run(3f);
+        Assert.Equal(new[] { 0, 2 }, done);
     }
 }

@@ -152,6 +152,7 @@ public class AudioMgr : Singleton<AudioMgr>
             volume = 0;
         }
         DSound[name].volume = volume;
+        DSound[name].loop = false;
         DSound[name].Play();
         return DSound[name].clip.length;
     }
@@ -396,7 +397,14 @@ public class AudioMgr : Singleton<AudioMgr>
 
     public void ClearVoice()
     {
-        // Clears only the cache; the child objects holding the sources stay under this object.
+        // A list under way plays from the cache, so it is stopped (and reports its end) first; the
+        // child objects holding the sources go with the cache.
+        if (mVoiceListCoroutine != null)
+            StopVoiceList();
+        foreach (KeyValuePair<string, AudioSource> item in DVoice)
+        {
+            Destroy(item.Value.gameObject);
+        }
         DVoice.Clear();
         Resources.UnloadUnusedAssets();
     }

@@ -122,6 +122,7 @@ public class SubtitleDisplayer : MonoBehaviour
 
         Stop();
         mNowTime = 0;
+        mCurrentSubtitle = null;
         LabelText.text = string.Empty;
         LabelText.gameObject.SetActive(false);
     }

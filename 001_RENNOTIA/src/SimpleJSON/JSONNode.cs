@@ -160,7 +160,7 @@ namespace SimpleJSON
 				if (result.Length > 3)
 					result += ", ";
 				result += "\n" + patten;
-				result += string.Format("\"{0}\": {1}", N.Key, N.Value.ToJSON(prefix + 1));
+				result += string.Format("\"{0}\": {1}", JSONNode.Escape(N.Key), N.Value.ToJSON(prefix + 1));
 			}
 			result += "\n" + patten + "}";
 			return result;
