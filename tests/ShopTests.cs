@@ -58,9 +58,11 @@ public class GamesListTests : ShopFixture
         Home();
         Press("ButtonGame");
         Assert.Equal(new[] { "Games", "Puzzles", "Memory Games" }, UIGames.Get.GetComponentsInChildren<SeasonTab>().Select(t => t.LabelName.text));
+        GameData.DStageData[10].Description = 0;               // a stage without a description hides its info button
         Press("ToggleTab#3");
         Assert.Equal(3, Locks().Length);
         Press("ToggleTab#1");
+        Assert.All(UIGames.Get.GetComponentsInChildren<UIGamesBigFrame>(), f => Assert.True(f.ButtonMoreInfo.gameObject.activeSelf));
         Assert.Equal("House Hunt", UIGames.Get.GetComponentsInChildren<UIGamesBigFrame>()[2].LabelName.text);
         Assert.Equal(Enumerable.Repeat(EGameLock.Play, 12), Locks());        // 360: every stage open
         Press("ButtonPlay#3");
@@ -284,11 +286,35 @@ public class SettingsTests : ShopFixture
         Press("ButtonGame");
         Host.Back();
         Assert.True(UIGameAndVideo.Visible && !UIGames.Visible);
+        Press("ButtonGame");                                    // at 25 frames a second, one press is still one back
+        Engine.Step = 0.04f;
+        try { Host.Back(); } finally { Engine.Step = 0.02f; }
+        Assert.True(UIGameAndVideo.Visible && !UIGames.Visible && !UIMessage.Visible);
         Host.Back();                                            // the quit prompt, yes or no
         Assert.Equal("Do you want to quit the game?", Message);
         Assert.True(UIMessage.Get.GetComponent<UIMessageComponent>().ButtonNo.gameObject.activeSelf);
         Host.Back();
         Assert.False(UIMessage.Visible || Engine.QuitRequested);
+        Host.Back();                                            // a message shown over another answers alone
+        Vector3 yesAt = UIMessage.Get.GetComponent<UIMessageComponent>().ButtonYes.transform.localPosition;
+        object got = null;
+        int yes = 0;
+        UIMessage.Get.ShowMessage("Delete", "Delete it?", o => got = o, null, 1);
+        Press("ButtonYes");
+        Assert.True(Equals(got, 1) && !Engine.QuitRequested);
+        UIMessage.Get.ShowMessage("Delete", "Delete it?", o => got = o, null, 2);
+        UIMessage.Get.ShowMessage("Play", "Play it?", () => yes++);
+        Press("ButtonYes");
+        Assert.True(Equals(got, 1) && yes == 1);
+        UIMessage.Get.ShowMessage("Play", "Play it?", () => yes++);
+        UIMessage.Get.ShowMessage("Notice", "News");
+        Press("ButtonYes");
+        Assert.Equal(1, yes);
+        UIMessage.Get.ShowMessage("Notice", "News");
+        UIMessage.Get.ShowMessage("Play", "Play it?", () => yes++);
+        Assert.Equal(yesAt, UIMessage.Get.GetComponent<UIMessageComponent>().ButtonYes.transform.localPosition);
+        Press("ButtonNo");
+        Assert.False(UIMessage.Visible || yes != 1);
         Host.Back();
         Press("ButtonYes");
         Assert.True(Engine.QuitRequested);

@@ -16,6 +16,14 @@ public class StartTests : GameFixture
     public void StartUpReachesHomeWithTheServersNewerTablesAndBackAsksToQuit()
     {
         Host.Start();
+        // A splash of two groups: a key pressed after the last one, while the next scene loads, shows none again.
+        InGameSplash splash = (InGameSplash)Object.FindObjectOfType(typeof(InGameSplash));
+        CanvasGroup second = new GameObject("Splash2").AddComponent<CanvasGroup>();
+        second.transform.SetParent(splash.transform);
+        splash.splashGroups = new[] { splash.splashGroups[0], second };
+        Host.Wait(11.3f);
+        Host.Back();
+        Assert.False(splash.splashGroups[0].gameObject.activeSelf || second.gameObject.activeSelf);
         Host.Wait(20);
 
         Assert.True(UIGameAndVideo.Visible);

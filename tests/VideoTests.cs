@@ -321,6 +321,9 @@ public class VideoTests : GameFixture
         Assert.Empty(Rows());
         Assert.Equal("0MB", page.LabelCapacity.text);
         Assert.False(page.SelectedGroup.activeSelf);
+        GameData.UserAndVideo.Delete();                         // with no record saved, Load starts empty
+        GameData.UserAndVideo.Load();
+        Assert.Empty(GameData.UserAndVideo.DUser);
     }
 
     [Fact]

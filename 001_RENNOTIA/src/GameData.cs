@@ -260,7 +260,7 @@ public class GameData
 				}
 			}
 		}
-		return ChannelListData[0];
+		return ChannelListData != null ? ChannelListData[0] : null;
 	}
 
 	public static void SaveGameTutorialFlag()

@@ -111,6 +111,8 @@ public class InGameSplash : MonoBehaviour
             else
             {
                 pointer = 0;
+                // Input is no longer taken, so a press while the next scene loads starts nothing.
+                enabled = false;
                 StartCoroutine(SGUSDKCallback.Get.NextSecne());
             }
         }

@@ -38,7 +38,7 @@ public class LobbyStart : MonoBehaviour
 		UIStart.Get.OnAninationFinish = checkServerDataVersion;
 	}
 
-	void FixedUpdate()
+	void Update()
 	{
 		// One back press is consumed by the first visible layer, in the order below.
 		if(Input.GetKeyUp(KeyCode.Escape))

@@ -49,9 +49,9 @@ public class ResourceMgr : Singleton<ResourceMgr> {
 		yield return request;
 
 		GameObject obj = request.asset as GameObject;
-		// Add throws if the same name was requested twice before the first load finished; a
-		// missing prefab is cached as null.
-		DUIPrefab.Add(name, obj);
+		// A second request for the same name before the first load finished stores the same
+		// prefab again; a missing prefab is cached as null.
+		DUIPrefab[name] = obj;
 		if (callback != null)
 		{
 			callback();

@@ -928,7 +928,7 @@ public class UserVideoData
     {
         List<TUserData> userData = JsonConvert
             .DeserializeObject<List<TUserData>>(PlayerPrefs.GetString(ESave.VideoRecord.ToString()));
-        ListToDictionary(userData);
+        ListToDictionary(userData ?? new List<TUserData>());
     }
 
     /// <summary>

@@ -235,6 +235,7 @@ public class UIGames : UIBase<UIGames>
             }
             else
             {
+                mGameBigFrams[i].ButtonMoreInfo.gameObject.SetActive(true);
                 mGameBigFrams[i].ButtonMoreInfo.SetCallback(this, "OnMoreInfo", id);
             }
             // Reset selection and description state so a reused frame does not carry it over from
@@ -692,6 +693,7 @@ public class UIGames : UIBase<UIGames>
             if (mGameBigFrams[i].GameObjectDescriptionGroup.activeInHierarchy)
             {
                 mGameBigFrams[i].GameObjectDescriptionGroup.SetActive(false);
+                mGameBigFrams[i].ButtonMoreInfo.gameObject.GetComponent<UIToggle>().value = false;
             }
         }
 

@@ -10,6 +10,7 @@ public class UIMessage : UIBase<UIMessage>
     EventDelegate.Callback mFuncNo;
     object mExtraInfo;
     bool mOnlyYes;
+    Vector3 mYesPosition;
 
     protected override void InitComponent()
     {
@@ -17,6 +18,7 @@ public class UIMessage : UIBase<UIMessage>
 
         mComponent.ButtonYes.SetCallback(OnYes);
         mComponent.ButtonNo.SetCallback(OnNo);
+        mYesPosition = mComponent.ButtonYes.transform.localPosition;
 
         mPopup = gameObject.GetComponent<Popup>();
     }
@@ -35,6 +37,8 @@ public class UIMessage : UIBase<UIMessage>
     {
         if (!mOnlyYes)
         {
+            mComponent.ButtonNo.gameObject.SetActive(true);
+            mComponent.ButtonYes.transform.localPosition = mYesPosition;
             return;
         }
 
@@ -77,6 +81,9 @@ public class UIMessage : UIBase<UIMessage>
 
             mComponent.LabelTitle.text = title;
             mComponent.LabelMessage.text = msg;
+            mFuncYes = null;
+            mFuncNo = null;
+            mObjectYes = null;
             mOnlyYes = true;
             checkOnlyYes();
         }
@@ -93,6 +100,7 @@ public class UIMessage : UIBase<UIMessage>
         mComponent.LabelTitle.text = title;
         mComponent.LabelMessage.text = msg;
         mFuncYes = yes;
+        mObjectYes = null;
         mFuncNo = no;
         mOnlyYes = onlyYes;
         checkOnlyYes();
@@ -104,6 +112,7 @@ public class UIMessage : UIBase<UIMessage>
 
         mComponent.LabelTitle.text = title;
         mComponent.LabelMessage.text = msg;
+        mFuncYes = null;
         mObjectYes = yes;
         mFuncNo = no;
         mExtraInfo = extraInfo;
