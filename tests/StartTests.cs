@@ -37,6 +37,39 @@ public class StartTests : GameFixture
         Assert.True(Engine.QuitRequested);
     }
 
+    // A data server whose first news.json request is never answered and which has no parameters.json.
+    sealed class StallingServer : LoopbackServer
+    {
+        bool stalled;
+
+        protected override void Answer(System.Net.HttpListenerContext context, string path)
+        {
+            if (path != "gamedata/news.json") Reply(context, 404, "Not Found");
+            else if (stalled) Reply(context, 200, "[{\"Quantity\":7}]");
+            else stalled = true;
+        }
+    }
+
+    [Fact]
+    public void AStalledTableIsAskedForAgainAndOneThatKeepsFailingIsLeftOutOfTheSavedVersions()
+    {
+        using (var server = new StallingServer())
+        {
+            server.Start();
+            System.Environment.SetEnvironmentVariable("GAME_DATA_URL", server.Url);
+            bool finished = false;
+            FileMgr.Get.LoadServerDataVersion("[{\"FileName\":\"news\",\"Version\":99},{\"FileName\":\"parameters\",\"Version\":99}]");
+            FileMgr.Get.CheckServerDataVersion(() => finished = true);
+            Engine.Run(40);
+
+            Assert.True(finished);
+            Assert.Equal(7, GameData.NewsQuantity);
+            Assert.Equal(new[] { "gamedata/news.json", "gamedata/parameters.json", "gamedata/news.json", "gamedata/parameters.json", "gamedata/parameters.json" }, server.Requests);
+            // parameters.json was not fetched: its new version is not kept, so the next start asks for it again.
+            Assert.DoesNotContain("parameters", File.ReadAllText(Path.Combine(DataPath, "GameData", "dataversion.json")));
+        }
+    }
+
     [Fact]
     public void OfflineStartUpLoadsTheLocalTables()
     {

@@ -139,6 +139,7 @@ public class FileMgr : Singleton<FileMgr>
     {
         if (downloadList.Count > 0)
         {
+            downloadTime = Time.time - nowDownloadFileName.StarTime;
             if (nowDownloadFileName.FileName == string.Empty)
             {
                 // start Download
@@ -146,9 +147,7 @@ public class FileMgr : Singleton<FileMgr>
             }
             else if (downloadTime > FileDownloadLimitTime)
             {
-                // FileName carries the ".json" suffix, so failure counts here are keyed
-                // differently from those in waitForDownload, which use the bare name.
-                string _name = nowDownloadFileName.FileName;
+                string _name = downloadList[0];
                 downloadList.RemoveAt(0);
 
                 if (failuresData.ContainsKey(_name))
@@ -426,11 +425,16 @@ public class FileMgr : Singleton<FileMgr>
 
     /// <summary>
     /// The queue head is assumed to be the file this request fetched; the handler runs before the
-    /// save, so a text that fails to parse is still saved.
+    /// save, so a text that fails to parse is still saved. A request that a retry replaced is
+    /// ignored.
     /// </summary>
     IEnumerator waitForDownload(WWW www)
     {
         yield return www;
+        if (www != this.wwwDownload)
+        {
+            yield break;
+        }
 
         if (downloadList != null && downloadList.Count > 0)
         {
@@ -464,9 +468,9 @@ public class FileMgr : Singleton<FileMgr>
                     failuresData.Add(_name, 1);
                 }
 
-                // A file is retried until its third failure, then dropped. Dropped files are still
-                // covered by the server version list saved afterwards, so they are not queued
-                // again while it stands.
+                // A file is retried until its third failure, then dropped. Dropped files are left
+                // out of the server version list saved afterwards, so the next start queues them
+                // again.
                 if (failuresData[_name] >= 3)
                 {
                     Debug.LogWarning("Please check your Internet connection, [" + _name + "] downland error");
@@ -497,18 +501,19 @@ public class FileMgr : Singleton<FileMgr>
     }
 
     /// <summary>
-    /// Saves the whole server version list as the client's dataversion even when some files failed,
-    /// then parses local tables for the files that were not fetched.
+    /// Saves the server version list, less the files dropped after their third failure, as the
+    /// client's dataversion, then parses local tables for the files that were not fetched.
     /// </summary>
     void DownloadFinish(DownloadFinish callback = null)
     {
         #region Save event data version
         nowDownloadFileName.FileName = string.Empty;
         nowDownloadFileName.StarTime = 0;
-        failuresData.Clear();
 
-        string jsonStr = JsonConvert.SerializeObject(serverDataVersions);
+        string jsonStr = JsonConvert.SerializeObject(Array.FindAll(serverDataVersions,
+            v => !failuresData.ContainsKey(v.FileName) || failuresData[v.FileName] < 3));
         SaveJson(jsonStr, FileMgr.FN_DataVersion);
+        failuresData.Clear();
         #endregion Save event data version
 
         LoadFileResource(finishCallback);
