@@ -70,7 +70,7 @@ public class DownloadMgr : Singleton<DownloadMgr>
     {
         // Cancelling the active id closes the transfer and removes the queue head, which Update
         // started from index 0.
-        if (mNowId == id)
+        if (mNowId == id && mIsDownloading)
         {
             if (mHttpDownloader != null) { mHttpDownloader.Close(); }
             mIsDownloading = false;
@@ -126,6 +126,8 @@ public class DownloadMgr : Singleton<DownloadMgr>
         {
             mIsDownloading = true;
             mNowId = mDownloadQueue[0];
+            // The previous file's downloader must not count for this one while its url is awaited.
+            mHttpDownloader = null;
             videoHttpDownloader(mNowId, QUALITY);
         }
         else

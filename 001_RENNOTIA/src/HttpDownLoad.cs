@@ -96,6 +96,7 @@ public class HttpDownLoad
                     }
                     responseStream.Close();
                     responseStream.Dispose();
+                    IsDownloading = false;
                 }
                 else
                 {
@@ -119,6 +120,7 @@ public class HttpDownLoad
             {
                 Debug.LogErrorFormat("Download Exception: {0}", e.Message);
                 IsStop = true;
+                IsDownloading = false;
                 // -1 tells pollers that the download failed rather than that it is still running.
                 Progress = -1;
 
@@ -148,8 +150,10 @@ public class HttpDownLoad
         HttpWebRequest httpWebRequest_ = WebRequest.Create(url) as HttpWebRequest;
         httpWebRequest_.Method = "HEAD";
         ServicePointManager.ServerCertificateValidationCallback = (p1, p2, p3, p4) => p4 == SslPolicyErrors.None;
-        HttpWebResponse webResponse_ = httpWebRequest_.GetResponse() as HttpWebResponse;
-        return webResponse_.ContentLength;
+        using (HttpWebResponse webResponse_ = httpWebRequest_.GetResponse() as HttpWebResponse)
+        {
+            return webResponse_.ContentLength;
+        }
     }
 
     public void Close()

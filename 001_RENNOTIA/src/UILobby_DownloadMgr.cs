@@ -287,9 +287,8 @@ public class UILobby_DownloadMgr : MonoBehaviour {
         // Every video gets an entry even without matching data; its counts stay 0.
         for (int i = 0; i < GameData.VideoData.Length; ++i) {
             int id = GameData.VideoData[i].ID;
-            // Dictionary.Add throws if an id is already present, so this must run once on an empty
-            // dictionary.
-            mVideoStatisticsDic.Add(id, new TVideoStatistics());
+            // A later reply (the page was shown again before the first one came) starts the id afresh.
+            mVideoStatisticsDic[id] = new TVideoStatistics();
 
             // TVideoStatistics is a struct, so the copy is changed and written back into the
             // dictionary.
