@@ -347,6 +347,20 @@ public class Games1Tests : GameFixture
         Assert.Equal("1", Label(c.ButtonAnswers[0]));
     }
 
+    // Back as the screen opens, while its under-water prefabs still load: the games list shows.
+    [Fact]
+    public void FishSwishBackAsItOpensGoesToTheGamesList()
+    {
+        Singleton<ResourceMgr>.Get.LoadUI("UIFishSwish", () =>
+        {
+            GameData.LastScene = new TLastScene(true) { StageID = 12, IsVideo = false };
+            UIFishSwish.Visible = true;
+        });
+        Until(() => UIFishSwish.Visible, 1f);
+        Click(UIFishSwish.Get.GetComponent<UIFishSwishComponent>().ButtonBack);
+        Assert.True(UIGames.Visible && !UIFishSwish.Visible);
+    }
+
     // Restart while the background slides for Quack's balloon ride (4.5 s after the answer), or
     // while the balloons rise (6.5 s): the old round's ride must not end the new first round.
     [Theory]

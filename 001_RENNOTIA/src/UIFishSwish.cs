@@ -229,7 +229,8 @@ public class UIFishSwish : UIBase<UIFishSwish>
             Destroy(childObj);
         }
 
-        Destroy(mUnderWater.gameObject);
+        if (mUnderWater != null)
+            Destroy(mUnderWater.gameObject);
 
         base.Destroy();
     }
@@ -838,19 +839,26 @@ public class UIFishSwish : UIBase<UIFishSwish>
 
     /// <summary>
     /// Clips are paused, the background slide stopped, pending invokes cancelled and voice stopped,
-    /// so no queued step fires after leaving or restarting.
+    /// so no queued step fires after leaving or restarting. The under-water clips and objects are
+    /// touched only once their prefabs have loaded; back may be pressed before.
     /// </summary>
     private void doPauseAll()
     {
         mComponent.GAFMCQuackWalking.pause();
-        mIntroFish.pause();
-        mGAFMCQuackSwimming.pause();
-        mQuackSwimmingController.MCQuackBalloon.pause();
+        if (mIsUnderWaterLoadDone == true)
+        {
+            mIntroFish.pause();
+            mGAFMCQuackSwimming.pause();
+            mQuackSwimmingController.MCQuackBalloon.pause();
+        }
         mComponent.GAFMCPeep_Chirp.pause();
         stopAllInvoke();
-        mUnderWater.TransformUnderWaterBG.DOKill();
-        doNineFishPause();
-        mUnderWater.FishAll.SetActive(false);
+        if (mIsUnderWaterLoadDone == true)
+        {
+            mUnderWater.TransformUnderWaterBG.DOKill();
+            doNineFishPause();
+            mUnderWater.FishAll.SetActive(false);
+        }
         doNineFishJump_Hide();
 
         Singleton<AudioMgr>.Get.StopVoice();
