@@ -308,6 +308,11 @@ public class Games2Tests : GameFixture
         UIPuzzleComponent c = OpenPuzzle(11, UIPuzzle.EPuzzleLevel.Easy);
         Assert.Contains("intro_1", Playing());
         Assert.Equal("3 X 2", c.LabelLevel.text);
+        // Once the label has gone (2 s), a touch still ends the tutorial and its voice.
+        Engine.Run(2.5f);
+        Engine.Touch(Vector2.zero);
+        Engine.Run(0.1f);
+        Assert.DoesNotContain("intro_3", Playing());
         DragDropPuzzle[] pieces = Pieces(c);
         Assert.Equal(6, pieces.Length);
         string picture = c.TextureBG.mainTexture.name;

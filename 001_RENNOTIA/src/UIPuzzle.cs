@@ -403,8 +403,8 @@ public class UIPuzzle : UIBase<UIPuzzle>
         mComponent.LabelLevel.gameObject.SetActive(false);
 
         // Play is allowed after the level label has shown for 2 seconds, which also ends a restart
-        // or completion state.
-        mGameStatus = EGameStatus.Game;
+        // or completion state; a running tutorial sets it itself when it ends.
+        if (mGameStatus != EGameStatus.Tutorial) { mGameStatus = EGameStatus.Game; }
     }
 
     //隨機組拼圖關卡
