@@ -474,6 +474,14 @@ public class UIMemoryGame : UIBase<UIMemoryGame>
     public void OnRestart()
     {
         Statistic.Get.LogEvent(12, GameData.PlayingStageID.ToString());
+        // A leaf still flipping and a pending voice step belong to the old board.
+        CancelInvoke();
+        for (int i = 0; i < mButtonLeaves.Count; i++)
+        {
+            mButtonLeaves[i].transform.DOKill();
+            mButtonLeaves[i].FlipHalfCallback = null;
+            mButtonLeaves[i].FlipOverCompleteCallback = null;
+        }
         mGameStatus = EGameStatus.Game;
         init();
     }
