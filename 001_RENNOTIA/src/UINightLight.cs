@@ -749,11 +749,11 @@ public class UINightLight : UIBase<UINightLight> {
         if(mTopicIndex == 0) return;
 
         Statistic.Get.LogEvent(12, GameData.PlayingStageID.ToString());        
+        // Finishes pending tweens before InitData resets state, and before invokes and voice are
+        // stopped, so what their callbacks schedule cannot act on the new round.
+        DOTween.CompleteAll(false);
         stopAllInvoke();
         Singleton<AudioMgr>.Get.StopVoice();
-        // Finishes pending tweens before InitData resets state, so their callbacks cannot act on
-        // the new round.
-        DOTween.CompleteAll(false);
         InitData();
 
     }
