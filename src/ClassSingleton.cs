@@ -11,7 +11,7 @@ public class ClassSingleton<T> where T : ClassSingleton<T>, new()
     {
     }
 
-    protected virtual void OnDestoryInst()
+    protected virtual void OnDestroyInst()
     {
     }
 
@@ -46,7 +46,7 @@ public class ClassSingleton<T> where T : ClassSingleton<T>, new()
             return;
         }
 
-        mInst.OnDestoryInst();
+        mInst.OnDestroyInst();
         // After this, the next Get builds a fresh instance and calls OnInit again.
         mInst = null;
     }
