@@ -6,7 +6,7 @@ public class SGDemo : MonoBehaviour
 	#region Member Variable
 	const string mGameKey = "YOUR_GAME_KEY";
 	const string mAppSecret = "YOUR_APP_SECRET";
-	const int mButtonHight = 70;
+	const int mButtonHeight = 70;
 	/// <summary>
 	/// Entries starting with "----" are section headings, but they are still drawn as buttons and
 	/// passed to onSDKMethod.
@@ -155,7 +155,7 @@ public class SGDemo : MonoBehaviour
 		GUI.skin.label.fontSize = 24;
 		// Content height is one 70 px row per entry. For example, 51 entries give 3570 px, and the
 		// last button ends exactly there: 10 + 70*50 + 60.
-		mScrollPosition = GUI.BeginScrollView(new Rect(0, 0, Screen.width - 10, Screen.height), mScrollPosition, new Rect(0, 0, Screen.width - 30, (float)mMethodName.Length * mButtonHight));
+		mScrollPosition = GUI.BeginScrollView(new Rect(0, 0, Screen.width - 10, Screen.height), mScrollPosition, new Rect(0, 0, Screen.width - 30, (float)mMethodName.Length * mButtonHeight));
 		GUI.Label(new Rect(Screen.width / 2 + 10, 10, Screen.width / 2 - 30, Screen.height - 10), mMessage);
 
 		float buttonWidth = Screen.width / 2 - 5;
@@ -164,7 +164,7 @@ public class SGDemo : MonoBehaviour
 		for (int i = 0; i < mMethodName.Length; i++)
 		{
 			// Buttons are 10 px shorter than a row, which leaves a gap between them.
-			if (GUI.Button(new Rect(10, 10 + mButtonHight * mLine, buttonWidth, mButtonHight - 10), mMethodName[i]))
+			if (GUI.Button(new Rect(10, 10 + mButtonHeight * mLine, buttonWidth, mButtonHeight - 10), mMethodName[i]))
 			{
 				onSDKMethod(mMethodName[i]);
 			}
