@@ -208,7 +208,6 @@ public class UITutorial : UIBase<UITutorial>
     public void OnSlideEnd()
     {
         // Forwards the end of the slide animation to the lobby's hot video scroll.
-        var scroll = UIBase<UILobby>.Get.MainComponent.SHotVideo;
-        scroll.OnSlideAniEnd();
+        UIBase<UILobby>.Get.MainComponent.SHotVideo.OnSlideAniEnd();
     }
 }
