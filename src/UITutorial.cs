@@ -140,9 +140,9 @@ public class UITutorial : UIBase<UITutorial>
     /// The pivot is set before the text and position so the label is laid out around the new
     /// anchor.
     /// </summary>
-    public void SetHintPosition(int flag, Vector3 position)
+    public void SetHintPosition(int step, Vector3 position)
     {
-        switch (flag)
+        switch (step)
         {
             case 0:
                 mComponent.LabelHint.pivot = UIWidget.Pivot.Left;
@@ -154,15 +154,15 @@ public class UITutorial : UIBase<UITutorial>
                 mComponent.LabelHint.pivot = UIWidget.Pivot.Center;
                 break;
         }
-        setHintText(flag);
+        setHintText(step);
         mComponent.LabelHint.transform.localPosition = position;
     }
 
-    private void setHintText(int flag)
+    private void setHintText(int step)
     {
         // Remembered so that InitText can restore the same hint later.
-        mTutorialStep = flag;
-        switch (flag)
+        mTutorialStep = step;
+        switch (step)
         {
             case 0:
                 mComponent.LabelHint.text = TextConst.S(1141);
@@ -177,14 +177,14 @@ public class UITutorial : UIBase<UITutorial>
     }
 
     /// <summary>
-    /// Stores flag + 1 trues, e.g. flag 1 saves two entries, so the list count equals the number of
+    /// Stores step + 1 trues, e.g. step 1 saves two entries, so the list count equals the number of
     /// steps done.
     /// </summary>
-    public void SetTutorialDone(int flag)
+    public void SetTutorialDone(int step)
     {
-        Statistic.Get.LogEvent((int)EStatistic.F22_NewbieTutorial, flag.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.F22_NewbieTutorial, step.ToString());
         GameData.UITutorialFlag.Clear();
-        for (int i = 0, len = flag + 1; i < len; i++)
+        for (int i = 0, len = step + 1; i < len; i++)
         {
             GameData.UITutorialFlag.Add(true);
         }
