@@ -194,11 +194,11 @@ public class UITutorial : UIBase<UITutorial>
     public void SetTutorialSkip()
     {
         // Three entries means every step is already recorded, so a skip is not logged twice.
-        if (GameData.UITutorialFlag.Count == 3)
+        if (GameData.UITutorialFlag.Count == (int)UITutorialStep.Count)
             return;
         Statistic.Get.LogEvent((int)EStatistic.F23_NewbieTutorialSkip);
         GameData.UITutorialFlag.Clear();
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < (int)UITutorialStep.Count; i++)
         {
             GameData.UITutorialFlag.Add(true);
         }
