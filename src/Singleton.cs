@@ -30,7 +30,7 @@ public class Singleton<T> : MonoBehaviour where T : Singleton<T>
                         GameObject lPrefab = Resources.Load<GameObject>(mPrefabPath + lName);
                         if (lPrefab)
                         {
-                            lGameObj = GameObject.Instantiate(lPrefab) as GameObject;
+                            lGameObj = GameObject.Instantiate(lPrefab);
                             // A prefab without a T component falls through, and the component is
                             // added below.
                             mInstance = lGameObj.GetComponent<T>();

@@ -99,7 +99,7 @@ public class YoutubePlayer : RequestResolver
 
 			mYoutubeID = evt.ID;
 			mCallback = evt.Callback;
-			mVideoQuality = (EYoutubeVideoQuality)EnumUtil.IntToEnum<EYoutubeVideoQuality>(evt.Quality);
+			mVideoQuality = EnumUtil.IntToEnum<EYoutubeVideoQuality>(evt.Quality);
             // Any input containing "youtu" is used as a full URL. Anything else is treated as a
             // bare video id.
             if (!mYoutubeID.Contains("youtu"))
