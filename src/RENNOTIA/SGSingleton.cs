@@ -19,9 +19,9 @@ namespace RENNOTIA
                     mInstance = FindObjectOfType(typeof(T)) as T;
                     if (mInstance == null)
                     {
-                        GameObject obj = new GameObject(typeof(T).Name);
-                        DontDestroyOnLoad(obj);
-                        mInstance = obj.AddComponent<T>();
+                        GameObject go = new GameObject(typeof(T).Name);
+                        DontDestroyOnLoad(go);
+                        mInstance = go.AddComponent<T>();
                     }
                 }
                 return mInstance;

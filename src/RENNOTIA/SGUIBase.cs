@@ -26,13 +26,13 @@ namespace RENNOTIA
                         GameObject prefab = Resources.Load<GameObject>(PREFAB_PATH + key);
                         if (prefab)
                         {
-                            GameObject obj = Instantiate(prefab);
-                            mInstance = obj.GetComponent<T>();
+                            GameObject go = Instantiate(prefab);
+                            mInstance = go.GetComponent<T>();
                             if (mInstance == null)
                             {
-                                mInstance = obj.AddComponent<T>();
+                                mInstance = go.AddComponent<T>();
                             }
-                            obj.name = key;
+                            go.name = key;
                             mInstance.InitComponent();
                         }
                         else
