@@ -170,8 +170,7 @@ namespace RENNOTIA
 
         Texture2D getScreenShot()
         {
-            string path = string.Empty;
-            path = Path.Combine(Application.persistentDataPath, string.Format("{0}.png", SCREENSHOT_FILENAME));
+            string path = Path.Combine(Application.persistentDataPath, string.Format("{0}.png", SCREENSHOT_FILENAME));
             // Throws if the capture has not been written yet.
             var bytes = File.ReadAllBytes(path);
             var texture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, false);
@@ -218,10 +217,8 @@ namespace RENNOTIA
             if (!IsOpenSGShare)
                 return;
 
-            var fileName = string.Empty;
-
             // For example, no = "2" gives "ScreenShot2.png", the file that SGShareMenu waits for.
-            fileName = string.Format("{0}{1}.png", SCREENSHOT_FILENAME, no);
+            var fileName = string.Format("{0}{1}.png", SCREENSHOT_FILENAME, no);
             Debug.Log(fileName);
             ScreenCapture.CaptureScreenshot(fileName);
         }

@@ -62,8 +62,7 @@ namespace RENNOTIA
         
         void onWaitGetFile()
         {
-            string path = string.Empty;
-            path = Path.Combine(Application.persistentDataPath, string.Format("{0}{1}.png", SGShare.SCREENSHOT_FILENAME, "2"));
+            string path = Path.Combine(Application.persistentDataPath, string.Format("{0}{1}.png", SGShare.SCREENSHOT_FILENAME, "2"));
             Debug.LogFormat("OnShare: image path:{0}", path);
             if (File.Exists(path))
             {
