@@ -473,10 +473,10 @@ namespace RENNOTIA
                 }
                 if(m.ContainsKey("Data"))
                 {
-                    object obj = m["Data"];
-                    if (obj != null )
+                    object dataObject = m["Data"];
+                    if (dataObject != null )
                     {
-                        data = obj as Dictionary<string, object>;
+                        data = dataObject as Dictionary<string, object>;
                     }
                 }
             }
