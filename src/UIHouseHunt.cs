@@ -82,9 +82,9 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 
 	protected override void InitComponent() {
 		this.mComponent = base.gameObject.GetComponent<UIHouseHuntComponent>();
-		this.mComponent.ButtonBack.SetCallback((EventDelegate.Callback)this.OnBack);
-		this.mComponent.ButtonRestart.SetCallback((EventDelegate.Callback)this.OnRestart);
-		this.mComponent.ButtonSkip.SetCallback((EventDelegate.Callback)this.OnSkip);
+		this.mComponent.ButtonBack.SetCallback(this.OnBack);
+		this.mComponent.ButtonRestart.SetCallback(this.OnRestart);
+		this.mComponent.ButtonSkip.SetCallback(this.OnSkip);
 		this.mButtonLeaves = new List<UIButtonLeaf>();
 		for (int i = 0; i < this.mComponent.ButtonLeaves.Length; i++) {
 			int n = i;
@@ -314,7 +314,7 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 
 	private void onSuccessMovieClip() {
 		mGameStatus = EGameStatus.Idle;
-		UIBase<UIFinish>.Get.SetFinishData(new EventDelegate.Callback(this.OnRestart), new EventDelegate.Callback(this.OnBack), GameData.PlayingSecond, true);
+		UIBase<UIFinish>.Get.SetFinishData(this.OnRestart, this.OnBack, GameData.PlayingSecond, true);
 		this.init();
 	}
 
@@ -378,8 +378,8 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 		this.mGameStatus = EGameStatus.Flip;
 		this.mTempButtonIndex.Add(index);
 		this.mCurrentSelectLeafIndex = index;
-		this.mButtonLeaves[index].FlipHalfCallback = new System.Action<int>(this.OnFlipHalf);
-		this.mButtonLeaves[index].FlipOverCompleteCallback = new System.Action(this.OnFlipOverComplete);
+		this.mButtonLeaves[index].FlipHalfCallback = this.OnFlipHalf;
+		this.mButtonLeaves[index].FlipOverCompleteCallback = this.OnFlipOverComplete;
 		this.mButtonLeaves[index].FlipLeafOver();
 		// Four leaves per row, so index 0-3 looks up, 4-7 looks to the middle and 8-11 looks down.
 		switch (index / 4) {
