@@ -87,33 +87,33 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 		this.mComponent.ButtonSkip.SetCallback(this.OnSkip);
 		this.mButtonLeaves = new List<UIButtonLeaf>();
 		for (int i = 0; i < this.mComponent.ButtonLeaves.Length; i++) {
-			int n = i;
-			this.mComponent.ButtonLeaves[i].SetCallback(this, "OnLeaf", n);
+			int index = i;
+			this.mComponent.ButtonLeaves[i].SetCallback(this, "OnLeaf", index);
 			this.mButtonLeaves.Add(this.mComponent.ButtonLeaves[i].GetComponent<UIButtonLeaf>());
 		}
 		this.mLeafInside = new Dictionary<int, Texture2D>();
 		// Keys start at 1, so a leafKind of 0 would not be found in mLeafInside.
 		for (int j = 0; j < 4; j++) {
-			int num = j + 1;
-			Texture2D value = (Resources.Load(string.Format("Sprite/HouseHunt/Leaf/leaf{0}_inside", num)) as Texture2D);
-			this.mLeafInside.Add(num, value);
+			int kind = j + 1;
+			Texture2D texture = (Resources.Load(string.Format("Sprite/HouseHunt/Leaf/leaf{0}_inside", kind)) as Texture2D);
+			this.mLeafInside.Add(kind, texture);
 		}
 		this.mHouseAndAnimalsRelation = new Dictionary<string, HashSet<string>>();
 		this.mTextureHouseAndAnimals = new Dictionary<string, Texture2D>();
 		for (int k = 0; k < GameData.HouseHuntData.Length; k++) {
 			string house = GameData.HouseHuntData[k].House;
-			Texture2D value = (Resources.Load(string.Format("Sprite/HouseHunt/House/{0}", house)) as Texture2D);
-			this.mTextureHouseAndAnimals.Add(house, value);
-			HashSet<string> hashSet = new HashSet<string>();
+			Texture2D texture = (Resources.Load(string.Format("Sprite/HouseHunt/House/{0}", house)) as Texture2D);
+			this.mTextureHouseAndAnimals.Add(house, texture);
+			HashSet<string> animals = new HashSet<string>();
 			for (int l = 0; l < GameData.HouseHuntData[k].Animals.Count; l++) {
-				string text = GameData.HouseHuntData[k].Animals[l];
-				value = (Resources.Load(string.Format("Sprite/HouseHunt/Animals/{0}", text)) as Texture2D);
+				string animal = GameData.HouseHuntData[k].Animals[l];
+				texture = (Resources.Load(string.Format("Sprite/HouseHunt/Animals/{0}", animal)) as Texture2D);
 				// Dictionary.Add throws if an animal name repeats across houses or equals a house
 				// name, so every name in HouseHuntData must be unique.
-				this.mTextureHouseAndAnimals.Add(text, value);
-				hashSet.Add(text);
+				this.mTextureHouseAndAnimals.Add(animal, texture);
+				animals.Add(animal);
 			}
-			this.mHouseAndAnimalsRelation.Add(house, hashSet);
+			this.mHouseAndAnimalsRelation.Add(house, animals);
 		}
 		// House names are copied out so a random index can pick houses for a round.
 		this.mHouseAy = new string[this.mHouseAndAnimalsRelation.Keys.Count];
@@ -166,41 +166,41 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 				mButtonLeaves[j].gameObject.SetActive(true);
 				mButtonLeaves[j].SetLeafSymb();
 			}
-			TTopic[] array = new TTopic[MAX_LEAF];
-			int num = 0;
+			TTopic[] topics = new TTopic[MAX_LEAF];
+			int next = 0;
 			// Six distinct house indices, so a round never shows the same house twice and mHouseAy
 			// needs at least six entries.
-			List<int> list = RandomUtil.MultiRandom(0, mHouseAy.Length, MAX_TOPIC_GROUP);
-			for (int k = 0; k < list.Count; k++) {
-				int num2 = list[k];
-				string text = mHouseAy[num2];
-				array[num++] = new TTopic(text, true);
-				int count = mHouseAndAnimalsRelation[text].Count;
-				string[] array2 = new string[count];
-				mHouseAndAnimalsRelation[text].CopyTo(array2, 0);
+			List<int> houseIndices = RandomUtil.MultiRandom(0, mHouseAy.Length, MAX_TOPIC_GROUP);
+			for (int k = 0; k < houseIndices.Count; k++) {
+				int houseIndex = houseIndices[k];
+				string house = mHouseAy[houseIndex];
+				topics[next++] = new TTopic(house, true);
+				int count = mHouseAndAnimalsRelation[house].Count;
+				string[] animals = new string[count];
+				mHouseAndAnimalsRelation[house].CopyTo(animals, 0);
 
 				if (count == 1) {
-					array[num++] = new TTopic(array2[0], false);
+					topics[next++] = new TTopic(animals[0], false);
 				}
 				else {
 					// Only one of the house's animals is dealt, so each house has exactly one
 					// matching leaf on the board.
-					int num3 = Random.Range(0, count);
-					array[num++] = new TTopic(array2[num3], false);
+					int animalIndex = Random.Range(0, count);
+					topics[next++] = new TTopic(animals[animalIndex], false);
 				}
 			}
-			RandomUtil.Shuffle(array);
+			RandomUtil.Shuffle(topics);
 			mTopicList.Clear();
-			mTopicList.AddRange(array);
+			mTopicList.AddRange(topics);
 		}
 	}
 
 	private Texture2D getTopicTexture(int leafIndex) {
-		string text = this.mTopicList[leafIndex].Name;
-		if (!this.mTextureHouseAndAnimals.ContainsKey(text)) {
+		string topicName = this.mTopicList[leafIndex].Name;
+		if (!this.mTextureHouseAndAnimals.ContainsKey(topicName)) {
 			return null;
 		}
-		return this.mTextureHouseAndAnimals[text];
+		return this.mTextureHouseAndAnimals[topicName];
 	}
 
 	private bool isPair(int[] indexAy) {
@@ -210,22 +210,22 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 		if (indexAy.Length != 2) {
 			return false;
 		}
-		TTopic tTopic = this.mTopicList[indexAy[0]];
-		TTopic tTopic2 = this.mTopicList[indexAy[1]];
+		TTopic first = this.mTopicList[indexAy[0]];
+		TTopic second = this.mTopicList[indexAy[1]];
 		// A pair needs exactly one house and one animal; two houses or two animals never match.
-		if (tTopic.IsHouse ^ tTopic2.IsHouse) {
-			string text = string.Empty;
-			string item = string.Empty;
+		if (first.IsHouse ^ second.IsHouse) {
+			string house = string.Empty;
+			string animal = string.Empty;
 			
-			if (tTopic.IsHouse) {
-				text = tTopic.Name;
-				item = tTopic2.Name;
+			if (first.IsHouse) {
+				house = first.Name;
+				animal = second.Name;
 			}
 			else {
-				text = tTopic2.Name;
-				item = tTopic.Name;
+				house = second.Name;
+				animal = first.Name;
 			}
-			return this.mHouseAndAnimalsRelation[text].Contains(item);
+			return this.mHouseAndAnimalsRelation[house].Contains(animal);
 		}
 		return false;
 	}
@@ -240,40 +240,40 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 		// After the first flip the voice asks who lives there or where it lives; the game returns
 		// to Idle only when that prompt ends.
 		if (mTempButtonIndex.Count == 1) {
-			TTopic tTopic = mTopicList[mCurrentSelectLeafIndex];
-			float num = 0;
-			if (tTopic.IsHouse) {
-				num = AudioMgr.Get.PlayVoice("who", "HouseHunt/");
+			TTopic topic = mTopicList[mCurrentSelectLeafIndex];
+			float length = 0;
+			if (topic.IsHouse) {
+				length = AudioMgr.Get.PlayVoice("who", "HouseHunt/");
 			}
 			else {
-				num = AudioMgr.Get.PlayVoice("where", "HouseHunt/");
+				length = AudioMgr.Get.PlayVoice("where", "HouseHunt/");
 			}
-			Invoke("onWhoAndWhereVoice", num);
+			Invoke("onWhoAndWhereVoice", length);
 		}
 		else {
 			// A HashSet has no fixed order, so isPair checks for house and animal itself rather
 			// than trusting array positions.
-			int[] array = new int[2];
-			mTempButtonIndex.CopyTo(array, 0);
-			if (this.isPair(array)) {
+			int[] indexAy = new int[2];
+			mTempButtonIndex.CopyTo(indexAy, 0);
+			if (this.isPair(indexAy)) {
 				mComponent.MovieClipPeep.setSequence("right", true);
 
-				for (int i = 0; i < array.Length; i++) {
-					mButtonLeaves[array[i]].gameObject.SetActive(false);
+				for (int i = 0; i < indexAy.Length; i++) {
+					mButtonLeaves[indexAy[i]].gameObject.SetActive(false);
 					// The back textures are indexed by flip order, 0 and 1, not by leaf index.
 					mComponent.TextureLeafBackAy[i].gameObject.SetActive(false);
 				}
 				mCurrentLeafAmount -= 2;
 
-				int num2 = UnityEngine.Random.Range(0, 2);
-				float num3 = AudioMgr.Get.PlayVoice(GOODJOB[num2], "HouseHunt/");
-				Invoke("onCorrectVoice", num3);
+				int goodjobIndex = UnityEngine.Random.Range(0, 2);
+				float length = AudioMgr.Get.PlayVoice(GOODJOB[goodjobIndex], "HouseHunt/");
+				Invoke("onCorrectVoice", length);
 			}
 			else {
 				mComponent.MovieClipPeep.setSequence("wrong", true);
 
-				for (int j = 0; j < array.Length; j++) {
-					mButtonLeaves[array[j]].SetLeafSymb();
+				for (int j = 0; j < indexAy.Length; j++) {
+					mButtonLeaves[indexAy[j]].SetLeafSymb();
 					mComponent.TextureLeafBackAy[j].gameObject.SetActive(false);
 				}
 				// On a wrong match the leaves flip back at once; on a right match Idle waits for
@@ -327,11 +327,11 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 	/// the finish screen and deals a new round.
 	/// </summary>
 	private void onMovieClipStop(IGAFMovieClip clip) {
-		string text = clip.sequenceIndexToName(clip.getCurrentSequenceIndex());
-		if (text != "loop") {
+		string lastSequence = clip.sequenceIndexToName(clip.getCurrentSequenceIndex());
+		if (lastSequence != "loop") {
 			this.mComponent.MovieClipPeep.setSequence("loop", true);
 		}
-		if (text == "success") {
+		if (lastSequence == "success") {
 			this.onSuccessMovieClip();
 		}
 	}
@@ -401,21 +401,21 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 	/// zero height and grows over 0.2 seconds, masked by the leaf's shape.
 	/// </summary>
 	public void OnFlipHalf(int leafKind) {
-		int num = 0;
+		int texIndex = 0;
 		Texture2D topicTexture = getTopicTexture(this.mCurrentSelectLeafIndex);
 		if (this.mTempButtonIndex.Count == 1) {
-			num = 0;
+			texIndex = 0;
 		}
 		else if (this.mTempButtonIndex.Count == 2) {
-			num = 1;
+			texIndex = 1;
 		}
-		UITexture uITexture = this.mComponent.TextureLeafBackAy[num];
-		uITexture.transform.localPosition = this.mButtonLeaves[this.mCurrentSelectLeafIndex].transform.localPosition;
-		uITexture.transform.localScale = new Vector3(1f, 0f);
-		uITexture.gameObject.SetActive(true);
-		uITexture.material.SetTexture("_MainTex", topicTexture);
-		uITexture.material.SetTexture("_Mask", this.mLeafInside[leafKind]);
-		uITexture.transform.DOScaleY(1f, 0.2f);
+		UITexture texture = this.mComponent.TextureLeafBackAy[texIndex];
+		texture.transform.localPosition = this.mButtonLeaves[this.mCurrentSelectLeafIndex].transform.localPosition;
+		texture.transform.localScale = new Vector3(1f, 0f);
+		texture.gameObject.SetActive(true);
+		texture.material.SetTexture("_MainTex", topicTexture);
+		texture.material.SetTexture("_Mask", this.mLeafInside[leafKind]);
+		texture.transform.DOScaleY(1f, 0.2f);
 	}
 
 	#endregion
