@@ -93,7 +93,7 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 		}
 		this.mLeafInside = new Dictionary<int, Texture2D>();
 		// Keys start at 1, so a leafKind of 0 would not be found in mLeafInside.
-		for (int j = 0; j < 4; j++) {
+		for (int j = 0; j < MAX_LEAFINSIDE_KIND; j++) {
 			int kind = j + 1;
 			Texture2D texture = (Resources.Load(string.Format("Sprite/HouseHunt/Leaf/leaf{0}_inside", kind)) as Texture2D);
 			this.mLeafInside.Add(kind, texture);
@@ -207,7 +207,7 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 		if (indexAy == null) {
 			return false;
 		}
-		if (indexAy.Length != 2) {
+		if (indexAy.Length != MAX_TEMPBUTTON) {
 			return false;
 		}
 		TTopic first = this.mTopicList[indexAy[0]];
@@ -347,7 +347,7 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 		if (this.mGameStatus != EGameStatus.Idle) {
 			return;
 		}
-		Statistic.Get.LogEvent(12, GameData.PlayingStageID.ToString());
+		Statistic.Get.LogEvent((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString());
 		this.init();
 	}
 	public void OnSkip() {
@@ -369,7 +369,7 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 		if (this.mGameStatus != EGameStatus.Idle) {
 			return;
 		}
-		if (this.mTempButtonIndex.Count >= 2) {
+		if (this.mTempButtonIndex.Count >= MAX_TEMPBUTTON) {
 			return;
 		}
 		if (this.mTempButtonIndex.Contains(index)) {
@@ -406,7 +406,7 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 		if (this.mTempButtonIndex.Count == 1) {
 			texIndex = 0;
 		}
-		else if (this.mTempButtonIndex.Count == 2) {
+		else if (this.mTempButtonIndex.Count == MAX_TEMPBUTTON) {
 			texIndex = 1;
 		}
 		UITexture texture = this.mComponent.TextureLeafBackAy[texIndex];

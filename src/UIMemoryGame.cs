@@ -374,7 +374,7 @@ public class UIMemoryGame : UIBase<UIMemoryGame>
         {
             mGameStatus = EGameStatus.Game;
         }
-        else if(mTempButtonIndex.Count == 2)
+        else if(mTempButtonIndex.Count == MAX_TEMPBUTTON)
         {
             int[] indexAy = new int[2];
             // The order inside the hash set does not matter, since isPair only compares the two
@@ -473,7 +473,7 @@ public class UIMemoryGame : UIBase<UIMemoryGame>
     /// </summary>
     public void OnRestart()
     {
-        Statistic.Get.LogEvent(12, GameData.PlayingStageID.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString());
         // A leaf still flipping and a pending voice step belong to the old board.
         CancelInvoke();
         for (int i = 0; i < mButtonLeaves.Count; i++)
