@@ -62,7 +62,7 @@ public class UIFinish : UIBase<UIFinish>
         // For an unknown stage the panel still shows but nothing is filled in.
         if (GameData.DStageData.ContainsKey(GameData.PlayingStageID))
         {
-            Statistic.Get.LogEvent(13, GameData.PlayingStageID.ToString(), (int)score);
+            Statistic.Get.LogEvent((int)EStatistic.FinishGame, GameData.PlayingStageID.ToString(), (int)score);
             TStageData t = GameData.DStageData[GameData.PlayingStageID];
             {
                 string atlasname = string.Empty;

@@ -93,7 +93,7 @@ public class UILobby_HotVideo : MonoBehaviour
         // callback.
         int idx = Convert.ToInt32(videoIndex);
         mBigVideoList[idx].LockKind = EVideoLock.Downloading;
-        Statistic.Get.LogEvent(2, mBigVideoList[idx].ID.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.DownloadStart, mBigVideoList[idx].ID.ToString());
     }
     /// <summary>
     /// video item handler
@@ -316,7 +316,7 @@ public class UILobby_HotVideo : MonoBehaviour
         
         if (fav)
         {
-            Statistic.Get.LogEvent(3, mVideoList[index].ID.ToString());
+            Statistic.Get.LogEvent((int)EStatistic.AddFavorite, mVideoList[index].ID.ToString());
             UIBase<UIHint>.Get.ShowHint(string.Format(TextConst.S(1139), TextConst.S(mVideoList[index].Title)), EHint.Normal);
         }
         else
