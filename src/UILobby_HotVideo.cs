@@ -49,8 +49,8 @@ public class UILobby_HotVideo : MonoBehaviour
 
             // Copy the loop variable so each tab's callback gets its own index rather than the
             // final one.
-            int id = i;
-            tab.ToggleTab.SetCallback(this, "OnTab", id);
+            int tabIndex = i;
+            tab.ToggleTab.SetCallback(this, "OnTab", tabIndex);
 
             mTabList.Add(tab);
         }
@@ -111,8 +111,8 @@ public class UILobby_HotVideo : MonoBehaviour
             UILobby_BigVideo bigVideo = mBigVideoList[i];
 
             // The video ID, not the list position, is what user data and playback are keyed by.
-            int videoIndex = mVideoList[i].ID;
-            bigVideo.ID = videoIndex;
+            int videoID = mVideoList[i].ID;
+            bigVideo.ID = videoID;
             bigVideo.LabelKind.text = TextConst.S(mVideoList[i].Description);
             bigVideo.LabelTitle.text = TextConst.S(mVideoList[i].Title);
 
@@ -125,7 +125,7 @@ public class UILobby_HotVideo : MonoBehaviour
             // The callbacks take the list position, which the handlers use to index both
             // mBigVideoList and mVideoList.
             int index = i;
-            TUserData data = GameData.UserAndVideo.GetUserData(videoIndex);
+            TUserData data = GameData.UserAndVideo.GetUserData(videoID);
             // A video with no user data yet is not a favourite.
             bigVideo.ToggleFavorite.value = data != null && data.IsFavorite;
             
@@ -384,18 +384,18 @@ public class UILobby_HotVideo : MonoBehaviour
     {
         for (int i = 0; i < mVideoList.Count; i++)
         {
-            int videoIndex = mVideoList[i].ID;
+            int videoID = mVideoList[i].ID;
             TUserData userData;
             // Videos with no user data get a new record, so every listed video has one after this
             // loop.
-            if (!GameData.UserAndVideo.DUser.ContainsKey(videoIndex))
+            if (!GameData.UserAndVideo.DUser.ContainsKey(videoID))
             {
-                userData = new TUserData(mPlaylistNo, videoIndex);
+                userData = new TUserData(mPlaylistNo, videoID);
                 GameData.UserAndVideo.SetUserData(userData);
             }
             else
             {
-                userData = GameData.UserAndVideo.DUser[videoIndex];
+                userData = GameData.UserAndVideo.DUser[videoID];
             }
 
             // A scheduled download takes precedence over a finished one when choosing the lock
