@@ -277,14 +277,14 @@ public class UIMemoryGame : UIBase<UIMemoryGame>
         string[] fullKeys = new string[mTextureDic.Count];          // copy key from textureDataDic
         mTextureDic.Keys.CopyTo(fullKeys, 0);
 
-        List<int> ramList = RandomUtil.MultiRandom(0, mTextureDic.Count, houseAmount);      // random topic textrue
+        List<int> keyIndices = RandomUtil.MultiRandom(0, mTextureDic.Count, houseAmount);   // random topic textrue
         // Appends the list to itself to give each picture twice before shuffling.
-        ramList.AddRange(ramList);                                                          // add pairs topic textrue
+        keyIndices.AddRange(keyIndices);                                                    // add pairs topic textrue
         string[] topics = new string[leafAmount];
 
         for (int i = 0; i < leafAmount; i++)
         {
-            topics[i] = fullKeys[ramList[i]];
+            topics[i] = fullKeys[keyIndices[i]];
         }
         RandomUtil.Shuffle(topics);
 
