@@ -12,10 +12,10 @@ public class Content : MonoBehaviour
         games = new Dictionary<int, GameType>();
         foreach (Transform child in transform)
         {
-            GameType gt = child.GetComponent<GameType>();
+            GameType game = child.GetComponent<GameType>();
             // Every direct child needs a GameType with a unique ID; a missing component or a
             // repeated ID throws here.
-            games.Add(gt.ID, gt);
+            games.Add(game.ID, game);
         }
         // listener
         EventDispatcher.Add(EventName.GameSelect, GameSelect);
@@ -23,8 +23,8 @@ public class Content : MonoBehaviour
 
     void GameSelect(params object[] args)
     {
-        int index = (int)args[0];
-        currentGame = games[index];
+        int gameID = (int)args[0];
+        currentGame = games[gameID];
         UIPuzzleRoot.Load(WindowName.Win_GameMenu, currentGame);
     }    
 }
