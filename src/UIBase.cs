@@ -29,7 +29,7 @@ public class UIBase<T> : MonoBehaviour, IUIBase
                 if (mInstance == null)
                 {
                     string key = typeof(T).ToString();
-                    GameObject obj = null;
+                    GameObject screen = null;
                     GameObject prefab = null;
                     // Preloaded prefabs take priority. Otherwise the prefab is loaded by type
                     // name, for example "Prefab/UI/UIFinish".
@@ -49,19 +49,19 @@ public class UIBase<T> : MonoBehaviour, IUIBase
                         {
                             Singleton<UI2D>.Visible = true;
                         }
-                        obj = Instantiate(prefab);
-                        obj.transform.parent = Singleton<UI2D>.Get.transform;
-                        obj.transform.localScale = Vector3.one;
-                        obj.transform.localPosition = Vector3.zero;
-                        mInstance = obj.GetComponent<T>();
+                        screen = Instantiate(prefab);
+                        screen.transform.parent = Singleton<UI2D>.Get.transform;
+                        screen.transform.localScale = Vector3.one;
+                        screen.transform.localPosition = Vector3.zero;
+                        mInstance = screen.GetComponent<T>();
                         if (mInstance == null)
                         {
-                            mInstance = obj.AddComponent<T>();
+                            mInstance = screen.AddComponent<T>();
                         }
-                        obj.name = typeof(T).ToString();
+                        screen.name = typeof(T).ToString();
                         // Order matters: table text, then components, then data. They run only
                         // when an instance is created, so again after each destroy.
-                        mInstance.InitDefaultText(obj);
+                        mInstance.InitDefaultText(screen);
                         mInstance.InitComponent();
                         mInstance.InitData();
                     }
@@ -198,25 +198,25 @@ public class UIBase<T> : MonoBehaviour, IUIBase
     {
     }
 
-    public void InitDefaultText(GameObject obj)
+    public void InitDefaultText(GameObject root)
     {
-        UILabel[] components = obj.GetComponentsInChildren<UILabel>(true);
-        for (int i = 0; i < components.Length; i++)
+        UILabel[] labels = root.GetComponentsInChildren<UILabel>(true);
+        for (int i = 0; i < labels.Length; i++)
         {
             int textID = 0;
             // Labels already mapped are re-read from their stored ID, so a later call refreshes
             // translated text.
-            if (mLabelTextID.ContainsKey(components[i]))
+            if (mLabelTextID.ContainsKey(labels[i]))
             {
-                components[i].text = TextConst.S(mLabelTextID[components[i]]);
+                labels[i].text = TextConst.S(mLabelTextID[labels[i]]);
             }
-            else if (!string.IsNullOrEmpty(components[i].text) && int.TryParse(components[i].text, out textID) && TextConst.HasText(textID))
+            else if (!string.IsNullOrEmpty(labels[i].text) && int.TryParse(labels[i].text, out textID) && TextConst.HasText(textID))
             {
-                if (!mLabelTextID.ContainsKey(components[i]))
+                if (!mLabelTextID.ContainsKey(labels[i]))
                 {
-                    mLabelTextID.Add(components[i], textID);
+                    mLabelTextID.Add(labels[i], textID);
                 }
-                components[i].text = TextConst.S(textID);
+                labels[i].text = TextConst.S(textID);
             }
         }
         // Runs after the table text, so subclasses can overwrite it.
