@@ -40,11 +40,11 @@ public class UILobby_TableScroll : MonoBehaviour
             int number = count - mDownloadItemList.Count;
             for (int i = 0; i < number; i++)
             {
-                GameObject obj = GameObject.Instantiate(DownloadItemObj);
-                obj.transform.SetParent(transform);
-                obj.transform.localScale = Vector3.one;
-                obj.transform.localPosition = Vector3.zero;
-                UILobby_DownloadItem item = obj.GetComponent<UILobby_DownloadItem>();
+                GameObject itemObject = GameObject.Instantiate(DownloadItemObj);
+                itemObject.transform.SetParent(transform);
+                itemObject.transform.localScale = Vector3.one;
+                itemObject.transform.localPosition = Vector3.zero;
+                UILobby_DownloadItem item = itemObject.GetComponent<UILobby_DownloadItem>();
                 mDownloadItemList.Add(item);
             }
         }
