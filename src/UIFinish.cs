@@ -63,7 +63,7 @@ public class UIFinish : UIBase<UIFinish>
         if (GameData.DStageData.ContainsKey(GameData.PlayingStageID))
         {
             Statistic.Get.LogEvent((int)EStatistic.FinishGame, GameData.PlayingStageID.ToString(), (int)score);
-            TStageData t = GameData.DStageData[GameData.PlayingStageID];
+            TStageData stage = GameData.DStageData[GameData.PlayingStageID];
             {
                 string atlasname = string.Empty;
                 string spritename = string.Empty;
@@ -82,9 +82,9 @@ public class UIFinish : UIBase<UIFinish>
                 if (!isgood)
                 {
                     mComponent.LabelScore.gameObject.SetActive(true);
-                    mComponent.LabelScore.text = string.Format(TextConst.S(t.FinishText), Mathf.RoundToInt(score));
-                    atlasname = t.NormalAtlas;
-                    spritename = t.NormalSprite;
+                    mComponent.LabelScore.text = string.Format(TextConst.S(stage.FinishText), Mathf.RoundToInt(score));
+                    atlasname = stage.NormalAtlas;
+                    spritename = stage.NormalSprite;
                 }
                 else
                 {
@@ -92,8 +92,8 @@ public class UIFinish : UIBase<UIFinish>
                     // Saved before LabelTop reads the record below, so the top line shows the new
                     // best.
                     GameData.GameRecord.SetStageScore(GameData.PlayingStageID, score);
-                    atlasname = t.BestAtlas;
-                    spritename = t.BestSprite;
+                    atlasname = stage.BestAtlas;
+                    spritename = stage.BestSprite;
                     
                     // Uploaded only with an OpenID. The rounded score matches the shown one, and
                     // there is no result callback.
@@ -121,21 +121,21 @@ public class UIFinish : UIBase<UIFinish>
                     }
                 }
 
-                mComponent.LabelTop.text = string.Format(TextConst.S(t.BestText), Mathf.RoundToInt(GameData.GameRecord.GetStageScore(GameData.PlayingStageID, increment)));
+                mComponent.LabelTop.text = string.Format(TextConst.S(stage.BestText), Mathf.RoundToInt(GameData.GameRecord.GetStageScore(GameData.PlayingStageID, increment)));
                 //星星初始化
-                if (t.Stars != null)
+                if (stage.Stars != null)
                 {
                     // Bounded by the shorter array; extra stars keep their prior state. With
                     // increment, thresholds {30,45,60} and score 40 light stars 2 and 3.
-                    for (int i = 0, max = Mathf.Min(mComponent.UIStars.Length, t.Stars.Length); i < max; i++)
+                    for (int i = 0, max = Mathf.Min(mComponent.UIStars.Length, stage.Stars.Length); i < max; i++)
                     {
                         if (increment)
                         {
-                            mComponent.UIStars[i].SetActive(score <= t.Stars[i]);
+                            mComponent.UIStars[i].SetActive(score <= stage.Stars[i]);
                         }
                         else
                         {
-                            mComponent.UIStars[i].SetActive(score >= t.Stars[i]);
+                            mComponent.UIStars[i].SetActive(score >= stage.Stars[i]);
                         }
                     }
                 }
