@@ -168,19 +168,19 @@ public class UILobby_DownloadMgr : MonoBehaviour {
     // Clear and Redo, Show in Download.
     private void doDeleteAll() {
         int count = mSelectItemSet.Count;
-        int[] IDArray = new int[count];
+        int[] selectedIDs = new int[count];
         // The ids are copied to an array before the set is cleared.
-        mSelectItemSet.CopyTo(IDArray);
+        mSelectItemSet.CopyTo(selectedIDs);
 
         for (int i = 0; i < count; ++i) {
-            TUserData userData = GameData.UserAndVideo.GetUserData(IDArray[i]);
+            TUserData userData = GameData.UserAndVideo.GetUserData(selectedIDs[i]);
             // Ids with no user data are skipped.
             if (null == userData) {
                 continue;
             }
             userData.Delete(Application.persistentDataPath);
             userData.IsDownloadDone = false;
-            Statistic.Get.LogEvent((int)EStatistic.DownloadDelete, IDArray[i].ToString());
+            Statistic.Get.LogEvent((int)EStatistic.DownloadDelete, selectedIDs[i].ToString());
         }
         mSelectItemSet.Clear();
         GameData.UserAndVideo.Save();
@@ -201,10 +201,10 @@ public class UILobby_DownloadMgr : MonoBehaviour {
 
     // Count for all Video.
     private void countAllDownloadFile() {
-        List<TUserData> datas = GameData.UserAndVideo.GetDownloadedList();
+        List<TUserData> downloadedList = GameData.UserAndVideo.GetDownloadedList();
         long size = 0;
-        for (int i = 0; i < datas.Count; ++i) {
-            size += datas[i].GetFileSize(Application.persistentDataPath);
+        for (int i = 0; i < downloadedList.Count; ++i) {
+            size += downloadedList[i].GetFileSize(Application.persistentDataPath);
         }
 
         // Bytes to MB.
