@@ -162,10 +162,10 @@ public class UIBase<T> : MonoBehaviour, IUIBase
     //添加回调
     public void SetCallback(string path, EventDelegate.Callback callback)
     {
-        Transform transform = this.transform.Find(path);
-        if (transform != null)
+        Transform child = this.transform.Find(path);
+        if (child != null)
         {
-            UIButton button = transform.gameObject.GetComponent<UIButton>();
+            UIButton button = child.gameObject.GetComponent<UIButton>();
             if (button)
             {
                 // Appends rather than replaces, so calling twice for one path runs the callback
