@@ -277,14 +277,14 @@ public class UIMemoryGame : UIBase<UIMemoryGame>
         string[] fullKeys = new string[mTextureDic.Count];          // copy key from textureDataDic
         mTextureDic.Keys.CopyTo(fullKeys, 0);
 
-        List<int> ramList = RandomUtil.MultiRandom(0, mTextureDic.Count, houseAmount);      // random topic textrue
+        List<int> keyIndices = RandomUtil.MultiRandom(0, mTextureDic.Count, houseAmount);   // random topic textrue
         // Appends the list to itself to give each picture twice before shuffling.
-        ramList.AddRange(ramList);                                                          // add pairs topic textrue
+        keyIndices.AddRange(keyIndices);                                                    // add pairs topic textrue
         string[] topics = new string[leafAmount];
 
         for (int i = 0; i < leafAmount; i++)
         {
-            topics[i] = fullKeys[ramList[i]];
+            topics[i] = fullKeys[keyIndices[i]];
         }
         RandomUtil.Shuffle(topics);
 
@@ -374,7 +374,7 @@ public class UIMemoryGame : UIBase<UIMemoryGame>
         {
             mGameStatus = EGameStatus.Game;
         }
-        else if(mTempButtonIndex.Count == 2)
+        else if(mTempButtonIndex.Count == MAX_TEMPBUTTON)
         {
             int[] indexAy = new int[2];
             // The order inside the hash set does not matter, since isPair only compares the two
@@ -473,7 +473,7 @@ public class UIMemoryGame : UIBase<UIMemoryGame>
     /// </summary>
     public void OnRestart()
     {
-        Statistic.Get.LogEvent(12, GameData.PlayingStageID.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString());
         // A leaf still flipping and a pending voice step belong to the old board.
         CancelInvoke();
         for (int i = 0; i < mButtonLeaves.Count; i++)
