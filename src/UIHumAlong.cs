@@ -43,7 +43,7 @@ public class UIHumAlong : UIBase<UIHumAlong> {
 
 	private float mTimer;
 
-	private int mTravalIndex;
+	private int mTravelIndex;
 
 	private int mStalks;
 
@@ -57,8 +57,8 @@ public class UIHumAlong : UIBase<UIHumAlong> {
 
 	protected override void InitComponent() {
 		this.mComponent = base.gameObject.GetComponent<UIHumAlongComponent>();
-		this.mComponent.ButtonBack.SetCallback((EventDelegate.Callback)this.OnBack);
-		this.mComponent.ButtonSkip.SetCallback((EventDelegate.Callback)this.OnSkip);
+		this.mComponent.ButtonBack.SetCallback(this.OnBack);
+		this.mComponent.ButtonSkip.SetCallback(this.OnSkip);
 		for(int i =0 ; i < this.mComponent.FlowerFields.Length ; i++) {
 			int index = i;
 
@@ -70,11 +70,11 @@ public class UIHumAlong : UIBase<UIHumAlong> {
 		this.mAnimatorController = new Dictionary<int , RuntimeAnimatorController>();
 		// Keys are tens for the row (1 high, 2 middle, 3 low) and ones for the kind 1 to 3,
 		// matching the FlowerAnimator order.
-		var index_i = new int[]{ 11,12,13,21,22,23,31,32,33};
+		var controllerKeys = new int[]{ 11,12,13,21,22,23,31,32,33};
 
 
-		for( int i = 0 ; i < index_i.Length ;i++) {
-			this.mAnimatorController.Add( index_i[i] , this.mComponent.FlowerAnimator[i]);
+		for( int i = 0 ; i < controllerKeys.Length ;i++) {
+			this.mAnimatorController.Add( controllerKeys[i] , this.mComponent.FlowerAnimator[i]);
 		}
 	}
 
@@ -105,17 +105,17 @@ public class UIHumAlong : UIBase<UIHumAlong> {
 	private void initTopic() {
 		this.mStalkSet.Clear();
 		// Kind 1 to 3 picks the flower look and the note each row plays.
-		this.mKind = UnityEngine.Random.Range(0 , 3) + 1;
-		this.mTravalIndex = 0;
+		this.mKind = UnityEngine.Random.Range(0 , MAXKIND) + 1;
+		this.mTravelIndex = 0;
 		if(this.mGameStatus == EGameStatus.Tutorial) {
-			this.mStalks = 3;
+			this.mStalks = MINSTALK;
 		} else {
 			// Each skip adds a stalk after the tutorial, from three up to eight.
 			this.mStalks++;
 		}
 
-		if(this.mStalks > 8) {
-			this.mStalks = 8;
+		if(this.mStalks > MAXSTALK) {
+			this.mStalks = MAXSTALK;
 		}
 
 		Debug.LogFormat("Kind:{0}" , this.mKind);
@@ -196,8 +196,8 @@ public class UIHumAlong : UIBase<UIHumAlong> {
 				return;
 			}
 
-			if(this.mTravalIndex < this.mStalks) {
-				var index = this.mTravalIndex;
+			if(this.mTravelIndex < this.mStalks) {
+				var index = this.mTravelIndex;
 				this.mTempFlowerField = this.mComponent.FlowerFields[index];
 				// A stalk with nothing chosen plays a rest sound and keeps the beat.
 				if(!this.mStalkSet.Contains(index)) {
@@ -219,13 +219,13 @@ public class UIHumAlong : UIBase<UIHumAlong> {
 						this.setHummingBirdPosition(index , this.mComponent.FlowerFields[index].High.transform.localPosition);
 					}
 				}
-				this.mTravalIndex = index + 1;
-				if(this.mTravalIndex >= this.mStalks) {
-					this.mTravalIndex = 0;
+				this.mTravelIndex = index + 1;
+				if(this.mTravelIndex >= this.mStalks) {
+					this.mTravelIndex = 0;
 				}
 
 			} else {
-				this.mTravalIndex = 0;
+				this.mTravelIndex = 0;
 			}
 		}
 	}
@@ -237,7 +237,7 @@ public class UIHumAlong : UIBase<UIHumAlong> {
 	private void addStalkSet(int index) {
 		if(this.mStalkSet.Count == 0) {
 			// Playback restarts from the first stalk when the first note is added.
-			this.mTravalIndex = 0;
+			this.mTravelIndex = 0;
 		}
 
 		this.mStalkSet.Add(index);
