@@ -440,7 +440,7 @@ public class UIQuackSnacks : UIBase<UIQuackSnacks>
 
     public void OnRestart()
     {
-        Statistic.Get.LogEvent(12, GameData.PlayingStageID.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString());
         // Both counters are reset before nextStage increments them, so the run starts again from
         // the first random range.
         mStageNo = 0;

@@ -492,7 +492,7 @@ public class UIQuacksApples : UIBase<UIQuacksApples>
         {
             Singleton<UI2D>.Get.SetCameraEventType(UICamera.EventType.UI_2D);
         }
-        Statistic.Get.LogEvent(12, GameData.PlayingStageID.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString());
         doPauseGAF();
         Singleton<AudioMgr>.Get.StopVoice();
         CancelInvoke();
