@@ -97,10 +97,10 @@ public class UIQuackSnacks : UIBase<UIQuackSnacks>
         {
             if (itemList[i].tag != "Hole")
             {
-                Transform spriteTarns = itemList[i].transform.Find("Sprite");
-                if (spriteTarns != null)
+                Transform spriteTrans = itemList[i].transform.Find("Sprite");
+                if (spriteTrans != null)
                 {
-                    spriteTarns.gameObject.layer = LayerMask.NameToLayer("InGame");
+                    spriteTrans.gameObject.layer = LayerMask.NameToLayer("InGame");
                 }
                 else
                 {
@@ -261,20 +261,20 @@ public class UIQuackSnacks : UIBase<UIQuackSnacks>
         return false;
     }
 
-    private void setSpriteCollider(GameObject obj, bool flag)
+    private void setSpriteCollider(GameObject item, bool enable)
     {
-        Transform spriteTarns = obj.transform.Find("Sprite");
-        if (spriteTarns != null)
+        Transform spriteTrans = item.transform.Find("Sprite");
+        if (spriteTrans != null)
         {
-            BoxCollider2D boxCollider2DSprite = spriteTarns.gameObject.GetComponent<BoxCollider2D>();
+            BoxCollider2D boxCollider2DSprite = spriteTrans.gameObject.GetComponent<BoxCollider2D>();
             if (boxCollider2DSprite != null)
             {
-                boxCollider2DSprite.enabled = flag;
+                boxCollider2DSprite.enabled = enable;
             }
-            PolygonCollider2D polygonCollider2D = spriteTarns.gameObject.GetComponent<PolygonCollider2D>();
+            PolygonCollider2D polygonCollider2D = spriteTrans.gameObject.GetComponent<PolygonCollider2D>();
             if (polygonCollider2D != null)
             {
-                polygonCollider2D.enabled = flag;
+                polygonCollider2D.enabled = enable;
             }
         }
     }

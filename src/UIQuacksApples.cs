@@ -134,11 +134,11 @@ public class UIQuacksApples : UIBase<UIQuacksApples>
                 mComponent.SuccessGroup.SetActive(true);
                 // Range's int upper bound is exclusive, so this picks song1..song5.
                 int songIndex = Random.Range(1, MAX_LEVEL + 1);
-                string str = string.Format("song{0}", songIndex);
-                mComponent.GAFMCQuackSuccess.setSequence(str, true);
+                string songName = string.Format("song{0}", songIndex);
+                mComponent.GAFMCQuackSuccess.setSequence(songName, true);
                 mComponent.GAFMCQuackSuccess.play();
                 
-                float voiceTime = Singleton<AudioMgr>.Get.PlayVoice(str, "QuacksApples/");
+                float voiceTime = Singleton<AudioMgr>.Get.PlayVoice(songName, "QuacksApples/");
 
                 startInvoke("onSuccessSongEnd", voiceTime);
             }
@@ -157,10 +157,10 @@ public class UIQuacksApples : UIBase<UIQuacksApples>
 
         mTopicList.Clear();
 
-        const int maxLevel = 4;
+        const int entriesPerLevel = 4;
         for (int i = 0; i < MAX_LEVEL; i++)
         {
-            int ranIndex = Random.Range(i * maxLevel, (i + 1) * maxLevel);
+            int ranIndex = Random.Range(i * entriesPerLevel, (i + 1) * entriesPerLevel);
             mTopicList.Add(GameData.QuacksApplesData[ranIndex]);
         }
     }
