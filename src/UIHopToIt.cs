@@ -73,14 +73,14 @@ public class UIHopToIt : UIBase< UIHopToIt > {
 		// Button i gets strength i + 1, so the array must be ordered for strengths 1, 2 and 3.
 		int length = mComponent.ButtonJumpAy.Length;
 		for( int i = 0; i < length; ++i ) {
-			int num = i + 1;
-			mComponent.ButtonJumpAy[i].SetCallback( this, "OnJump", num );
+			int strength = i + 1;
+			mComponent.ButtonJumpAy[i].SetCallback( this, "OnJump", strength );
 		}
 
 		length = mComponent.TransformPadAy.Length;
 		for( int i = 0; i < length; ++i ) {
-			UIPadComponent component = mComponent.TransformPadAy[i].GetComponent< UIPadComponent >();
-			mPadComponentList.Add( component );
+			UIPadComponent padComponent = mComponent.TransformPadAy[i].GetComponent< UIPadComponent >();
+			mPadComponentList.Add( padComponent );
 		}
 
 		mFrogEvent = mComponent.TransformFrog.GetComponent< UIFrogComponent >();
@@ -106,7 +106,7 @@ public class UIHopToIt : UIBase< UIHopToIt > {
 
 		// Each background tile is 1600 units wide at mX_Offset 1 and grows with it. xOffset is
 		// half the difference between the screen and one tile.
-		float oriWXScale = (float)bgSpriteSizeOffset.x / root.manualWidth;
+		float oriWXScale = bgSpriteSizeOffset.x / root.manualWidth;
 		xOffset = ( bgScale.x - oriWXScale * bgScale.x ) / 2;
 		
 		length = mComponent.SpriteRendererBGAy.Length;
@@ -124,7 +124,7 @@ public class UIHopToIt : UIBase< UIHopToIt > {
 		}
 ////--------------------------------------------------<GameObjectEndGroupAdjust>
 		bgSpriteSizeOffset = new Vector2(root.manualWidth, root.manualHeight);
-		widthScale = (float)bgSpriteSizeOffset.x / Screen.width;
+		widthScale = bgSpriteSizeOffset.x / Screen.width;
 
 		bgScale = new Vector2( Screen.width * biggerScale, Screen.height * biggerScale );
 		Vector2 bgMainTextureSize = new Vector2( mComponent.TextureEndBG.mainTexture.width, mComponent.TextureEndBG.mainTexture.height );
@@ -233,8 +233,7 @@ public class UIHopToIt : UIBase< UIHopToIt > {
 	{
 		// Queue position count is the landing slot. count must be less than the number of pads.
 		int[] indexArray = mPadIndexList.ToArray();
-		int num = count;
-		int index = indexArray[num];
+		int index = indexArray[count];
 		return mComponent.TransformPadAy[index].gameObject.activeSelf;
 	}
 ////--------------------------------------------------<tutorial>
