@@ -143,7 +143,7 @@ public class FileMgr : Singleton<FileMgr>
             if (nowDownloadFileName.FileName == string.Empty)
             {
                 // start Download
-                DoStarDownload();
+                DoStartDownload();
             }
             else if (downloadTime > FileDownloadLimitTime)
             {
@@ -170,7 +170,7 @@ public class FileMgr : Singleton<FileMgr>
 
                 if (downloadList.Count > 0)
                 {
-                    DoStarDownload();
+                    DoStartDownload();
                 }
                 else
                 {
@@ -193,7 +193,7 @@ public class FileMgr : Singleton<FileMgr>
         GameObject go = Resources.Load<GameObject>(path);
         if (go != null)
         {
-            go = GameObject.Instantiate(go) as GameObject;
+            go = GameObject.Instantiate(go);
             go.transform.parent = parent;
             go.transform.localPosition = Vector3.zero;
             go.transform.localRotation = Quaternion.identity;
@@ -227,19 +227,19 @@ public class FileMgr : Singleton<FileMgr>
             {
                 Directory.CreateDirectory(gameVideoPath);
             }
-            TextAsset[] ass = Resources.LoadAll<TextAsset>("GameData");
-            for (int i = 0; i < ass.Length; i++)
+            TextAsset[] textAssets = Resources.LoadAll<TextAsset>("GameData");
+            for (int i = 0; i < textAssets.Length; i++)
             {
                 string path = string.Empty;
                 // Bundled assets whose name contains "Video_" go in the Subtitle folder; all
                 // others go directly in GameData.
-                if (ass[i].name.Contains("Video_"))
+                if (textAssets[i].name.Contains("Video_"))
                 {
-                    path = string.Format("{0}/{1}.json", gameVideoPath, ass[i].name);
+                    path = string.Format("{0}/{1}.json", gameVideoPath, textAssets[i].name);
                 }
                 else
                 {
-                    path = string.Format("{0}/{1}.json", gameDataPath, ass[i].name);
+                    path = string.Format("{0}/{1}.json", gameDataPath, textAssets[i].name);
                 }
                 if (File.Exists(path))
                 {
@@ -249,7 +249,7 @@ public class FileMgr : Singleton<FileMgr>
                 {
                     using (StreamWriter writer = new StreamWriter(fs))
                     {
-                        writer.Write(ass[i].text);
+                        writer.Write(textAssets[i].text);
                         writer.Close();
                     }
                     fs.Close();
@@ -273,11 +273,11 @@ public class FileMgr : Singleton<FileMgr>
 
     void loadClientDataVersion()
     {
-        string dateVersion = Singleton<ResourceMgr>.Get.LoadGameData(FileMgr.ClientFilePath + FileMgr.FN_DataVersion);
+        string dataVersion = Singleton<ResourceMgr>.Get.LoadGameData(FileMgr.ClientFilePath + FileMgr.FN_DataVersion);
 
-        if (!string.IsNullOrEmpty(dateVersion))
+        if (!string.IsNullOrEmpty(dataVersion))
         {
-            TDataVersion[] clientDataVersions = JsonConvertWrapper.DeserializeObject<TDataVersion[]>(dateVersion);
+            TDataVersion[] clientDataVersions = JsonConvertWrapper.DeserializeObject<TDataVersion[]>(dataVersion);
             // make sure dicationary hasn't already been filled
             DClientDataVersion.Clear();
             for (int i = 0; i < clientDataVersions.Length; ++i)
@@ -368,7 +368,7 @@ public class FileMgr : Singleton<FileMgr>
         }
     }
 
-    void DoStarDownload()
+    void DoStartDownload()
     {
         if (downloadList.Count > 0)
         {
@@ -483,7 +483,7 @@ public class FileMgr : Singleton<FileMgr>
 
             if (downloadList.Count > 0)
             {
-                DoStarDownload();
+                DoStartDownload();
             }
             else
             {
@@ -648,10 +648,10 @@ public class FileMgr : Singleton<FileMgr>
                 {
                     GameData.NightLightHidingSpotDic[sceneNo].Add(animal, new Dictionary<string, TNightLightHidingSpot>());
                 }
-                string hindingName = spotDatas[i].ObjectName;
-                if (GameData.NightLightHidingSpotDic[sceneNo][animal].ContainsKey(hindingName) == false)
+                string hidingName = spotDatas[i].ObjectName;
+                if (GameData.NightLightHidingSpotDic[sceneNo][animal].ContainsKey(hidingName) == false)
                 {
-                    GameData.NightLightHidingSpotDic[sceneNo][animal].Add(hindingName, new TNightLightHidingSpot(spotDatas[i]));
+                    GameData.NightLightHidingSpotDic[sceneNo][animal].Add(hidingName, new TNightLightHidingSpot(spotDatas[i]));
                 }
             }
         }
@@ -723,13 +723,13 @@ public class FileMgr : Singleton<FileMgr>
                 {
                     for (int j = 0; j < GameData.ShopData[i].ChannelSpecs.Length; j++)
                     {
-                        JObject _obj = (JObject)JObject.Parse(GameData.ShopData[i].ChannelSpecs[j].ToString());
-                        foreach (JProperty p in _obj.Children())
+                        JObject specObject = JObject.Parse(GameData.ShopData[i].ChannelSpecs[j].ToString());
+                        foreach (JProperty p in specObject.Children())
                         {
-                            TChannelspec _chS = JsonConvert.DeserializeObject<TChannelspec>(p.Value.ToString());
+                            TChannelspec channelSpec = JsonConvert.DeserializeObject<TChannelspec>(p.Value.ToString());
                             if (GameData.ShopData[i].ChannelSpecials.ContainsKey(p.Name) == false)
                             {
-                                GameData.ShopData[i].ChannelSpecials.Add(p.Name, _chS);
+                                GameData.ShopData[i].ChannelSpecials.Add(p.Name, channelSpec);
                             }
                         }
                     }
