@@ -11,13 +11,13 @@ public static class Lib
     /// </summary>
     public static T AddObject<T>(T prefab, Transform parent, bool active) where T : Component
     {
-        T obj = Object.Instantiate(prefab);
-        obj.transform.SetParent(parent);
-        obj.transform.localPosition = prefab.transform.localPosition;
-        obj.transform.localRotation = prefab.transform.localRotation;
-        obj.transform.localScale = prefab.transform.localScale;
-        obj.gameObject.SetActive(active);
-        return obj;
+        T copy = Object.Instantiate(prefab);
+        copy.transform.SetParent(parent);
+        copy.transform.localPosition = prefab.transform.localPosition;
+        copy.transform.localRotation = prefab.transform.localRotation;
+        copy.transform.localScale = prefab.transform.localScale;
+        copy.gameObject.SetActive(active);
+        return copy;
     }
 
     /// <summary>

@@ -110,57 +110,57 @@ public class PuzzleTexture : MonoBehaviour
     /// </summary>
     public DC_CellDraw SetJoints(int posX, int posY)
     {
-        DC_CellDraw dataCell = new DC_CellDraw();
-        dataCell.joints = new List<int>();
-        dataCell.invs = new List<bool>();
+        DC_CellDraw dataDraw = new DC_CellDraw();
+        dataDraw.joints = new List<int>();
+        dataDraw.invs = new List<bool>();
 
         if (posY == 0)
         {
-            dataCell.joints.Add(0);
-            dataCell.invs.Add(false);
+            dataDraw.joints.Add(0);
+            dataDraw.invs.Add(false);
         }
         else
         {
             // Index 2 is the upper neighbour's bottom edge, which becomes this cell's top.
-            dataCell.joints.Add(groups[posX + (posY - 1) * mSizeBoardX].cells[0].draw.dataDraw.joints[2]);
-            dataCell.invs.Add(!groups[posX + (posY - 1) * mSizeBoardX].cells[0].draw.dataDraw.invs[2]);
+            dataDraw.joints.Add(groups[posX + (posY - 1) * mSizeBoardX].cells[0].draw.dataDraw.joints[2]);
+            dataDraw.invs.Add(!groups[posX + (posY - 1) * mSizeBoardX].cells[0].draw.dataDraw.invs[2]);
         }
 
         if (posX == mSizeBoardX -1)
         {
-            dataCell.joints.Add(0);
-            dataCell.invs.Add(false);
+            dataDraw.joints.Add(0);
+            dataDraw.invs.Add(false);
         }
         else
         {
             // Starts at 1 so an inner edge never gets the flat shape 0.
-            dataCell.joints.Add(Random.Range(1, prefGroup.cells[0].draw.jointMasks.Count));
-            dataCell.invs.Add(Random.Range(0, 2) == 0 ? false : true);
+            dataDraw.joints.Add(Random.Range(1, prefGroup.cells[0].draw.jointMasks.Count));
+            dataDraw.invs.Add(Random.Range(0, 2) == 0 ? false : true);
         }
 
         if (posY == mSizeBoardY - 1)
         {
-            dataCell.joints.Add(0);
-            dataCell.invs.Add(false);
+            dataDraw.joints.Add(0);
+            dataDraw.invs.Add(false);
         }
         else
         {
-            dataCell.joints.Add(Random.Range(1, prefGroup.cells[0].draw.jointMasks.Count));
-            dataCell.invs.Add(Random.Range(0, 2) == 0 ? false : true);
+            dataDraw.joints.Add(Random.Range(1, prefGroup.cells[0].draw.jointMasks.Count));
+            dataDraw.invs.Add(Random.Range(0, 2) == 0 ? false : true);
         }
 
         if (posX == 0)
         {
-            dataCell.joints.Add(0);
-            dataCell.invs.Add(false);
+            dataDraw.joints.Add(0);
+            dataDraw.invs.Add(false);
         }
         else
         {
             // Index 1 is the left neighbour's right edge, which becomes this cell's left.
-            dataCell.joints.Add(groups[posX - 1 + posY * mSizeBoardX].cells[0].draw.dataDraw.joints[1]);
-            dataCell.invs.Add(!groups[posX - 1 + posY * mSizeBoardX].cells[0].draw.dataDraw.invs[1]);
+            dataDraw.joints.Add(groups[posX - 1 + posY * mSizeBoardX].cells[0].draw.dataDraw.joints[1]);
+            dataDraw.invs.Add(!groups[posX - 1 + posY * mSizeBoardX].cells[0].draw.dataDraw.invs[1]);
         }
-        return dataCell;
+        return dataDraw;
     }
 
     IEnumerator DrawingCells()
@@ -173,9 +173,9 @@ public class PuzzleTexture : MonoBehaviour
         }
 
         int camPosX = (int)camDraw.transform.localPosition.x;
-        foreach (CellGroup info in groups.Values)
+        foreach (CellGroup group in groups.Values)
         {
-            DC_Cell dataCell = info.cells[0].data;
+            DC_Cell dataCell = group.cells[0].data;
 
             // Cells are spaced two cell sizes apart and centred on the camera: with 3 columns of
             // 100, x runs camPosX-200, camPosX, camPosX+200.
@@ -185,7 +185,7 @@ public class PuzzleTexture : MonoBehaviour
             float y = -dataCell.posY * dataCell.sizeCellY * 2;
             y = y + ((mSizeBoardY - 1) * dataCell.sizeCellY);
 
-            info.transform.localPosition = new Vector3(x, y, 0);
+            group.transform.localPosition = new Vector3(x, y, 0);
         }
 
         // Waits so the camera has rendered the repositioned cells into rTex before the pixels are
