@@ -65,7 +65,7 @@ public class FileMgr : Singleton<FileMgr>
     /// An empty FileName means no download is running; FixedUpdate uses it to decide whether to
     /// start one.
     /// </summary>
-    TDownloadTimeRecord nowDownloadFileName = new TDownloadTimeRecord(0);
+    TDownloadTimeRecord nowDownload = new TDownloadTimeRecord(0);
 
     public static string URL
     {
@@ -139,8 +139,8 @@ public class FileMgr : Singleton<FileMgr>
     {
         if (downloadList.Count > 0)
         {
-            downloadTime = Time.time - nowDownloadFileName.StarTime;
-            if (nowDownloadFileName.FileName == string.Empty)
+            downloadTime = Time.time - nowDownload.StarTime;
+            if (nowDownload.FileName == string.Empty)
             {
                 // start Download
                 DoStartDownload();
@@ -388,8 +388,8 @@ public class FileMgr : Singleton<FileMgr>
         }
         this.wwwDownload = new WWW(ServerFilePath + FileName);
 
-        nowDownloadFileName.FileName = FileName;
-        nowDownloadFileName.StarTime = Time.time;
+        nowDownload.FileName = FileName;
+        nowDownload.StarTime = Time.time;
         StartCoroutine(waitForDownload(this.wwwDownload));
     }
 
@@ -507,8 +507,8 @@ public class FileMgr : Singleton<FileMgr>
     void DownloadFinish(DownloadFinish callback = null)
     {
         #region Save event data version
-        nowDownloadFileName.FileName = string.Empty;
-        nowDownloadFileName.StarTime = 0;
+        nowDownload.FileName = string.Empty;
+        nowDownload.StarTime = 0;
 
         string jsonStr = JsonConvert.SerializeObject(Array.FindAll(serverDataVersions,
             v => !failuresData.ContainsKey(v.FileName) || failuresData[v.FileName] < 3));
