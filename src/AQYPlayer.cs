@@ -89,8 +89,7 @@ public class AQYPlayer : ClassSingleton<AQYPlayer>
         // Waits up to one minute to fetch revocation data.
         chain.ChainPolicy.UrlRetrievalTimeout = new TimeSpan(0, 1, 0);
         chain.ChainPolicy.VerificationFlags = X509VerificationFlags.NoFlag;
-        bool isOk = chain.Build(new X509Certificate2(certificate));
-        return isOk;
+        return chain.Build(new X509Certificate2(certificate));
     }
 
     public string GetVideoUrl(string fileId)
@@ -123,9 +122,9 @@ public class AQYPlayer : ClassSingleton<AQYPlayer>
 
         // The second response is a script assignment, not JSON. The 13-character prefix and the
         // final character are cut off, so a 50-character reply keeps characters 13 to 48.
-        string tmp = "var videoUrl=";
-        int len = result.Length - tmp.Length - 1;
-        string advResult = result.Substring(tmp.Length, len);
+        string prefix = "var videoUrl=";
+        int len = result.Length - prefix.Length - 1;
+        string advResult = result.Substring(prefix.Length, len);
         // The bare code and data keys are quoted so the text parses as JSON.
         advResult = advResult.Replace("code:", "\"code\":");
         advResult = advResult.Replace("data:", "\"data\":");
