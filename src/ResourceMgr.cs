@@ -48,10 +48,10 @@ public class ResourceMgr : Singleton<ResourceMgr> {
 		ResourceRequest request = Resources.LoadAsync(PREFAB_PATH + name);
 		yield return request;
 
-		GameObject obj = request.asset as GameObject;
+		GameObject prefab = request.asset as GameObject;
 		// A second request for the same name before the first load finished stores the same
 		// prefab again; a missing prefab is cached as null.
-		DUIPrefab[name] = obj;
+		DUIPrefab[name] = prefab;
 		if (callback != null)
 		{
 			callback();
@@ -69,10 +69,10 @@ public class ResourceMgr : Singleton<ResourceMgr> {
 		{
 			if (Platform.IsEditor)
 			{
-				TextAsset ass = Resources.Load<TextAsset>(fileName);
-				if (ass != null)
+				TextAsset asset = Resources.Load<TextAsset>(fileName);
+				if (asset != null)
 				{
-					text = ass.text;
+					text = asset.text;
 				}
 			}
 			else
