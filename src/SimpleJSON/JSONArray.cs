@@ -116,17 +116,17 @@ namespace SimpleJSON
 		}
 		public override string ToJSON(int prefix)
 		{
-			string s = new string(' ', (prefix+1) * 2);
+			string indent = new string(' ', (prefix+1) * 2);
 			string result = "[ ";
 			foreach (JSONNode N in m_List)
 			{
 				if (result.Length > 3)
 					result += ", ";
-				result += "\n" + s;
+				result += "\n" + indent;
 				result += N.ToJSON(prefix + 1);
 
 			}
-			result += "\n" + s + "]";
+			result += "\n" + indent + "]";
 			return result;
 		}
 

@@ -153,16 +153,16 @@ namespace SimpleJSON
 
 		public override string ToJSON(int prefix)
 		{
-			string patten = new string(' ', (prefix + 1) * 2);
+			string indent = new string(' ', (prefix + 1) * 2);
 			string result = "{ ";
 			foreach (KeyValuePair<string, JSONNode> N in m_Dict)
 			{
 				if (result.Length > 3)
 					result += ", ";
-				result += "\n" + patten;
+				result += "\n" + indent;
 				result += string.Format("\"{0}\": {1}", JSONNode.Escape(N.Key), N.Value.ToJSON(prefix + 1));
 			}
-			result += "\n" + patten + "}";
+			result += "\n" + indent + "}";
 			return result;
 		}
 
