@@ -113,9 +113,9 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
             item.transform.SetParent(mButtonTemp.transform);
             item.transform.localScale = Vector3.one;
 
-            RoundAndRoundButton r = item.GetComponent<RoundAndRoundButton>();
+            RoundAndRoundButton button = item.GetComponent<RoundAndRoundButton>();
             item.SetActive(false);
-            mButtonList.Add(r);
+            mButtonList.Add(button);
         }
         mComponent.CircleCycle.SetActive(false);
         mComponent.GameScenePeepController.SetActive(false);
@@ -386,16 +386,16 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
         mArrowInOrder.Clear();
         mArrowOutOrder.Clear();
 
-        Vector3[] dropP = new Vector3[length];
+        Vector3[] dropPositions = new Vector3[length];
         // Random rotation offset; with length 4 and pos 2, the slots take positions 2,3,0,1.
         int pos = Random.Range(0,length);
-        for (int i1 = 0, j1 = pos; i1 < length; i1++,j1++)
+        for (int i = 0, posIndex = pos; i < length; i++,posIndex++)
         {
-            if (j1 >= length)
-                j1 = 0;
-            dropP[i1] = mDropPosition[length][j1];
-            mArrowInOrder.Add(j1);
-            mArrowOutOrder.Add(j1);
+            if (posIndex >= length)
+                posIndex = 0;
+            dropPositions[i] = mDropPosition[length][posIndex];
+            mArrowInOrder.Add(posIndex);
+            mArrowOutOrder.Add(posIndex);
         }
 
         // Both arrow queues are rotated right by one. For 2,3,0,1 they become 1,2,3,0, so the
@@ -413,7 +413,7 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
             if (i < length)
             {
                 mComponent.DropAy[i].gameObject.SetActive(true);
-                mComponent.DropAy[i].transform.localPosition = dropP[i];
+                mComponent.DropAy[i].transform.localPosition = dropPositions[i];
                 mComponent.DropAy[i].transform.localScale = Vector3.one * 0.5f;
                 mComponent.DropAy[i].Number = i;
                 mComponent.DropAy[i].SetContainerBGEmpty();
@@ -433,24 +433,24 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
        
         // Random.Range with ints excludes the upper bound, so 1..2 buttons are pre-placed on
         // four-picture boards and 1..3 on six-picture boards.
-        int Num;
+        int placedCount;
         if( length == FOUR_CIRCLE) {
-            Num = Random.Range(1,3);
+            placedCount = Random.Range(1,3);
         } else {
-            Num = Random.Range(1,4);
+            placedCount = Random.Range(1,4);
         }
         
-        // Assumes Num distinct indices in [0, length); those buttons start already in their
-        // correct slot.
-        List<int> inDrop = RandomUtil.MultiRandom(0, length, Num);
-        int d = 0;
+        // Assumes placedCount distinct indices in [0, length); those buttons start already
+        // in their correct slot.
+        List<int> inDrop = RandomUtil.MultiRandom(0, length, placedCount);
+        int dragIndex = 0;
         for (int i = 0; i < mButtonList.Count; i++)
         {
             if (i < length)
             {
                 
                 bool isInDrop = false;
-                for (int j = 0; j < Num; j++)
+                for (int j = 0; j < placedCount; j++)
                 {
                     if (i == inDrop[j])
                     {
@@ -471,9 +471,9 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
                 }
                 else
                 {
-                    // d advances only for draggable buttons, so DragAy needs at least length minus
-                    // Num entries.
-                    container = mComponent.DragAy[d++];
+                    // dragIndex advances only for draggable buttons, so DragAy needs at least
+                    // length minus placedCount entries.
+                    container = mComponent.DragAy[dragIndex++];
                     mButtonList[i].Area = ERoundAndRoundArea.Drag;
                     mButtonList[i].IsLock = false;
                     mButtonList[i].IsDraggable = true;
@@ -506,16 +506,16 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
 
     public bool IsAllDropArea()
     {
-        int nums = 0;
-        int r = mTopic.PicQuality;
-        for (int i = 0; i < r; i++)
+        int dropCount = 0;
+        int picCount = mTopic.PicQuality;
+        for (int i = 0; i < picCount; i++)
         {
             if (mButtonList[i].Area == ERoundAndRoundArea.Drop)
             {
-                nums++;
+                dropCount++;
             }
         }
-        return nums == r;
+        return dropCount == picCount;
     }
 
     /// <summary>
@@ -525,16 +525,16 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
     /// </summary>
     public void CheckGameComplete()
     {
-        int nums = 0;
+        int rightCount = 0;
         Singleton<AudioMgr>.Get.ClearVoiceList();
         StopNonResponseTimer();
         
-        int r = mTopic.PicQuality;
-        for (int i = 0; i < r; i++)
+        int picCount = mTopic.PicQuality;
+        for (int i = 0; i < picCount; i++)
         {
             if (mButtonList[i].DragDropItem.CurrentContainer.Number == i)
             {
-                nums++;
+                rightCount++;
                 mButtonList[i].IsLock = true;
                 mButtonList[i].IsDraggable = false;
                 mButtonList[i].SetBGDrop();
@@ -545,9 +545,9 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
             }
         }
 
-        if (nums == r)
+        if (rightCount == picCount)
         {
-            for (int i = 0; i < r; i++)
+            for (int i = 0; i < picCount; i++)
             {
                 mButtonList[i].SetBGAllRight();
             }
@@ -567,7 +567,7 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
             GameStatus = EGameStatus.WaitVoice;
             int v = Random.Range(0, 3);
             Singleton<AudioMgr>.Get.AddVoiceList(FAIL_VOICES[v], "RoundAndRound/");
-            Singleton<AudioMgr>.Get.AddVoiceList(string.Format(FAIL_RIGHT_NUM, nums), "RoundAndRound/");
+            Singleton<AudioMgr>.Get.AddVoiceList(string.Format(FAIL_RIGHT_NUM, rightCount), "RoundAndRound/");
             Singleton<AudioMgr>.Get.PlayVoiceList(onWaitFailVoice);
 
             // The first wrong check in a round gets the encouraging "almost right" animation;
@@ -592,13 +592,13 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
     /// </summary>
     public void BackToDragArea(RoundAndRoundButton button)
     {
-        UIDragDropContainerRoundAndRound an = button.DragDropItem.CurrentContainer;
+        UIDragDropContainerRoundAndRound oldContainer = button.DragDropItem.CurrentContainer;
         for (int j = 0; j < mComponent.DragAy.Length; j++)
         {
             if (mComponent.DragAy[j].IsHaveItem)
                 continue;
             button.DragDropItem.CurrentContainer = mComponent.DragAy[j];
-            an.IsHaveItem = false;
+            oldContainer.IsHaveItem = false;
             button.DragDropItem.CurrentContainer.IsHaveItem = true;
 
             button.transform.SetParent(button.DragDropItem.CurrentContainer.reparentTarget);
@@ -793,9 +793,9 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
     }
         	
     /// <summary>
-    /// Called by the animation event at the end of each arrow-in. r is how many arrows were already
-    /// played, so it selects the next drop slot to scale in; e.g. with 4 pictures and 3 queued,
-    /// slot 1 grows.
+    /// Called by the animation event at the end of each arrow-in. slot is how many arrows were
+    /// already played, so it selects the next drop slot to scale in; e.g. with 4 pictures and 3
+    /// queued, slot 1 grows.
     /// </summary>
     public void OnArrowInEnd()
     {
@@ -805,21 +805,21 @@ public class UIRoundAndRound : UIBase<UIRoundAndRound> {
             return;
         string str = string.Empty;
         int arrowIndex = mArrowInOrder[0];
-        int r = 0;
+        int slot = 0;
         if (mTopic.PicQuality == FOUR_CIRCLE)
         {
             str = string.Format("FourArrowIn_{0}", arrowIndex + 1);
-            r = FOUR_CIRCLE - mArrowInOrder.Count;
+            slot = FOUR_CIRCLE - mArrowInOrder.Count;
         }
         else
         {
             str = string.Format("SixArrowIn_{0}", arrowIndex + 1);
-            r = SIX_CIRCLE - mArrowInOrder.Count;
+            slot = SIX_CIRCLE - mArrowInOrder.Count;
         }
         mArrowInOrder.RemoveAt(0);
         mComponent.AnimatorArrows[arrowIndex].CrossFade(str, 0f);
 
-        mComponent.DropAy[r].transform.DOScale(Vector3.one, 0.5f).SetDelay(0.5f).SetEase(Ease.OutBounce);
+        mComponent.DropAy[slot].transform.DOScale(Vector3.one, 0.5f).SetDelay(0.5f).SetEase(Ease.OutBounce);
     }
 	
     /// <summary>
