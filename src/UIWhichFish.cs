@@ -61,11 +61,11 @@ public class UIWhichFish : UIBase<UIWhichFish>
         mSubWhiteFish = Resources.Load(SUB_WHITEFISH_PATH) as GameObject;
         for (int i = 0; i < MAXFISH; i++)
         {
-            var obj = (GameObject)Instantiate(mSubWhiteFish);
-            obj.transform.SetParent(mComponent.TransformFishGroup);
-            obj.transform.localScale = new Vector3(200, 200);
-            var component = obj.GetComponent<UIFishComponent>();
-            mFishComponentList.Add(component);
+            var fish = Instantiate(mSubWhiteFish);
+            fish.transform.SetParent(mComponent.TransformFishGroup);
+            fish.transform.localScale = new Vector3(200, 200);
+            var fishComponent = fish.GetComponent<UIFishComponent>();
+            mFishComponentList.Add(fishComponent);
         }
         // The blank fish is the last one created.
         mLastFishIndex = mFishComponentList.Count - 1; 
@@ -107,11 +107,11 @@ public class UIWhichFish : UIBase<UIWhichFish>
     {
         var request = Resources.LoadAsync("Prefab/UI/Sub/WichFishSuccessGroup");
         yield return request;
-        var obj = Instantiate(request.asset) as GameObject;
-        obj.transform.SetParent(mComponent.GameObjectGameGroup.transform.parent);
-        obj.transform.localScale = Vector3.one;
-        obj.SetActive(false);
-        mSuccessGroup = obj.GetComponent<UIWhichFishSuccessComponent>();
+        var group = Instantiate(request.asset) as GameObject;
+        group.transform.SetParent(mComponent.GameObjectGameGroup.transform.parent);
+        group.transform.localScale = Vector3.one;
+        group.SetActive(false);
+        mSuccessGroup = group.GetComponent<UIWhichFishSuccessComponent>();
 
         var successbgsize = new Vector3(mSuccessGroup.SpriteRendererSuccessBG.size.x, mSuccessGroup.SpriteRendererSuccessBG.size.y);
         // Stretches the background so it fills the computed real screen size on each axis.
@@ -166,8 +166,8 @@ public class UIWhichFish : UIBase<UIWhichFish>
         colorList.Insert(rand, mNowPattern.TargetFish);
         for (int i = 0; i < MAXCHOICE; i++)
         {
-            var component = mComponent.ButtonChoiceAy[i].GetComponent<UIFishButtonComponent>();
-            component.SetFishColor(colorList[i]);
+            var fishButton = mComponent.ButtonChoiceAy[i].GetComponent<UIFishButtonComponent>();
+            fishButton.SetFishColor(colorList[i]);
             // The buttons start almost invisible and grow one at a time during the tutorial
             // voices.
             mComponent.ButtonChoiceAy[i].transform.localScale = new Vector3(0.01f, 0.01f);
