@@ -1068,14 +1068,14 @@ public class UserVideoData
     private static List<TUserData> lastSeenFilter(List<TUserData> currentList, bool isEverSeen)
     {
         var filteredData = currentList.Where(data => data.LastSeen.IsEverSeen == isEverSeen);
-        List<TUserData> _List = filteredData.OrderByDescending(o => o.LastSeen.Time).ToList();
+        List<TUserData> list = filteredData.OrderByDescending(o => o.LastSeen.Time).ToList();
 
-        if (_List.Count > 10)
+        if (list.Count > 10)
         {
-            int _count = _List.Count - 10;
-            _List.RemoveRange(10, _count);
+            int excess = list.Count - 10;
+            list.RemoveRange(10, excess);
         }
-        return _List;
+        return list;
     }
 
     public string GetAllYoutubeID()
@@ -1092,14 +1092,14 @@ public class UserVideoData
     /// </summary>
     public List<TUserData> GetSearchResult(string text)
     {
-        var sortedInputStrings = new List<string>(text.Split(' ')).Where(data => data != " " &&
+        var splitWords = new List<string>(text.Split(' ')).Where(data => data != " " &&
             !string.IsNullOrEmpty(data));
-        if (sortedInputStrings == null)
+        if (splitWords == null)
         {
             return null;
         }
 
-        var inputWords = sortedInputStrings.ToList();
+        var inputWords = splitWords.ToList();
         if (inputWords == null || inputWords.Count == 0)
         {
             return null;
