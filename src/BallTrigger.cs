@@ -22,11 +22,11 @@ public class BallTrigger : MonoBehaviour
         }
     }
 
-    void OnCollisionEnter2D(Collision2D ball)
+    void OnCollisionEnter2D(Collision2D collision)
     {
-        if (ball.gameObject.name == "Ball")
+        if (collision.gameObject.name == "Ball")
         {
-            playAnimation(ball.gameObject);
+            playAnimation(collision.gameObject);
         }
     }
 

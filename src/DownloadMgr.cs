@@ -102,10 +102,10 @@ public class DownloadMgr : Singleton<DownloadMgr>
     private void waitURL(string url)
     {
         Debug.LogFormat("DownloadMgr, waitURL:{0}", url);
-        TUserData tUD = GameData.UserAndVideo.GetUserData(mNowId);
+        TUserData userData = GameData.UserAndVideo.GetUserData(mNowId);
         // A new downloader is created for each file, replacing the previous one.
         mHttpDownloader = new HttpDownLoad();
-        mHttpDownloader.DownLoad(mDataPath, tUD.FileName, url, null);
+        mHttpDownloader.DownLoad(mDataPath, userData.FileName, url, null);
     }
 
     private void removeFirst()
@@ -140,12 +140,12 @@ public class DownloadMgr : Singleton<DownloadMgr>
             if (mHttpDownloader != null && mHttpDownloader.IsDone)
             {
                 mIsDownloading = false;
-                TUserData tUD = GameData.UserAndVideo.GetUserData(mNowId);
+                TUserData userData = GameData.UserAndVideo.GetUserData(mNowId);
                 // The file is marked complete and saved before leaving the queue, so a later queue
                 // change cannot lose the result.
-                if (tUD != null)
+                if (userData != null)
                 {
-                    tUD.IsDownloadDone = true;
+                    userData.IsDownloadDone = true;
                     GameData.UserAndVideo.Save();
                 }
                 removeFirst();

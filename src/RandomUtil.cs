@@ -76,12 +76,12 @@ public class RandomUtil
 		if (!typeof(T).IsEnum)
 			return default(T);
 
-		T[] ary = (T[])Enum.GetValues(typeof(T));
-		var length = ary.Length;
+		T[] values = (T[])Enum.GetValues(typeof(T));
+		var length = values.Length;
 		// randomLength must not exceed the number of enum values, or the index goes out of range.
 		if (randomLength > 0)
 			length = randomLength;
 		int index = UnityEngine.Random.Range(0, length);
-		return ary[index];
+		return values[index];
 	}
 }
