@@ -11,7 +11,7 @@ public class ResourceMgr : Singleton<ResourceMgr> {
 	private const string PREFAB_PATH = "Prefab/UI/";
 	
 	public Dictionary<string, GameObject> DUIPrefab = new Dictionary<string, GameObject>();
-	private Coroutine mTempCoroutine;
+	private Coroutine mLoadCoroutine;
 
 	public void Clear()
 	{
@@ -26,7 +26,7 @@ public class ResourceMgr : Singleton<ResourceMgr> {
 	{
 		if (!DUIPrefab.ContainsKey(name))
 		{
-			mTempCoroutine = StartCoroutine(asyncLoadUI(name, callback));
+			mLoadCoroutine = StartCoroutine(asyncLoadUI(name, callback));
 		}
 		else if (callback != null)
 		{
@@ -36,9 +36,9 @@ public class ResourceMgr : Singleton<ResourceMgr> {
 
 	public void StopLoadUI()
 	{
-		if (mTempCoroutine != null)
+		if (mLoadCoroutine != null)
 		{
-			StopCoroutine(mTempCoroutine);
+			StopCoroutine(mLoadCoroutine);
 		}
 
 	}
