@@ -11,7 +11,7 @@ public class ResourceMgr : Singleton<ResourceMgr> {
 	private const string PREFAB_PATH = "Prefab/UI/";
 	
 	public Dictionary<string, GameObject> DUIPrefab = new Dictionary<string, GameObject>();
-	private Coroutine mTempCoroutine;
+	private Coroutine mLoadCoroutine;
 
 	public void Clear()
 	{
@@ -26,7 +26,7 @@ public class ResourceMgr : Singleton<ResourceMgr> {
 	{
 		if (!DUIPrefab.ContainsKey(name))
 		{
-			mTempCoroutine = StartCoroutine(asyncLoadUI(name, callback));
+			mLoadCoroutine = StartCoroutine(asyncLoadUI(name, callback));
 		}
 		else if (callback != null)
 		{
@@ -36,9 +36,9 @@ public class ResourceMgr : Singleton<ResourceMgr> {
 
 	public void StopLoadUI()
 	{
-		if (mTempCoroutine != null)
+		if (mLoadCoroutine != null)
 		{
-			StopCoroutine(mTempCoroutine);
+			StopCoroutine(mLoadCoroutine);
 		}
 
 	}
@@ -48,10 +48,10 @@ public class ResourceMgr : Singleton<ResourceMgr> {
 		ResourceRequest request = Resources.LoadAsync(PREFAB_PATH + name);
 		yield return request;
 
-		GameObject obj = request.asset as GameObject;
+		GameObject prefab = request.asset as GameObject;
 		// A second request for the same name before the first load finished stores the same
 		// prefab again; a missing prefab is cached as null.
-		DUIPrefab[name] = obj;
+		DUIPrefab[name] = prefab;
 		if (callback != null)
 		{
 			callback();
@@ -69,10 +69,10 @@ public class ResourceMgr : Singleton<ResourceMgr> {
 		{
 			if (Platform.IsEditor)
 			{
-				TextAsset ass = Resources.Load<TextAsset>(fileName);
-				if (ass != null)
+				TextAsset asset = Resources.Load<TextAsset>(fileName);
+				if (asset != null)
 				{
-					text = ass.text;
+					text = asset.text;
 				}
 			}
 			else
