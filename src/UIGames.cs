@@ -16,8 +16,8 @@ public class UIGames : UIBase<UIGames>
     const int MAX_CELL_GAMES = 12;
     UIGamesComponent mComponent;
 
-    List<UIGamesButton> mGameSmallFrams;
-    List<UIGamesBigFrame> mGameBigFrams;
+    List<UIGamesButton> mGameSmallFrames;
+    List<UIGamesBigFrame> mGameBigFrames;
     List<TStageData> mNowStageData; //目前關卡的列表
     Dictionary<int, int> mIDToIndex;  // 快速ID到位置
     List<SeasonTab> mTabList;
@@ -93,19 +93,19 @@ public class UIGames : UIBase<UIGames>
 
         for (int i = 0; i < mNowStageData.Count; i++)
         {
-            mGameBigFrams[i].LabelName.text = TextConst.S(mNowStageData[i].Title);
+            mGameBigFrames[i].LabelName.text = TextConst.S(mNowStageData[i].Title);
 
             if (mNowStageData[i].SubTitle != 0)
             {
-                mGameBigFrams[i].LabelSubTitle.gameObject.SetActive(true);
-                mGameBigFrams[i].LabelSubTitle.text = TextConst.S(mNowStageData[i].SubTitle);
+                mGameBigFrames[i].LabelSubTitle.gameObject.SetActive(true);
+                mGameBigFrames[i].LabelSubTitle.text = TextConst.S(mNowStageData[i].SubTitle);
             }
             else
             {
-                mGameBigFrams[i].LabelSubTitle.gameObject.SetActive(false);
+                mGameBigFrames[i].LabelSubTitle.gameObject.SetActive(false);
             }
 
-            mGameBigFrams[i].LabelDescription.text = TextConst.S(mNowStageData[i].Description);
+            mGameBigFrames[i].LabelDescription.text = TextConst.S(mNowStageData[i].Description);
         }
     }
 
@@ -135,7 +135,7 @@ public class UIGames : UIBase<UIGames>
         mNowStageData = new List<TStageData>();
         mIDToIndex = new Dictionary<int, int>();
 
-        mGameBigFrams = new List<UIGamesBigFrame>();
+        mGameBigFrames = new List<UIGamesBigFrame>();
 
         mComponent.ScrollViewBig.gameObject.SetActive(true);
         mComponent.ScrollViewSmall.gameObject.SetActive(false);
@@ -183,21 +183,21 @@ public class UIGames : UIBase<UIGames>
         // Frames are pooled and never destroyed; the pool only grows. With 5 frames and 3 stages,
         // frames 0-2 are shown. With 7 stages, all 5 are shown and 2 are instantiated.
         int length = mNowStageData.Count;
-        for (int i = 0; i < mGameBigFrams.Count; i++)
-            mGameBigFrams[i].gameObject.SetActive(false);
+        for (int i = 0; i < mGameBigFrames.Count; i++)
+            mGameBigFrames[i].gameObject.SetActive(false);
 
-        if (mGameBigFrams.Count >= length)
+        if (mGameBigFrames.Count >= length)
         {
             for (int i = 0; i < length; i++)
-                mGameBigFrams[i].gameObject.SetActive(true);
+                mGameBigFrames[i].gameObject.SetActive(true);
             return;
         }
 
-        for (int i = 0; i < mGameBigFrams.Count; i++)
-            mGameBigFrams[i].gameObject.SetActive(true);
+        for (int i = 0; i < mGameBigFrames.Count; i++)
+            mGameBigFrames[i].gameObject.SetActive(true);
 
 
-        var needAdd = length - mGameBigFrams.Count;
+        var needAdd = length - mGameBigFrames.Count;
         for (int i = 0; i < needAdd; i++)
         {
             var obj = GameObject.Instantiate(mGameFramePrefab);
@@ -205,7 +205,7 @@ public class UIGames : UIBase<UIGames>
             obj.transform.localScale = Vector3.one;
             var frame = obj.GetComponent<UIGamesBigFrame>();
 
-            mGameBigFrams.Add(frame);
+            mGameBigFrames.Add(frame);
         }
     }
 
@@ -222,42 +222,42 @@ public class UIGames : UIBase<UIGames>
         {
             int id = mNowStageData[i].ID;
             //設定按鈕組件
-            mGameBigFrams[i].ButtonPlay.SetCallback(this, "OnGames", id);
+            mGameBigFrames[i].ButtonPlay.SetCallback(this, "OnGames", id);
 
-            mGameBigFrams[i].ButtonLock.SetCallback(this, "OnLock", id);
+            mGameBigFrames[i].ButtonLock.SetCallback(this, "OnLock", id);
 
-            mGameBigFrams[i].ButtonSilver.SetCallback(this, "OnSilver", id);
-            mGameBigFrams[i].ButtonSilver.SetLabel(string.Format("{0}",mNowStageData[i].Silver));
+            mGameBigFrames[i].ButtonSilver.SetCallback(this, "OnSilver", id);
+            mGameBigFrames[i].ButtonSilver.SetLabel(string.Format("{0}",mNowStageData[i].Silver));
             // A Description of 0 means there is no text, so the more-info button is hidden.
             if (mNowStageData[i].Description == 0)
             {
-                mGameBigFrams[i].ButtonMoreInfo.gameObject.SetActive(false);
+                mGameBigFrames[i].ButtonMoreInfo.gameObject.SetActive(false);
             }
             else
             {
-                mGameBigFrams[i].ButtonMoreInfo.gameObject.SetActive(true);
-                mGameBigFrams[i].ButtonMoreInfo.SetCallback(this, "OnMoreInfo", id);
+                mGameBigFrames[i].ButtonMoreInfo.gameObject.SetActive(true);
+                mGameBigFrames[i].ButtonMoreInfo.SetCallback(this, "OnMoreInfo", id);
             }
             // Reset selection and description state so a reused frame does not carry it over from
             // the previous page.
-            mGameBigFrams[i].ToggleFrame.Set(false, false);
-            var toggle = mGameBigFrams[i].ButtonMoreInfo.GetComponent<UIToggle>();
+            mGameBigFrames[i].ToggleFrame.Set(false, false);
+            var toggle = mGameBigFrames[i].ButtonMoreInfo.GetComponent<UIToggle>();
             toggle.value = false;
-            mGameBigFrams[i].GameObjectDescriptionGroup.SetActive(false);
-            mGameBigFrams[i].SpriteThumbnail.spriteName = mNowStageData[i].Thumbnail;
-            mGameBigFrams[i].LabelName.text = TextConst.S(mNowStageData[i].Title);
+            mGameBigFrames[i].GameObjectDescriptionGroup.SetActive(false);
+            mGameBigFrames[i].SpriteThumbnail.spriteName = mNowStageData[i].Thumbnail;
+            mGameBigFrames[i].LabelName.text = TextConst.S(mNowStageData[i].Title);
 
             if (mNowStageData[i].SubTitle != 0)
             {
-                mGameBigFrams[i].LabelSubTitle.gameObject.SetActive(true);
-                mGameBigFrams[i].LabelSubTitle.text = TextConst.S(mNowStageData[i].SubTitle);
+                mGameBigFrames[i].LabelSubTitle.gameObject.SetActive(true);
+                mGameBigFrames[i].LabelSubTitle.text = TextConst.S(mNowStageData[i].SubTitle);
             }
             else
             {
-                mGameBigFrams[i].LabelSubTitle.gameObject.SetActive(false);
+                mGameBigFrames[i].LabelSubTitle.gameObject.SetActive(false);
             }
 
-            mGameBigFrams[i].LabelDescription.text = TextConst.S(mNowStageData[i].Description);
+            mGameBigFrames[i].LabelDescription.text = TextConst.S(mNowStageData[i].Description);
 
             mIDToIndex.Add(id, i);
         }
@@ -454,7 +454,7 @@ public class UIGames : UIBase<UIGames>
 
         if (IsBigView)
         {
-            mGameBigFrams[index].ShakeCoin();
+            mGameBigFrames[index].ShakeCoin();
         }
     }
 
@@ -466,7 +466,7 @@ public class UIGames : UIBase<UIGames>
     public void PlayGame(int id)
     {
         int index = mIDToIndex[id];
-        mGameBigFrams[index].ToggleFrame.value = true;
+        mGameBigFrames[index].ToggleFrame.value = true;
 
         float sec = 1.4f;
         if (Singleton<UI2D>.Get.TempUI != null&&GameData.LastScene != null && GameData.LastScene.StageID == id) //是否為相同遊戲
@@ -661,14 +661,14 @@ public class UIGames : UIBase<UIGames>
 
     public void OnCloseMoreInfo()
     {
-        for (int i = 0; i < mGameBigFrams.Count; ++i)
+        for (int i = 0; i < mGameBigFrames.Count; ++i)
         {
             // Only groups active in the hierarchy are closed, so frames on hidden pages are
             // skipped.
-            if (mGameBigFrams[i].GameObjectDescriptionGroup.activeInHierarchy)
+            if (mGameBigFrames[i].GameObjectDescriptionGroup.activeInHierarchy)
             {
-                mGameBigFrams[i].GameObjectDescriptionGroup.SetActive(false);
-                var toggle = mGameBigFrams[i].ButtonMoreInfo.gameObject.GetComponent<UIToggle>();
+                mGameBigFrames[i].GameObjectDescriptionGroup.SetActive(false);
+                var toggle = mGameBigFrames[i].ButtonMoreInfo.gameObject.GetComponent<UIToggle>();
                 toggle.value = false;
             }
         }
@@ -684,29 +684,29 @@ public class UIGames : UIBase<UIGames>
             return;
 
         int index = mIDToIndex[id];
-        var toggle = mGameBigFrams[index].ButtonMoreInfo.gameObject.GetComponent<UIToggle>();
+        var toggle = mGameBigFrames[index].ButtonMoreInfo.gameObject.GetComponent<UIToggle>();
 
-        for (int i = 0; i < mGameBigFrams.Count; ++i)
+        for (int i = 0; i < mGameBigFrames.Count; ++i)
         {
             if (i == index) continue;
 
-            if (mGameBigFrams[i].GameObjectDescriptionGroup.activeInHierarchy)
+            if (mGameBigFrames[i].GameObjectDescriptionGroup.activeInHierarchy)
             {
-                mGameBigFrams[i].GameObjectDescriptionGroup.SetActive(false);
-                mGameBigFrams[i].ButtonMoreInfo.gameObject.GetComponent<UIToggle>().value = false;
+                mGameBigFrames[i].GameObjectDescriptionGroup.SetActive(false);
+                mGameBigFrames[i].ButtonMoreInfo.gameObject.GetComponent<UIToggle>().value = false;
             }
         }
 
         var active = toggle.value;
-        mGameBigFrams[index].GameObjectDescriptionGroup.SetActive(active);
+        mGameBigFrames[index].GameObjectDescriptionGroup.SetActive(active);
 
         if (active)
         {
-            mGameBigFrams[index].LabelName.maxLineCount = 3;
+            mGameBigFrames[index].LabelName.maxLineCount = 3;
         }
         else
         {
-            mGameBigFrams[index].LabelName.maxLineCount = 2;
+            mGameBigFrames[index].LabelName.maxLineCount = 2;
         }
 
     }
@@ -715,7 +715,7 @@ public class UIGames : UIBase<UIGames>
     {
         for (int i = 0; i < mNowStageData.Count; ++i)
         {
-            var bigFrame = mGameBigFrams[i];
+            var bigFrame = mGameBigFrames[i];
             var isLogin = true;
             isLogin = SGData.IsLogin;
             // On 360 every stage is playable, whatever its login or unlock state.
@@ -742,11 +742,11 @@ public class UIGames : UIBase<UIGames>
                 // with a silver price shows Coin even if it also needs a video or payment.
                 if (GameData.GameRecord.CheckStageOpen(data.ID) || GameData.CheckVideoFlag(ref data.VideoOpen))
                 {
-                    mGameBigFrams[i].LockKind = EGameLock.Play;
+                    mGameBigFrames[i].LockKind = EGameLock.Play;
                 }
                 else if (data.Silver != 0)
                 {
-                    mGameBigFrams[i].LockKind = EGameLock.Coin;
+                    mGameBigFrames[i].LockKind = EGameLock.Coin;
                 }
                 else if (data.VideoOpen != null && !GameData.CheckVideoFlag(ref data.VideoOpen))
                 {
@@ -754,11 +754,11 @@ public class UIGames : UIBase<UIGames>
                 }
                 else if (data.IsLock)
                 {
-                    mGameBigFrams[i].LockKind = EGameLock.Pay;
+                    mGameBigFrames[i].LockKind = EGameLock.Pay;
                 }
                 else
                 {
-                    mGameBigFrams[i].LockKind = EGameLock.Play;
+                    mGameBigFrames[i].LockKind = EGameLock.Play;
                 }
             }
         }
