@@ -419,7 +419,7 @@ public class UIGames : UIBase<UIGames>
 
         if (isOk)
         {
-            Statistic.Get.LogEvent(11, selectGameID.ToString());
+            Statistic.Get.LogEvent((int)EStatistic.PlayGame, selectGameID.ToString());
 
             // 只記錄最後一個選了的遊戲 如果 最後一個圖卡的關卡 不是該遊戲  或者 上次紀錄是影片  則 把玩樂時間設為 0
             if (GameData.LastScene.IsVideo || GameData.LastScene.StageID != selectGameID)

@@ -857,7 +857,7 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
     public void OnRestart()
     {
 		// Each restart logs event 12 with the current stage id.
-		Statistic.Get.LogEvent (12, GameData.PlayingStageID.ToString ());
+		Statistic.Get.LogEvent ((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString ());
         stopAllInvoke();
         mGameStatus = EGameStatus.Game;
         creatTopic();
