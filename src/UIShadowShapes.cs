@@ -194,11 +194,11 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
     private void onTutorialEnd()
     {
         mGameStatus = EGameStatus.Game;
-        creatTopic();
+        createTopic();
         doGame();
     }
 
-    private void creatTopic()
+    private void createTopic()
     {
 		GameData.PlayingSecond = 0f;
         mTopicList.Clear();
@@ -650,8 +650,8 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
             // Each object needs a prefab under Resources with this prefix and name. A missing
             // asset returns null and the next line throws. Children are read in hierarchy order,
             // which defines step order.
-            GameObject game = Resources.Load(meshName) as GameObject;
-            MeshFilter[] meshFilters = game.GetComponentsInChildren<MeshFilter>();
+            GameObject meshPrefab = Resources.Load(meshName) as GameObject;
+            MeshFilter[] meshFilters = meshPrefab.GetComponentsInChildren<MeshFilter>();
 
             for (int j = 0; j < meshFilters.Length; ++j)
             {
@@ -860,7 +860,7 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
 		Statistic.Get.LogEvent ((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString ());
         stopAllInvoke();
         mGameStatus = EGameStatus.Game;
-        creatTopic();
+        createTopic();
         doGame();
     }
 
