@@ -76,8 +76,7 @@ public class UIGames : UIBase<UIGames>
             var comp = obj.GetComponent<SeasonTab>();
             comp.LabelName.text = GameData.StageTabeData[i].Name.ToString();
 
-            int j = i;
-            comp.ToggleTab.SetCallback(this, "OnTab", j);
+            comp.ToggleTab.SetCallback(this, "OnTab", i);
             mTabList.Add(comp);
         }
 
