@@ -19,7 +19,7 @@ public class EAudioPath
     public const string HopToIt = "HopToIt/";
     public const string HopToIt_Count = HopToIt + "quack_count/";
     public const string WhichFish = "WhichFish/";
-    public const string HouseHount = "HouseHunt/";
+    public const string HouseHunt = "HouseHunt/";
     public const string QuackSnacks = "QuackSnacks/";
     public const string NightLight = "NightLight/";
     public const string RoundAndRound = "RoundAndRound/";

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public class UIGamesBigCell : MonoBehaviour
 {
-    const int MAX_HIGHT = 3;
+    const int MAX_HEIGHT = 3;
     List<UIGamesButton> mSmallFrameList;
     public GameObject GameFrame_Small;
 
@@ -25,9 +25,9 @@ public class UIGamesBigCell : MonoBehaviour
             obj.transform.SetParent(transform);
             obj.transform.localScale = Vector3.one;
             obj.transform.localPosition = Vector3.zero;
-            int offsetY = i % MAX_HIGHT;//Y軸
+            int offsetY = i % MAX_HEIGHT;//Y軸
             // Integer division already floors: i = 7 gives column 2, row 1.
-            int offsetX = Mathf.FloorToInt((float)(i / MAX_HIGHT));//X軸
+            int offsetX = Mathf.FloorToInt((float)(i / MAX_HEIGHT));//X軸
             obj.transform.localPosition = new Vector3(StartPoint.x + offsetX * FrameWidth, StartPoint.y - offsetY * FrameHeight);
 
             var btn = obj.GetComponent<UIGamesButton>();
