@@ -83,18 +83,18 @@ public class UIMenuAnimation : MonoBehaviour
         
         if (!mUIResourcePools.ContainsKey(res))
         {
-            mUIResourcePools.Add(res, createType(res, UIParent));
+            mUIResourcePools.Add(res, createPools(res, UIParent));
         }
 
-        var num = value/mResValues[res];
-        if (value%mResValues[res] > 0) num++;
-        if (num > MaxResourceNum) num = MaxResourceNum;
+        var count = value/mResValues[res];
+        if (value%mResValues[res] > 0) count++;
+        if (count > MaxResourceNum) count = MaxResourceNum;
 
-        mUIResourcePools[res].Get(num, ref mUITransforms);
+        mUIResourcePools[res].Get(count, ref mUITransforms);
         return mUITransforms;
     }
 
-    private static ResourcePools createType(ERes res, Transform uiParent)
+    private static ResourcePools createPools(ERes res, Transform uiParent)
     {
         switch (res)
         {
@@ -144,8 +144,8 @@ public class UIMenuAnimation : MonoBehaviour
                 return;
             }
 
-            var num = count - mGameObjects.Count;
-            for (var j = 0; j < num; j++)
+            var missing = count - mGameObjects.Count;
+            for (var j = 0; j < missing; j++)
             {
                 var gameObject = createObj(mUIParent);
 
