@@ -72,10 +72,10 @@ public class UIMenu : UIBase<UIMenu>
     {
         if (ok && !string.IsNullOrEmpty(www.text))
         {
-            var re = JsonConvertWrapper.DeserializeObject<TGameRecord>(www.text);
-            if (GameData.GameRecord.Silver < re.Silver)
+            var record = JsonConvertWrapper.DeserializeObject<TGameRecord>(www.text);
+            if (GameData.GameRecord.Silver < record.Silver)
             {
-                GameData.SetSilver(re.Silver);
+                GameData.SetSilver(record.Silver);
             }
         }
     }
@@ -102,15 +102,13 @@ public class UIMenu : UIBase<UIMenu>
 
     private UIMenuAnimation.Resource convert(TCoinDiff resDiff)
     {
-        var re = new UIMenuAnimation.Resource
+        return new UIMenuAnimation.Resource
         {
             Res = resDiff.Res,
             Value = resDiff.DiffValue,
             WorldStartPoint = resDiff.WorldStartPoint,
             WorldEndPoint = getResPosition(resDiff.Res)
         };
-
-        return re;
     }
 
     public void PlayAnimation(params TCoinDiff[] resDiff)
