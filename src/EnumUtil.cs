@@ -9,10 +9,10 @@ public static class EnumUtil
     public static T Next<T>(this T src) where T : struct
     {
         if (!typeof(T).IsEnum) throw new ArgumentException(String.Format("Argumnent {0} is not an Enum", typeof(T).FullName));
-        T[] Arr = (T[])Enum.GetValues(src.GetType());
-        int j = Array.IndexOf<T>(Arr, src) + 1;
-        // Arr holds values sorted by their numeric value, so "next" follows numeric order.
-        return (Arr.Length == j) ? Arr[0] : Arr[j];
+        T[] values = (T[])Enum.GetValues(src.GetType());
+        int nextIndex = Array.IndexOf<T>(values, src) + 1;
+        // The values come sorted by their numeric value, so "next" follows numeric order.
+        return (values.Length == nextIndex) ? values[0] : values[nextIndex];
     }
 
     public static int Length<T>(this T src) where T : struct
@@ -33,8 +33,8 @@ public static class EnumUtil
         }
         else
         {
-            Array valueAy = Enum.GetValues(typeof(T));
-            foreach (int value in valueAy)
+            Array values = Enum.GetValues(typeof(T));
+            foreach (int value in values)
             {
                 if (value == i)
                 {
