@@ -108,15 +108,15 @@ public class AudioMgr : Singleton<AudioMgr>
             AudioClip clip = Resources.Load(Path_Music + name) as AudioClip;
             if (clip)
             {
-                var obj = new GameObject();
-                var _audio = obj.AddComponent<AudioSource>();
-                _audio.clip = clip;
-                _audio.loop = true;
+                var holder = new GameObject();
+                var source = holder.AddComponent<AudioSource>();
+                source.clip = clip;
+                source.loop = true;
                 // Background music is fixed at 0.3 volume and loops until stopped.
-                _audio.volume = 0.3f;
-                obj.transform.parent = gameObject.transform;
-                obj.name = name;
-                DMusic.Add(name, _audio);
+                source.volume = 0.3f;
+                holder.transform.parent = gameObject.transform;
+                holder.name = name;
+                DMusic.Add(name, source);
                 return true;
             }
             else
@@ -205,12 +205,12 @@ public class AudioMgr : Singleton<AudioMgr>
             AudioClip clip = Resources.Load(Path_Sound + path + name) as AudioClip;
             if (clip)
             {
-                var obj = new GameObject();
-                var _audio = obj.AddComponent<AudioSource>();
-                _audio.clip = clip;
-                obj.transform.parent = gameObject.transform;
-                obj.name = name;
-                DSound.Add(name, _audio);
+                var holder = new GameObject();
+                var source = holder.AddComponent<AudioSource>();
+                source.clip = clip;
+                holder.transform.parent = gameObject.transform;
+                holder.name = name;
+                DSound.Add(name, source);
                 return true;
             }
             else
@@ -367,12 +367,12 @@ public class AudioMgr : Singleton<AudioMgr>
             AudioClip clip = Resources.Load(filePath) as AudioClip;
             if (clip)
             {
-                var obj = new GameObject();
-                var _audio = obj.AddComponent<AudioSource>();
-                _audio.clip = clip;
-                obj.transform.parent = gameObject.transform;
-                obj.name = name;
-                DVoice.Add(path + name, _audio);
+                var holder = new GameObject();
+                var source = holder.AddComponent<AudioSource>();
+                source.clip = clip;
+                holder.transform.parent = gameObject.transform;
+                holder.name = name;
+                DVoice.Add(path + name, source);
                 return true;
             }
             else
