@@ -69,15 +69,15 @@ public class UIGames : UIBase<UIGames>
         mTabList = new List<SeasonTab>();
         // One tab per StageTabeData entry; OnTab maps tab index i to page i + 1.
         for (int i = 0; i < GameData.StageTabeData.Length; i++) { 
-            var obj = UnityEngine.Object.Instantiate(stageTab);
-            obj.transform.SetParent(mComponent.GridTab.transform);
-            obj.transform.localScale = Vector3.one;
+            var tabObject = UnityEngine.Object.Instantiate(stageTab);
+            tabObject.transform.SetParent(mComponent.GridTab.transform);
+            tabObject.transform.localScale = Vector3.one;
 
-            var comp = obj.GetComponent<SeasonTab>();
-            comp.LabelName.text = GameData.StageTabeData[i].Name.ToString();
+            var tab = tabObject.GetComponent<SeasonTab>();
+            tab.LabelName.text = GameData.StageTabeData[i].Name.ToString();
 
-            comp.ToggleTab.SetCallback(this, "OnTab", i);
-            mTabList.Add(comp);
+            tab.ToggleTab.SetCallback(this, "OnTab", i);
+            mTabList.Add(tab);
         }
 
         init();
@@ -199,10 +199,10 @@ public class UIGames : UIBase<UIGames>
         var needAdd = length - mGameBigFrames.Count;
         for (int i = 0; i < needAdd; i++)
         {
-            var obj = GameObject.Instantiate(mGameFramePrefab);
-            obj.transform.SetParent(mComponent.ScrollViewBig.transform);
-            obj.transform.localScale = Vector3.one;
-            var frame = obj.GetComponent<UIGamesBigFrame>();
+            var frameObject = GameObject.Instantiate(mGameFramePrefab);
+            frameObject.transform.SetParent(mComponent.ScrollViewBig.transform);
+            frameObject.transform.localScale = Vector3.one;
+            var frame = frameObject.GetComponent<UIGamesBigFrame>();
 
             mGameBigFrames.Add(frame);
         }

@@ -21,16 +21,16 @@ public class UIGamesBigCell : MonoBehaviour
 
         for (int i = 0; i < count; i++)
         {
-            var obj = GameObject.Instantiate(GameFrame_Small);
-            obj.transform.SetParent(transform);
-            obj.transform.localScale = Vector3.one;
-            obj.transform.localPosition = Vector3.zero;
+            var frameObject = GameObject.Instantiate(GameFrame_Small);
+            frameObject.transform.SetParent(transform);
+            frameObject.transform.localScale = Vector3.one;
+            frameObject.transform.localPosition = Vector3.zero;
             int offsetY = i % MAX_HEIGHT;//Y軸
             // Integer division already floors: i = 7 gives column 2, row 1.
             int offsetX = Mathf.FloorToInt((float)(i / MAX_HEIGHT));//X軸
-            obj.transform.localPosition = new Vector3(StartPoint.x + offsetX * FrameWidth, StartPoint.y - offsetY * FrameHeight);
+            frameObject.transform.localPosition = new Vector3(StartPoint.x + offsetX * FrameWidth, StartPoint.y - offsetY * FrameHeight);
 
-            var btn = obj.GetComponent<UIGamesButton>();
+            var btn = frameObject.GetComponent<UIGamesButton>();
 
             mSmallFrameList.Add(btn);
         }
