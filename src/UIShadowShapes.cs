@@ -684,11 +684,11 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
 
         // The shuffle works on a copy so that ObjectName[0] stays the answer for checkCorrect,
         // playWrongVoice and the success sprite.
-        string[] temp = new string[mTopicList[mTopicIndex].ObjectName.Length];
-        mTopicList[mTopicIndex].ObjectName.CopyTo(temp, 0);
+        string[] shuffledNames = new string[mTopicList[mTopicIndex].ObjectName.Length];
+        mTopicList[mTopicIndex].ObjectName.CopyTo(shuffledNames, 0);
 
-        RandomUtil.Shuffle<string>(temp);
-        mSelectItemNames.AddRange(temp);
+        RandomUtil.Shuffle<string>(shuffledNames);
+        mSelectItemNames.AddRange(shuffledNames);
 
         for (int i = 0; i < mComponent.ButtonSelectItems.Length; ++i)
         {
