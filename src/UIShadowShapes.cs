@@ -194,11 +194,11 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
     private void onTutorialEnd()
     {
         mGameStatus = EGameStatus.Game;
-        creatTopic();
+        createTopic();
         doGame();
     }
 
-    private void creatTopic()
+    private void createTopic()
     {
 		GameData.PlayingSecond = 0f;
         mTopicList.Clear();
@@ -650,8 +650,8 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
             // Each object needs a prefab under Resources with this prefix and name. A missing
             // asset returns null and the next line throws. Children are read in hierarchy order,
             // which defines step order.
-            GameObject game = Resources.Load(meshName) as GameObject;
-            MeshFilter[] meshFilters = game.GetComponentsInChildren<MeshFilter>();
+            GameObject meshPrefab = Resources.Load(meshName) as GameObject;
+            MeshFilter[] meshFilters = meshPrefab.GetComponentsInChildren<MeshFilter>();
 
             for (int j = 0; j < meshFilters.Length; ++j)
             {
@@ -684,11 +684,11 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
 
         // The shuffle works on a copy so that ObjectName[0] stays the answer for checkCorrect,
         // playWrongVoice and the success sprite.
-        string[] temp = new string[mTopicList[mTopicIndex].ObjectName.Length];
-        mTopicList[mTopicIndex].ObjectName.CopyTo(temp, 0);
+        string[] shuffledNames = new string[mTopicList[mTopicIndex].ObjectName.Length];
+        mTopicList[mTopicIndex].ObjectName.CopyTo(shuffledNames, 0);
 
-        RandomUtil.Shuffle<string>(temp);
-        mSelectItemNames.AddRange(temp);
+        RandomUtil.Shuffle<string>(shuffledNames);
+        mSelectItemNames.AddRange(shuffledNames);
 
         for (int i = 0; i < mComponent.ButtonSelectItems.Length; ++i)
         {
@@ -857,10 +857,10 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
     public void OnRestart()
     {
 		// Each restart logs event 12 with the current stage id.
-		Statistic.Get.LogEvent (12, GameData.PlayingStageID.ToString ());
+		Statistic.Get.LogEvent ((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString ());
         stopAllInvoke();
         mGameStatus = EGameStatus.Game;
-        creatTopic();
+        createTopic();
         doGame();
     }
 
