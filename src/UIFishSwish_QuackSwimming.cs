@@ -12,14 +12,14 @@ public class UIFishSwish_QuackSwimming : MonoBehaviour {
     /// Call once; the trigger fires when the balloon clip reaches frame 10 and starts the dive.
     /// </summary>
     public void Init(){
-        MCQuackBalloon.addTrigger(onQuackStartDive,(uint)10);
+        MCQuackBalloon.addTrigger(onQuackStartDive,10);
     }
 
     public void InitQuackBalloonSequence() {
         // Rewinds all three quack clips to frame zero so the sequence can replay from the start.
-        MCQuackBalloon.internalFrameNumber =(uint)0;
-        MCQuackDive.internalFrameNumber =(uint)0;
-        MCQuackDrop.internalFrameNumber =(uint)0;
+        MCQuackBalloon.internalFrameNumber =0;
+        MCQuackDive.internalFrameNumber =0;
+        MCQuackDrop.internalFrameNumber =0;
 
     }
 
