@@ -10,17 +10,17 @@ public class UIFishSwish : UIBase<UIFishSwish>
 {
     private struct TTopic
     {
-        public int FishQuality;
+        public int FishQuantity;
         public int Kind;
         public EFishColor[] Fish;
         public Vector3[] Positions;
 
-        public TTopic(int quality)
+        public TTopic(int quantity)
         {
-            this.FishQuality = quality;
+            this.FishQuantity = quantity;
             this.Kind = 1;
-            this.Fish = new EFishColor[quality];
-            this.Positions = new Vector3[quality];
+            this.Fish = new EFishColor[quantity];
+            this.Positions = new Vector3[quantity];
         }
     }
     
@@ -100,7 +100,7 @@ public class UIFishSwish : UIBase<UIFishSwish>
         new Vector3(0.86f,0.86f,1)
     };
 
-    private bool mIsGoundBGM;
+    private bool mIsGroundBGM;
     /// <summary>
     /// Every assignment restarts music, even when the value is unchanged. True selects the ground
     /// track BGM1 and false the under-water track BGM2.
@@ -109,11 +109,11 @@ public class UIFishSwish : UIBase<UIFishSwish>
     {
         get
         {
-            return mIsGoundBGM;
+            return mIsGroundBGM;
         }
         set
         {
-            mIsGoundBGM = value;
+            mIsGroundBGM = value;
             if (value == true)
                 Singleton<AudioMgr>.Get.PlayMusic(mComponent.BGM1);
             else
@@ -146,7 +146,7 @@ public class UIFishSwish : UIBase<UIFishSwish>
             mComponent.ButtonAnswers[index].SetCallback(this, "OnAnswer", index);
         }
 
-        mComponent.GAFMCQuackWalking.on_stop_play += onQuakDiveStop;
+        mComponent.GAFMCQuackWalking.on_stop_play += onQuackDiveStop;
         mComponent.GAFMCPeep_Chirp.on_stop_play += onPeepAndChirpEnd;
         mComponent.GAFMCPeep_Chirp.addTrigger(onMakeFishJump, 16);
         mComponent.GAFMCPeep_Chirp.addTrigger(onMakeFishJump, 85);
@@ -455,11 +455,11 @@ public class UIFishSwish : UIBase<UIFishSwish>
     {
         // The returned values index NINEFISH_POS, which has exactly MAX_FISH (9) slots. The topic
         // count tops out at 7 in round 5.
-        List<int> random = RandomUtil.MultiRandom(0, MAX_FISH, topic.FishQuality);
+        List<int> random = RandomUtil.MultiRandom(0, MAX_FISH, topic.FishQuantity);
         // Subtracting one leaves out the trailing EFishColor.none, so only real colours are drawn.
         // This relies on none staying the last member.
         int fishColorSize = Enum.GetValues(typeof(EFishColor)).Length - 1;
-        for (int i = 0; i < topic.FishQuality; i++)
+        for (int i = 0; i < topic.FishQuantity; i++)
         {
             topic.Fish[i] = RandomUtil.RandomEnum<EFishColor>(fishColorSize);
             topic.Positions[i] = NINEFISH_POS[random[i]];
@@ -489,7 +489,7 @@ public class UIFishSwish : UIBase<UIFishSwish>
     /// The under-water prefabs may still be loading when the dive ends. If so, the walk and song
     /// replay, and this handler runs again on the next stop until loading is done.
     /// </summary>
-    private void onQuakDiveStop(IGAFMovieClip clip)
+    private void onQuackDiveStop(IGAFMovieClip clip)
     {
         if (mIsUnderWaterLoadDone == true)
             doQuackStartIntro();
@@ -552,14 +552,14 @@ public class UIFishSwish : UIBase<UIFishSwish>
         mGAFMCQuackSwimming.setSequence("quack_loop_end", true);
         mUnderWater.FishAll.SetActive(true);
         mNineFishList.Clear();
-        createFish(NowTopic.FishQuality);
+        createFish(NowTopic.FishQuantity);
         for (int i = 0; i < mNineFishController.Count; i++)
         {
             mNineFishController[i].gameObject.SetActive(false);
             mNineFishList.Add(EFishColor.none);
         }
         int j = 0;
-        while (j < NowTopic.FishQuality)
+        while (j < NowTopic.FishQuantity)
         {
             mNineFishController[j].gameObject.SetActive(true);
             mNineFishController[j].GAFMCProfile.setSequence(NowTopic.Fish[j].ToString(), true);
@@ -680,11 +680,11 @@ public class UIFishSwish : UIBase<UIFishSwish>
             mGAFMCQuackSwimming.gameObject.SetActive(true);
             mGAFMCQuackSwimming.setSequence("swim_back_out", true);
         }
-        string voiceName = string.Format("success_b_{0}", NowTopic.FishQuality);
+        string voiceName = string.Format("success_b_{0}", NowTopic.FishQuantity);
         float voiceTime = Singleton<AudioMgr>.Get.PlayVoice(voiceName, "FishSwish/");
         startInvoke("onSuccessVoiceEnd", voiceTime);
 
-        createFishJump(NowTopic.FishQuality);
+        createFishJump(NowTopic.FishQuantity);
     }
 
     private void onSuccessVoiceEnd()
@@ -703,7 +703,7 @@ public class UIFishSwish : UIBase<UIFishSwish>
         mGAFMCQuackSwimming.stop();
         mQuackSwimmingController.InitQuackBalloonSequence();
         mGAFMCQuackSwimming.setSequence("quack_balloon_pan", true);
-        mQuackSwimmingController.SetBalloons(NowTopic.FishQuality);
+        mQuackSwimmingController.SetBalloons(NowTopic.FishQuantity);
         mGAFMCQuackSwimming.reload();
         doNineFishSurface();
     }
@@ -717,8 +717,8 @@ public class UIFishSwish : UIBase<UIFishSwish>
         if (sequenceName == "swim_back")
         {
             clip.setSequence("fish_bg_pan", true);
-            GAFMovieClip test = (GAFMovieClip)clip;
-            test.reload();
+            GAFMovieClip movieClip = (GAFMovieClip)clip;
+            movieClip.reload();
         }
 
         else if (sequenceName == "wait")
@@ -874,10 +874,10 @@ public class UIFishSwish : UIBase<UIFishSwish>
         if (mGameStatus != EGameStatus.Answer)
             return;
 
-        int getAnswer = NowTopic.Kind + index;
+        int answer = NowTopic.Kind + index;
         float voiceTime = 0;
         Singleton<AudioMgr>.Get.StopVoice();
-        if (NowTopic.FishQuality == getAnswer)
+        if (NowTopic.FishQuantity == answer)
         {
             voiceTime = Singleton<AudioMgr>.Get.PlayVoice("success_a", "FishSwish/");
             startInvoke("onSuccessAEnd", voiceTime);

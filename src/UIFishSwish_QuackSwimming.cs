@@ -23,22 +23,22 @@ public class UIFishSwish_QuackSwimming : MonoBehaviour {
 
     }
 
-    public void SetBalloons(int quality){
-        // Quality is clamped to 1..5, so 0 or negative shows one balloon and 9 shows five.
-        int newQuality = quality;
-        if (newQuality <= 0) {
-            newQuality = 1;
-        } else if (newQuality > 5) {
-            newQuality = 5;
+    public void SetBalloons(int quantity){
+        // Quantity is clamped to 1..5, so 0 or negative shows one balloon and 9 shows five.
+        int newQuantity = quantity;
+        if (newQuantity <= 0) {
+            newQuantity = 1;
+        } else if (newQuantity > 5) {
+            newQuantity = 5;
         }
 
         for (int i = 0; i < Balloons.Length; i++) {
-            Balloons[i].internalFrameNumber =(uint)newQuality;
+            Balloons[i].internalFrameNumber =(uint)newQuantity;
         }
 
         for (int i = 0; i < LetGoStrings.Length; i++) {
-            // With quality 3, strings 0 to 2 are shown and the rest hidden.
-            if (i < newQuality) {
+            // With quantity 3, strings 0 to 2 are shown and the rest hidden.
+            if (i < newQuantity) {
                 LetGoStrings[i].gameObject.SetActive(true);
             } else {
                 LetGoStrings[i].gameObject.SetActive(false);
