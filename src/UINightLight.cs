@@ -27,16 +27,16 @@ public class UINightLight : UIBase<UINightLight> {
         Wait,
     }
     /// <summary>
-    /// One round: which scene to use, how many animals to hide (AnimalQuality), and the beam/light
+    /// One round: which scene to use, how many animals to hide (AnimalQuantity), and the beam/light
     /// scale for that round.
     /// </summary>
     private struct TTopic {
         public int SceneNo;
-        public int AnimalQuality;
+        public int AnimalQuantity;
         public float LightSize;
-        public TTopic(int sceneNo,int animalQuality,float lightSize) {
+        public TTopic(int sceneNo,int animalQuantity,float lightSize) {
             SceneNo = sceneNo;
-            AnimalQuality = animalQuality;
+            AnimalQuantity = animalQuantity;
             LightSize = lightSize;
         }
     }
@@ -55,7 +55,7 @@ public class UINightLight : UIBase<UINightLight> {
     private UINightLightComponent mComponent;
 
     private Vector2 mConstScreenSize;
-    private Vector2 mRealScreanSize;
+    private Vector2 mRealScreenSize;
     private Vector2 mScreenOffSets = Vector2.one;
     private Vector3 mScreenCenter;
     private Vector2 mV2ScreenCenter;
@@ -96,8 +96,8 @@ public class UINightLight : UIBase<UINightLight> {
         mComponent.ButtonRestart.SetCallback(OnRestart);
 
         //Set Scene and BG
-        UIRoot uIRoot = Singleton<UI2D>.Get.GetComponent<UIRoot>();
-        mConstScreenSize = new Vector2(uIRoot.manualWidth, uIRoot.manualHeight);            
+        UIRoot uiRoot = Singleton<UI2D>.Get.GetComponent<UIRoot>();
+        mConstScreenSize = new Vector2(uiRoot.manualWidth, uiRoot.manualHeight);            
         // Converts pixels to NGUI virtual units; updateFlashLight multiplies both axes by the x
         // factor.
         mScreenOffSets.x = mConstScreenSize.x / UnityEngine.Screen.width;
@@ -106,14 +106,14 @@ public class UINightLight : UIBase<UINightLight> {
         mV2ScreenCenter = new Vector2(UnityEngine.Screen.width / 2, UnityEngine.Screen.height / 2);
         float widthRatio = mConstScreenSize.x / UnityEngine.Screen.width;
         float heightRatio = mConstScreenSize.y / UnityEngine.Screen.height;
-        // Taking the larger ratio makes mRealScreanSize cover the whole screen, e.g. 1024x768
+        // Taking the larger ratio makes mRealScreenSize cover the whole screen, e.g. 1024x768
         // virtual on 2048x1024 gives ratios 0.5 and 0.75, so the size is 1536x768.
         float maxRatio = Mathf.Max(widthRatio, heightRatio);
 
-        mRealScreanSize = new Vector2(UnityEngine.Screen.width * maxRatio, UnityEngine.Screen.height * maxRatio);
+        mRealScreenSize = new Vector2(UnityEngine.Screen.width * maxRatio, UnityEngine.Screen.height * maxRatio);
         Vector3 ratio;
         UISprite sprite = mComponent.GameObjectIntroGroup.GetComponent<UISprite>();
-        ratio = new Vector3(mRealScreanSize.x / sprite.width, mRealScreanSize.y / sprite.height);
+        ratio = new Vector3(mRealScreenSize.x / sprite.width, mRealScreenSize.y / sprite.height);
         // The extra 0.05 on y overscales the intro art slightly taller than the screen.
         mComponent.GameObjectIntroGroup.transform.localScale = ratio + new Vector3(0f, 0.05f, 0f);
 
@@ -122,9 +122,9 @@ public class UINightLight : UIBase<UINightLight> {
         mComponent.ButtonFlashLight.SetCallback(onIntroFlashLight);
         for (int i = 0; i < mComponent.Scenes.Length; i++) {
             // Texture pixel size is used, so each background is stretched to exactly cover
-            // mRealScreanSize; SPRITERENDERER_BASESCALE offsets the sprite pixels-per-unit.
+            // mRealScreenSize; SPRITERENDERER_BASESCALE offsets the sprite pixels-per-unit.
             Vector2 spriteSize = new Vector2(mComponent.Scenes[i].BG.sprite.texture.width, mComponent.Scenes[i].BG.sprite.texture.height);
-            ratio = new Vector3(mRealScreanSize.x / spriteSize.x, mRealScreanSize.y / spriteSize.y);
+            ratio = new Vector3(mRealScreenSize.x / spriteSize.x, mRealScreenSize.y / spriteSize.y);
             mComponent.Scenes[i].transform.localScale = ratio * SPRITERENDERER_BASESCALE;
             // Stored so initScene can size the flashlight, beam and Peep to match this scene's
             // stretch.
@@ -139,9 +139,9 @@ public class UINightLight : UIBase<UINightLight> {
         }
 
         //Success Dance
-        Vector2 sucessSize = new Vector2(mComponent.SuccessScene.sprite.texture.width, mComponent.SuccessScene.sprite.texture.height);
-        Vector3 sucessRatio = new Vector3(mRealScreanSize.x / sucessSize.x, mRealScreanSize.y / sucessSize.y);
-        mComponent.TransformSuccessScene.localScale = sucessRatio * SPRITERENDERER_BASESCALE;
+        Vector2 successSize = new Vector2(mComponent.SuccessScene.sprite.texture.width, mComponent.SuccessScene.sprite.texture.height);
+        Vector3 successRatio = new Vector3(mRealScreenSize.x / successSize.x, mRealScreenSize.y / successSize.y);
+        mComponent.TransformSuccessScene.localScale = successRatio * SPRITERENDERER_BASESCALE;
         mComponent.TransformSuccessScene.gameObject.SetActive(false);
 
         mComponent.GameObjectLightGroup.SetActive(false);
@@ -192,7 +192,7 @@ public class UINightLight : UIBase<UINightLight> {
         // 0.8.
         RandomUtil.Shuffle<int>(mSceneOrder);
         mTopicList.Clear();
-        //   SceneNo,AnimalQuality,lightSize
+        //   SceneNo,AnimalQuantity,lightSize
         mTopicList.Add(new TTopic(mSceneOrder[0], 1, 1.50f));
         mTopicList.Add(new TTopic(mSceneOrder[1], 2, 1.325f));
         mTopicList.Add(new TTopic(mSceneOrder[2], 3, 1.15f));
@@ -246,13 +246,13 @@ public class UINightLight : UIBase<UINightLight> {
         for (int i = 0; i < mComponent.AnimatorIntroAnimals.Length; i++) {
             mComponent.AnimatorIntroAnimals[i].gameObject.SetActive(false);
         }
-        // Reshuffling each round picks new animals; entries 0..AnimalQuality-1 are the ones shown
+        // Reshuffling each round picks new animals; entries 0..AnimalQuantity-1 are the ones shown
         // here and hidden in the scene, so GameAnimals[i] always matches mAnimalAy[i].
         RandomUtil.Shuffle<string>(mAnimalAy);
         TTopic tTopic = mTopicList[mTopicIndex];
-        // Requires at least five intro animators and five game animals, since AnimalQuality
+        // Requires at least five intro animators and five game animals, since AnimalQuantity
         // reaches 5.
-        for (int i = 0; i < tTopic.AnimalQuality; i++) {
+        for (int i = 0; i < tTopic.AnimalQuantity; i++) {
             mComponent.AnimatorIntroAnimals[i].gameObject.SetActive(true);
             mComponent.AnimatorIntroAnimals[i].CrossFade(string.Format(ANIMAL_INTRO,mAnimalAy[i]),0f);
         }
@@ -299,7 +299,7 @@ public class UINightLight : UIBase<UINightLight> {
             mComponent.GameObjectLightMask.SetActive(true);
             string vocName = string.Empty;
             if(mTopicIndex == 0) {
-                if (mTopicList[mTopicIndex].AnimalQuality == 1) {
+                if (mTopicList[mTopicIndex].AnimalQuantity == 1) {
                     vocName = "intro_animal";
                 } else {
                     vocName = "intro_animals";
@@ -363,7 +363,7 @@ public class UINightLight : UIBase<UINightLight> {
         mComponent.TextureBeame.height = (int)mBeamLength;
         mComponent.TransformBeam.SetLocalPositionY(mBeamLength / 2f);
     }
-    #endregion Flash Lighth
+    #endregion Flash Light
     #region game
     private void initScene() {
         TTopic tTopic = mTopicList[mTopicIndex];
@@ -385,7 +385,7 @@ public class UINightLight : UIBase<UINightLight> {
         mComponent.TextureBeame.width = (int)(mComponent.TextureBeame.mainTexture.width * lightSize.x);
 
         // Puts the flashlight below the bottom edge with 30% of its height showing.
-        float posY = -(mRealScreanSize.y / 2f) - ((flashLight.height / 2f) * 0.7f);
+        float posY = -(mRealScreenSize.y / 2f) - ((flashLight.height / 2f) * 0.7f);
         mComponent.TransfromFlashLight.SetLocalPositionY(posY);
 
         UITexture light = mComponent.TransformLight.GetComponent<UITexture>();
@@ -401,7 +401,7 @@ public class UINightLight : UIBase<UINightLight> {
         Vector3 peepTurnScale = mComponent.AnimatorPeepTurn.transform.localScale;        
         // Uniform scale from the x factor, for the same reason as the light.
         mComponent.AnimatorPeepTurn.transform.localScale = new Vector3(SPRITERENDERER_BASESCALE * offsets.x, SPRITERENDERER_BASESCALE * offsets.x);
-        mComponent.AnimatorPeepTurn.transform.SetLocalPositionY(-mRealScreanSize.y / 2);
+        mComponent.AnimatorPeepTurn.transform.SetLocalPositionY(-mRealScreenSize.y / 2);
 
 
         int count = mComponent.Scenes[sceneNo].SceneObjects.Length;
@@ -413,7 +413,7 @@ public class UINightLight : UIBase<UINightLight> {
         // own array.
         RandomUtil.Shuffle<SpriteRenderer>(mHidingSpots);
         for (int i = 0; i < mComponent.GameAnimals.Length; i++) {
-            if(i < tTopic.AnimalQuality) {
+            if(i < tTopic.AnimalQuantity) {
                 mComponent.GameAnimals[i].transform.SetParent(mComponent.Scenes[sceneNo].transform);
                 // Reparenting keeps world scale, so local scale is reset to match the scene's
                 // units.
@@ -429,7 +429,7 @@ public class UINightLight : UIBase<UINightLight> {
     private void initAnimal() {
         mComponent.AnimatorPeepTurn.CrossFade(PEEP_IDLE, 0f);
         TTopic tTopic = mTopicList[mTopicIndex];
-        for (int i = 0; i < tTopic.AnimalQuality; i++) {
+        for (int i = 0; i < tTopic.AnimalQuantity; i++) {
             Vector3 position = mHidingSpots[i].transform.localPosition;
             string animal = mAnimalAy[i];
             string name = mHidingSpots[i].name;
@@ -481,7 +481,7 @@ public class UINightLight : UIBase<UINightLight> {
         mReminderIndex = 0;
         if(mTopicIndex == 0) {
             string voiceName = "intro_2";
-            if (mTopicList[mTopicIndex].AnimalQuality != 1) {
+            if (mTopicList[mTopicIndex].AnimalQuantity != 1) {
                 voiceName = "intro_3";
             }
             float voiceTime = Singleton<AudioMgr>.Get.PlayVoice(voiceName, "NightLight/");
@@ -492,8 +492,8 @@ public class UINightLight : UIBase<UINightLight> {
     }
 
     private void announceNumAnimals() {
-        int animalQuality = mTopicList[mTopicIndex].AnimalQuality;
-        int remain = animalQuality - mFound;
+        int animalQuantity = mTopicList[mTopicIndex].AnimalQuantity;
+        int remain = animalQuantity - mFound;
         // Voice clips exist only for counts 1..MAX_STAGE; other values play nothing and schedule
         // no reminder.
         if (remain <= 0 || remain > MAX_STAGE) { //錯誤的數量
@@ -523,7 +523,7 @@ public class UINightLight : UIBase<UINightLight> {
     }
     private void playStartVoice() {
         string voc = "tap_animal";
-        if (mTopicList[mTopicIndex].AnimalQuality != 1) {
+        if (mTopicList[mTopicIndex].AnimalQuantity != 1) {
             voc = "tap_animals";
         }
         Singleton<AudioMgr>.Get.PlayVoice(voc, "NightLight/");
@@ -537,7 +537,7 @@ public class UINightLight : UIBase<UINightLight> {
             mReminderIndex++;
         } else {
             mReminderIndex = 0;
-            int remain = mTopicList[mTopicIndex].AnimalQuality - mFound;
+            int remain = mTopicList[mTopicIndex].AnimalQuantity - mFound;
             if (remain <= 0 || remain > MAX_STAGE) { //錯誤的數量
                 return;
             }
@@ -548,7 +548,7 @@ public class UINightLight : UIBase<UINightLight> {
     }
 
     private void playTopicEnd() {
-        if (mTopicList[mTopicIndex].AnimalQuality == 1) {
+        if (mTopicList[mTopicIndex].AnimalQuantity == 1) {
             int index = UnityEngine.Random.Range(1, 3);
             string vocName = string.Format("youfound_{0}", index);
             float voiceTime = Singleton<AudioMgr>.Get.PlayVoice(vocName, "NightLight/");
@@ -561,7 +561,7 @@ public class UINightLight : UIBase<UINightLight> {
 
     private bool isEnd() {
         TTopic tTopic = mTopicList[mTopicIndex];
-        if (mFound >= tTopic.AnimalQuality) {
+        if (mFound >= tTopic.AnimalQuantity) {
             return true;
         }
         return false;
