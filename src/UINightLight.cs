@@ -748,7 +748,7 @@ public class UINightLight : UIBase<UINightLight> {
         // Ignored before the first round is cleared; the restart button is hidden then too.
         if(mTopicIndex == 0) return;
 
-        Statistic.Get.LogEvent(12, GameData.PlayingStageID.ToString());        
+        Statistic.Get.LogEvent((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString());        
         // Finishes pending tweens before InitData resets state, and before invokes and voice are
         // stopped, so what their callbacks schedule cannot act on the new round.
         DOTween.CompleteAll(false);

@@ -810,7 +810,7 @@ public class UIPuzzle : UIBase<UIPuzzle>
         // Ignored during the tutorial and while a level label or completion is showing.
         if (mGameStatus != EGameStatus.Game) { return; }
 
-        Statistic.Get.LogEvent(12, GameData.PlayingStageID.ToString());
+        Statistic.Get.LogEvent((int)EStatistic.RestartGame, GameData.PlayingStageID.ToString());
 
         // Clearing the topics makes nextTopic start a fresh shuffled round.
         mTopicList.Clear();
