@@ -463,17 +463,17 @@ public class UIPuzzle : UIBase<UIPuzzle>
         int count = mGrid.transform.childCount;
 
         int rightNum;
-        List<int> temp = new List<int>(count);
+        List<int> order = new List<int>(count);
         for(int i = 0; i < count; ++i)
         {
-            temp.Add(i);
+            order.Add(i);
         }
 
-        temp.ShuffleList();
+        order.ShuffleList();
 
         for (int i = 0 ; i < count ; ++i)
         {
-            rightNum = temp[i];
+            rightNum = order[i];
             // The tray order comes only from these names, because the grid below sorts
             // alphabetically; the cells keep their board data.
             mPuzzleCellList[i].gameObject.name = string.Format("PuzzleCell{0:00}", rightNum);
@@ -499,9 +499,9 @@ public class UIPuzzle : UIBase<UIPuzzle>
 
         mGameStatus = EGameStatus.GameComplete;
 
-        int playLength = Random.Range(1, 3);
-        string playStr = "playagain" + playLength;
-        AudioMgr.Get.PlayVoice(playStr, "PuzzleGame/");
+        int index = Random.Range(1, 3);
+        string voiceName = "playagain" + index;
+        AudioMgr.Get.PlayVoice(voiceName, "PuzzleGame/");
         AudioMgr.Get.PlaySound("Harp", "UI/");
 
         UINext.Get.SetNext(waitNextTopic, OnBack);
@@ -771,12 +771,12 @@ public class UIPuzzle : UIBase<UIPuzzle>
 
     private void showPrompt(DragDropPuzzle currentPuzzle)
     {
-        UITexture temp = currentPuzzle.GetComponent<UITexture>();
+        UITexture cellTexture = currentPuzzle.GetComponent<UITexture>();
         mComponent.TexturePrompt.gameObject.SetActive(true);
-        mComponent.TexturePrompt.mainTexture = temp.mainTexture;
-        mComponent.TexturePrompt.width = temp.width;
-        mComponent.TexturePrompt.height = temp.height;
-        mComponent.TexturePrompt.uvRect = temp.uvRect;
+        mComponent.TexturePrompt.mainTexture = cellTexture.mainTexture;
+        mComponent.TexturePrompt.width = cellTexture.width;
+        mComponent.TexturePrompt.height = cellTexture.height;
+        mComponent.TexturePrompt.uvRect = cellTexture.uvRect;
         mComponent.TexturePrompt.transform.localPosition = currentPuzzle.RightPos;
     }
 
