@@ -163,7 +163,7 @@ public class HttpDownLoad
         IsStop = true;
     }
 
-    public static bool IsDonwloadComplete(string savePath, string fileName, string url)
+    public static bool IsDownloadComplete(string savePath, string fileName, string url)
     {
         string localPath = string.Format("{0}/{1}", savePath, fileName);
         if (System.IO.File.Exists(localPath))
@@ -183,8 +183,8 @@ public class HttpDownLoad
     public static bool IsStoreSapceEnough(string url)
     {
         // Integer division truncates, so 5.9 MB needs 5.
-        int neeMegaByte = (int)(getLength(url) / MEGA_BYTE);
-        int avaliBytes = SimpleDiskUtils.DiskUtils.CheckAvailableSpace(true);
-        return avaliBytes > neeMegaByte;
+        int neededMegaBytes = (int)(getLength(url) / MEGA_BYTE);
+        int availableMegaBytes = SimpleDiskUtils.DiskUtils.CheckAvailableSpace(true);
+        return availableMegaBytes > neededMegaBytes;
     }
 }
