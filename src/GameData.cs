@@ -342,8 +342,7 @@ public class GameData
 		#if UNITY_IOS && !UNITY_EDITOR
 		return IOS_Language.GetCurLanguage();
 		#else
-		SystemLanguage sysLang = Application.systemLanguage;
-		return sysLang;
+		return Application.systemLanguage;
 		#endif
 	}
 
@@ -387,13 +386,13 @@ public class GameData
 
 		if(animal == "bat")
 		{
-			string[] arry = new string[NightLightHidingSpotDic[scene][animal].Keys.Count];
-			NightLightHidingSpotDic[scene][animal].Keys.CopyTo(arry, 0);
-			if(string.IsNullOrEmpty(arry[0]))
+			string[] objectNames = new string[NightLightHidingSpotDic[scene][animal].Keys.Count];
+			NightLightHidingSpotDic[scene][animal].Keys.CopyTo(objectNames, 0);
+			if(string.IsNullOrEmpty(objectNames[0]))
 			{
 				return null;
 			}else{
-				return NightLightHidingSpotDic[scene][animal][arry[0]];
+				return NightLightHidingSpotDic[scene][animal][objectNames[0]];
 			}
 		}
 		else
