@@ -11,9 +11,9 @@ using Newtonsoft.Json.Serialization;
 public class ForceJSONSerializePrivatesResolver: DefaultContractResolver {
     protected override IList<JsonProperty> CreateProperties(Type type, MemberSerialization memberSerialization) {
         // The NonPublic flag is given twice here, which has no extra effect.
-        var dec = type.GetProperties(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+        var propertyInfos = type.GetProperties(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         var props = new List<JsonProperty>();
-        foreach (var p in dec)
+        foreach (var p in propertyInfos)
             props.Add(CreateProperty(p, memberSerialization));
         foreach (var p in type.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             props.Add(CreateProperty(p, memberSerialization));
