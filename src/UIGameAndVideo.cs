@@ -220,8 +220,8 @@ public class UIGameAndVideo : UIBase<UIGameAndVideo>
         RENNOTIA.UIParentalLock.Visible = true;
     }
 
-    public void SetDestroyWhenHide(bool flag)
+    public void SetDestroyWhenHide(bool destroyWhenHide)
     {
-        DestroyWhenHide = flag;
+        DestroyWhenHide = destroyWhenHide;
     }
 }
