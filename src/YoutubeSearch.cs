@@ -132,12 +132,12 @@ public class YoutubeSearch : Singleton<YoutubeSearch>
 			var items = youtubeReturn["items"];
 			for (int i = 0; i < items.Count; i++)
 			{
-				string PlaylistId = (string)items[i]["snippet"]["playlistId"];
-				string VideoId = (string)items[i]["snippet"]["resourceId"]["videoId"];
+				string playlistId = (string)items[i]["snippet"]["playlistId"];
+				string videoId = (string)items[i]["snippet"]["resourceId"]["videoId"];
 				string title = (string)items[i]["snippet"]["title"];
 				string thumbnail = getThumbnail(items[i]["snippet"]["thumbnails"]);
 				string description = (string)items[i]["snippet"]["description"];
-				mVideosList.Add(new TYoutubeVideoData(PlaylistId, VideoId, thumbnail, title, description));
+				mVideosList.Add(new TYoutubeVideoData(playlistId, videoId, thumbnail, title, description));
 			}
 			// Paging stops once the accumulated count reaches totalResults, or when no next page
 			// is given. Example: a total of 120 fetches pages of 50, 50 and 20, then calls back once
