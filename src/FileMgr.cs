@@ -112,7 +112,7 @@ public class FileMgr : Singleton<FileMgr>
         CallBackFun.Add(downloadFiles[3], parseTextConst);
         CallBackFun.Add(downloadFiles[4], parseQuackSnacks);
         CallBackFun.Add(downloadFiles[5], parseNightLightAnimals);
-        CallBackFun.Add(downloadFiles[6], parseNightLightHindingSpots);
+        CallBackFun.Add(downloadFiles[6], parseNightLightHidingSpots);
         CallBackFun.Add(downloadFiles[7], parseGames);
         CallBackFun.Add(downloadFiles[8], parseVideos);
         CallBackFun.Add(downloadFiles[9], parseShop);
@@ -139,7 +139,7 @@ public class FileMgr : Singleton<FileMgr>
     {
         if (downloadList.Count > 0)
         {
-            downloadTime = Time.time - nowDownload.StarTime;
+            downloadTime = Time.time - nowDownload.StartTime;
             if (nowDownload.FileName == string.Empty)
             {
                 // start Download
@@ -389,7 +389,7 @@ public class FileMgr : Singleton<FileMgr>
         this.wwwDownload = new WWW(ServerFilePath + FileName);
 
         nowDownload.FileName = FileName;
-        nowDownload.StarTime = Time.time;
+        nowDownload.StartTime = Time.time;
         StartCoroutine(waitForDownload(this.wwwDownload));
     }
 
@@ -508,7 +508,7 @@ public class FileMgr : Singleton<FileMgr>
     {
         #region Save event data version
         nowDownload.FileName = string.Empty;
-        nowDownload.StarTime = 0;
+        nowDownload.StartTime = 0;
 
         string jsonStr = JsonConvert.SerializeObject(Array.FindAll(serverDataVersions,
             v => !failuresData.ContainsKey(v.FileName) || failuresData[v.FileName] < 3));
@@ -627,7 +627,7 @@ public class FileMgr : Singleton<FileMgr>
         }
     }
 
-    void parseNightLightHindingSpots(string text)
+    void parseNightLightHidingSpots(string text)
     {
         try
         {
@@ -657,7 +657,7 @@ public class FileMgr : Singleton<FileMgr>
         }
         catch (Exception ex)
         {
-            Debug.LogErrorFormat("[parseNightLightHindingSpots] {0}", ex.Message);
+            Debug.LogErrorFormat("[parseNightLightHidingSpots] {0}", ex.Message);
         }
     }
 

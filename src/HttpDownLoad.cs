@@ -180,7 +180,7 @@ public class HttpDownLoad
         return false;
     }
 
-    public static bool IsStoreSapceEnough(string url)
+    public static bool IsStoreSpaceEnough(string url)
     {
         // Integer division truncates, so 5.9 MB needs 5.
         int neededMegaBytes = (int)(getLength(url) / MEGA_BYTE);

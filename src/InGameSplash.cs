@@ -113,7 +113,7 @@ public class InGameSplash : MonoBehaviour
                 pointer = 0;
                 // Input is no longer taken, so a press while the next scene loads starts nothing.
                 enabled = false;
-                StartCoroutine(SGUSDKCallback.Get.NextSecne());
+                StartCoroutine(SGUSDKCallback.Get.NextScene());
             }
         }
     }

@@ -35,7 +35,7 @@ public class LobbyStart : MonoBehaviour
 
 		UIStart.Visible = true;
 		// The server data check waits until the start animation finishes.
-		UIStart.Get.OnAninationFinish = checkServerDataVersion;
+		UIStart.Get.OnAnimationFinish = checkServerDataVersion;
 	}
 
 	void Update()

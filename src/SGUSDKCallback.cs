@@ -49,7 +49,7 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
     /// check. When not the China version, build index 1 is skipped, so from scene 0 it goes
     /// straight to 2.
     /// </summary>
-    public IEnumerator NextSecne()
+    public IEnumerator NextScene()
 	{
         yield return new WaitForSeconds(0.5f);
 
@@ -258,7 +258,7 @@ public class SGUSDKCallback : Singleton<SGUSDKCallback>, SOLMEVIOCallbackEntity
             // still recorded.
             try
             {
-                UIStart.Get.OnAninationFinish = SOLMEVIO.Login;
+                UIStart.Get.OnAnimationFinish = SOLMEVIO.Login;
             }
             catch (Exception e)
             {

@@ -4,7 +4,7 @@ using UnityEngine;
 public struct TDownloadTimeRecord
 {
     public string FileName;
-    public float StarTime;
+    public float StartTime;
 
     /// <summary>
     /// The argument is ignored; it only allows an explicit constructor that resets both fields.
@@ -12,7 +12,7 @@ public struct TDownloadTimeRecord
     public TDownloadTimeRecord(int Value)
     {
         FileName = string.Empty;
-        StarTime = 0;
+        StartTime = 0;
     }
 }
 

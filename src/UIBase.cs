@@ -15,7 +15,7 @@ public class UIBase<T> : MonoBehaviour, IUIBase
     private Dictionary<UILabel, int> mLabelTextID = new Dictionary<UILabel, int>();
 
     protected bool DestroyWhenHide = true;
-    protected bool StopVoicWhenHide = false;
+    protected bool StopVoiceWhenHide = false;
 
     //提供一个对象
     public static T Get
@@ -149,7 +149,7 @@ public class UIBase<T> : MonoBehaviour, IUIBase
     protected virtual void OnHide()
     {
         // Overrides must call base or screens stop being destroyed or muted on hide.
-        if (StopVoicWhenHide)
+        if (StopVoiceWhenHide)
         {
             Singleton<AudioMgr>.Get.StopVoice();
         }

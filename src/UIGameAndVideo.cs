@@ -55,7 +55,7 @@ public class UIGameAndVideo : UIBase<UIGameAndVideo>
         InitDefaultText(gameObject);
         Singleton<AudioMgr>.Get.PlayMusic(mComponent.BGM);
 
-        UIBase<UIMenu>.Get.SetParnet(transform, mComponent.Panel.depth, true);
+        UIBase<UIMenu>.Get.SetParent(transform, mComponent.Panel.depth, true);
         RefreshUI();
         if (isShowTutorial())
         {

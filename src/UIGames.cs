@@ -112,7 +112,7 @@ public class UIGames : UIBase<UIGames>
     {
         Singleton<AudioMgr>.Get.PlayMusic(mComponent.BGM);
 
-        UIBase<UIMenu>.Get.SetParnet(transform, mComponent.Panel.depth, true);
+        UIBase<UIMenu>.Get.SetParent(transform, mComponent.Panel.depth, true);
 
         Singleton<SGUSDKCallback>.Get.ShowBanner(true);
         InitDefaultText(gameObject);

@@ -138,7 +138,7 @@ public class UIHopToIt : UIBase< UIHopToIt > {
 
 	protected override void InitData()
 	{
-		StopVoicWhenHide = true;
+		StopVoiceWhenHide = true;
 
 		mPadIndexList = new Queue< int >();
 

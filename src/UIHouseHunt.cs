@@ -124,7 +124,7 @@ public class UIHouseHunt : UIBase<UIHouseHunt> {
 	}
 
 	protected override void InitData() {
-		this.StopVoicWhenHide = true;
+		this.StopVoiceWhenHide = true;
 		this.mGameStatus = EGameStatus.Tutorial;
 		this.mTopicList = new List<TTopic>();
 		this.init();

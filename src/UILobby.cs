@@ -53,7 +53,7 @@ public class UILobby : UIBase<UILobby> {
         InitDefaultText(gameObject);
         Singleton<SGUSDKCallback>.Get.ShowBanner(true);
         // The menu is parented to this panel at its depth so it draws with the lobby.
-        UIMenu.Get.SetParnet(transform, mComponent.Panel.depth);
+        UIMenu.Get.SetParent(transform, mComponent.Panel.depth);
         Singleton<AudioMgr>.Get.PlayMusic(mComponent.BGM);
     }
 

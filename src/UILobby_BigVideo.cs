@@ -72,7 +72,7 @@ public class UILobby_BigVideo : MonoBehaviour {
             UIHint.Get.ShowHint(TextConst.S(1022), EHint.Warn);
             LockKind = EVideoLock.OnlineWatch;
         }
-        else if (!HttpDownLoad.IsStoreSapceEnough(url)) {
+        else if (!HttpDownLoad.IsStoreSpaceEnough(url)) {
             LockKind = EVideoLock.OnlineWatch;
             UIMessage.Get.ShowMessage(TextConst.S(1134), TextConst.S(1038));
         }

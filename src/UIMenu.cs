@@ -80,7 +80,7 @@ public class UIMenu : UIBase<UIMenu>
         }
     }
 
-    public void SetParnet(Transform trans, int depth, bool showLine = true)
+    public void SetParent(Transform trans, int depth, bool showLine = true)
     {
         mComponent.Panel.depth = depth + 1;
 

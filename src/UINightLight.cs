@@ -152,7 +152,7 @@ public class UINightLight : UIBase<UINightLight> {
     }
 
     protected override void InitData() {
-        StopVoicWhenHide = true;
+        StopVoiceWhenHide = true;
         mGameStatus = EGameStatus.Intro;
 
         mIsIntroFlashLightOpen = false;

@@ -35,7 +35,7 @@ public class UIPaintSplat : UIBase<UIPaintSplat>
 
     protected override void InitData ()
     {
-        StopVoicWhenHide = true;
+        StopVoiceWhenHide = true;
 
         Singleton<AudioMgr>.Get.PlayMusic("PaintSplat");
 

@@ -36,7 +36,7 @@ public class UIQuackSnacks : UIBase<UIQuackSnacks>
 
     protected override void InitData()
     {
-        StopVoicWhenHide = true;
+        StopVoiceWhenHide = true;
         initStage (mStageNo);
     }
 

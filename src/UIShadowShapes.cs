@@ -31,7 +31,7 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
 
     protected override void InitComponent()
     {
-		StopVoicWhenHide = true;
+		StopVoiceWhenHide = true;
 		mComponent = gameObject.GetComponent<UIShadowShapesComponent>();
 		mComponent.ButtonBack.SetCallback(OnBack);
         mComponent.ButtonRestart.SetCallback(OnRestart);
@@ -79,7 +79,7 @@ public class UIShadowShapes : UIBase<UIShadowShapes>
 
     protected override void InitData()
     {
-		StopVoicWhenHide = true;
+		StopVoiceWhenHide = true;
 		mCurrentTopicMesh = new Dictionary<string, List<Mesh>>();
         mTopicList = new List<TShadowShapesLevelData>();
 

@@ -113,7 +113,7 @@ public class UISoundsLikeFun : UIBase<UISoundsLikeFun>
         // sounds.
         Singleton<AudioMgr>.Get.PauseMusic();
 
-        StopVoicWhenHide = true;
+        StopVoiceWhenHide = true;
         mGameStatus = EGameStatus.Intro;
         doIntro();
     }

@@ -10,7 +10,7 @@ public class UIStart : UIBase<UIStart>
     /// <summary>
     /// Optional callback raised by UIStartComponent when the intro animation ends.
     /// </summary>
-    public EventDelegate.Callback OnAninationFinish;
+    public EventDelegate.Callback OnAnimationFinish;
 
 	protected override void InitComponent()
     {

@@ -27,8 +27,8 @@ public class UIStartComponent : MonoBehaviour
 
         StartCoroutine(waitShow());
 
-        if (UIBase<UIStart>.Get.OnAninationFinish != null)
-            UIBase<UIStart>.Get.OnAninationFinish();
+        if (UIBase<UIStart>.Get.OnAnimationFinish != null)
+            UIBase<UIStart>.Get.OnAnimationFinish();
     }
 
     IEnumerator waitShow()

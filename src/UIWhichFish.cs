@@ -127,7 +127,7 @@ public class UIWhichFish : UIBase<UIWhichFish>
     }
     protected override void InitData()
     {
-        StopVoicWhenHide = true;
+        StopVoiceWhenHide = true;
         mFishPatternQueue = new Queue<FishPattern>();
 
         gameStart();
